@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty generic base; T must implement IBaseData.
+/// </summary>
+public class BaseData<T> : ScriptableObject  where T : IBaseData
+{
+	
+}

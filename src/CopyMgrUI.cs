@@ -1,0 +1,6 @@
+/// <summary>
+/// Tab container with no added behaviour.
+/// </summary>
+public class CopyMgrUI : UITabControl
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CopyRewardData : ScriptableObject
+{
+    /// <summary>
+    /// Reward rows only, with no index; lookups scan data.
+    /// </summary>
+    public CopyRewardItem[] data;
+}

@@ -1,0 +1,84 @@
+using UnityEngine;
+
+/// <summary>
+/// One row in the list of fan-club members that can be invited to assist.
+/// </summary>
+public class FansAssistItemUI : UIListItemMove
+{
+    public UICardICO cardIcon;
+
+    public UILabel cardName;
+
+    public UILabel cardLv;
+
+    public UILabel cardPower;
+
+    public UIJobICO jobico;
+
+    public UISprite bg;
+
+    public UISprite stateShow;
+
+    public GameObject assistBtn;
+
+    public GameObject hadAssist;
+
+    private GuildMember _card;
+
+    /// <summary>
+    /// Rows are hidden rather than destroyed so the list can reuse them.
+    /// </summary>
+    public override void DelThis()
+    {
+        base.DelThis();
+        base.gameObject.SetActive(false);
+    }
+
+    private void OnClick()
+    {
+        InfoUIHelper.LookTeam(this._card.playerid, false);
+    }
+
+    public void SetInfo(GuildMember card, OnBack onBack)
+    {
+        this._card = card;
+        // Only rows not yet invited get a click handler; invited rows show the done marker.
+        if (this._card.FansAssistState)
+        {
+            this.assistBtn.SetActive(false);
+            this.hadAssist.SetActive(true);
+        }
+        else
+        {
+            this.hadAssist.SetActive(false);
+            this.assistBtn.SetActive(true);
+            UIEventListener.Get(this.assistBtn).onClick = delegate(GameObject obj)
+            {
+                if (onBack != null)
+                {
+                    onBack();
+                }
+            };
+        }
+        this.Refresh();
+    }
+
+    private void Refresh()
+    {
+        // Guard against Refresh running before SetInfo.
+        if (this._card == null)
+        {
+            return;
+        }
+        this.jobico.Load(this._card.maincard);
+        this.cardIcon.Load(this._card);
+        this.cardName.text = this._card.PlayerName;
+        this.cardLv.text = "[FFCC00]等级  [-][EEEEEE]" + this._card.lv + "[-]";
+        this.cardPower.text = "[FFCC00]战力  [-][EEEEEE]" + this._card.teampower + "[-]";
+    }
+
+    public void SetLockShow(bool s)
+    {
+        this.bg.color = (s ? Color.grey : Color.white);
+    }
+}

@@ -1,0 +1,4 @@
+using System.Collections.Generic;using UnityEngine;/// <summary>
+/// 能工智巧
+/// </summary>
+public class UIPowerLevel : MonoBehaviour{public List<UISprite> powerList;public void Load(RoleCard card){if(card==null){for(int i=0;i<powerList.Count;i++)powerList[i].gameObject.SetActive(false);return;}int nowlv=card.PowerLevel+1;int lv=card.MaxPowerLevel+1;string atlas=card.PowerLevelIcon;for(int i=0;i<powerList.Count;i++){powerList[i].gameObject.SetActive(true);if(i<nowlv){powerList[i].spriteName=atlas;powerList[i].alpha=1;}else if(i<lv){powerList[i].spriteName=atlas;powerList[i].alpha=0.5f;}else{powerList[i].spriteName=CardStyle.GrayPowerLevelIcon;powerList[i].alpha=0.5f;}}}public void LoadEx(string icon,int level){for(int i=0;i<powerList.Count;i++){powerList[i].gameObject.SetActive(true);if(i<=level){powerList[i].gameObject.SetActive(true);powerList[i].spriteName=icon;}else powerList[i].gameObject.SetActive(false);}}}

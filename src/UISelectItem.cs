@@ -1,0 +1,1 @@
+using UnityEngine;using System.Collections;public class UISelectItem : MonoBehaviour {public GameObject selectShow;public GameObject unSelectShow;public bool selected=true;void Awake(){Refresh();}public void SetSelected(bool b){selected=b;Refresh();}void Refresh(){MonoMainScene.AddSetActive(selectShow,selected);MonoMainScene.AddSetActive(unSelectShow,!selected);}}

@@ -1,0 +1,2 @@
+using UnityEngine;using System.Collections.Generic;using System;public class UISpriteAni : MonoBehaviour {public UISprite sprite;public UISpriteAnimation ani;public bool autoPlay;public AniPlayType playType;protected bool loadOk;void Start () {ani.loop = playType == AniPlayType.Loop;if (autoPlay) {gameObject.SetActive (true);} else {gameObject.SetActive (false);}}public void Load(string atlas){
+}}
