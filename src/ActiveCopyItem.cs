@@ -1,5 +1,4 @@
 using System;
-using UnityEngine.Serialization;
 using UnityEngine;
 
 public class ActiveCopyItem : IJsonSerialize

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.UI;
 
 /// <summary>
 /// Event notice page listing each activity group as an expandable entry.

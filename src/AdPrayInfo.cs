@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MiniJSONYT;
 using System.Collections.Generic;
 
 public class AdPrayInfo : IJsonSerialize 

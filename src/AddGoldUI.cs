@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeFactory;
 using System.Collections.Generic;
 /// <summary>
 /// Values are the server's integer "state" codes and are cast directly from the response.

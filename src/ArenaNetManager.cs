@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Logic;
 
 /// <summary>
 /// 竞技场网络数据管理

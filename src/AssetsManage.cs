@@ -1,10 +1,5 @@
-using UltraUI;
-using UltraUI.XML;
-using DownLoad;
 using UnityEngine;
 
-using DownLoadUI;
-using AssetBundles;
 
 /// <summary>
 /// 资源加载

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoBuf;
 
 //选择出战神将
 public class BabelSelectFightUI : UIList

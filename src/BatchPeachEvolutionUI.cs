@@ -1,5 +1,4 @@
 using UnityEngine;
-using srgame;
 
 /// <summary>
 /// Dialog choosing how many evolutions to run at once, from 1 to evolutionNum, with the peach and

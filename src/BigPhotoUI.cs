@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.UI;
 
 /// <summary>
 /// Enlarged player photo with a report button for other players' photos.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MiniJSONYT;
 
 /// <summary>
 /// Singleton holding the unlocked card ids and the lazily built card collection list.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using srgame;
 using System.Collections.Generic;
 
 /// <summary>

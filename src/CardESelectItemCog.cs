@@ -1,5 +1,4 @@
 using UnityEngine;
-using srgame;
 
 /// <summary>
 /// Level-selection row; locked or hidden levels ignore clicks and show the open level in red.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using srgame;
 
 public class CardETips : UIMessage
 {

@@ -1,5 +1,3 @@
-using Protocol;
-using SJson;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
-using Valnovex.GameProtocol.NetData;
 using UnityEngine;
-using signal.osnet.signals;
 using System;
 
 /// <summary>

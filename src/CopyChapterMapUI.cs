@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Ixlarel.Config;
 using Debug = UnityEngine.Debug;
 
 public class CopyChapterMapUI : UIBaseTab

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ixlarel.Config;
 
 public class CopyLevelClickCog : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ixlarel.Config;
 using Debug = UnityEngine.Debug;
 
 public class CopyMapTitleUI : UIBase

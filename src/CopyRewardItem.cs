@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ProtoType;
 using UnityEngine;
 using System.Xml.Serialization;
-using MiniJSONYT;
 
 [Serializable]
 public class CopyRewardItem

@@ -1,5 +1,3 @@
-using ProtoType;
-using UnityEngine.Serialization;
 using UnityEngine;
 
 public class CopyStarItem : IJsonSerialize

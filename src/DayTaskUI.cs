@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Game.UI;
 
 /// <summary>
 /// Daily task list; with isDayTaskUI false it skips its own loading and opens as a plain list.

@@ -1,4 +1,3 @@
-using signal.osnet;
 
 using UnityEngine;
 public class EditCardUI : UITabControl

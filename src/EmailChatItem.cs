@@ -1,4 +1,3 @@
-using MiniJSONYT;
 
 public class EmailChatItem : IJsonSerialize
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ProtoType;
 using MiniJSONYT;
-using Utils;
 
 public class EmailData : IJsonSerialize, IPlayer
 {

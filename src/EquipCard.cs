@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using MiniJSON;
 
 public class EquipCard : ICard, IJsonSerialize
 {

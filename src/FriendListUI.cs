@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using signal.osnet.signals;
 
 /// <summary>
 /// Friend list screen: shows friends sorted by intimacy, then level, then id, one page at a time,

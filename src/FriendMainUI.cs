@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
 
 /// <summary>
 /// Tab container switching between the friend list and the add-friend page.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MiniJSONYT;
 using UnityEngine;
 
 public class FriendSample : IJsonSerialize , IPlayer

@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
 /// <summary>
 /// Main game screen overlay that shows the buttons for the current game mode.
 /// </summary>

@@ -1,8 +1,5 @@
 using System;
-using ProtoType;
-using UnityEngine.Serialization;
 using UnityEngine;
-using MiniJSONYT;
 
 public class Gem : CardMaterial, ICard, IJsonSerialize
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using MiniJSONYT;
-using ProtoType;
 
 [Serializable]
 public class GemItem

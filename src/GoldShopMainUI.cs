@@ -18,6 +18,7 @@ public enum GoldShopDlgShowState
     /// 开箱子系统
     /// </summary>
     ShowNewGetWay = 3,
+    AddGold = 0, Pray = ShowPray, GoldShop = ShowShopUI,
 }
 
 

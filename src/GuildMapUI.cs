@@ -1,9 +1,5 @@
 using UnityEngine;
-using signal.osnet.signals;
 using System.Collections.Generic;
-using res;
-using res.data;
-using util;
 
 /// <summary>
 /// Club map screen. It lays out one clone per club character and per active boss, announces a newly

@@ -1,6 +1,4 @@
 using UnityEngine;
-using res;
-using signal.osnet.signals;
 
 
 public class GuildNpcCog : MonoBehaviour {

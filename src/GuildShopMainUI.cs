@@ -1,12 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ui;
-using util.cache;
-using data;
-using res;
-using res.data;
-using com.galvitra.component;
-using data.move;
 
 public class GuildShopMainUI : UIList {
 

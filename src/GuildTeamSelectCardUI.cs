@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using res.data;
 using System.Linq;
 public class GuildTeamSelectCardUI : UIList {
 

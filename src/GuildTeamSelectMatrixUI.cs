@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using res.data;
-using res;
 
 public class GuildTeamSelectMatrixUI : UIBaseTab {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using res.data;
 using System.Linq;
 /// <summary>
 /// Same paging and destroy-and-recreate as the card picker, listing club members instead.

@@ -1,7 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
-using res;
-using data.move;
 
 public class GuildTeamSkillItemCog : MonoBehaviour {
 

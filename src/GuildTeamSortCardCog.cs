@@ -1,7 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
-using data.move;
-using res;
 
 public class GuildTeamSortCardCog : MonoBehaviour {
 

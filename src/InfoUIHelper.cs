@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using signal.osnet.signals;
 using System.Collections.Generic;
 
 /// <summary>

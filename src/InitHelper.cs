@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using signal.osnet;
 /// <summary>
 /// Static startup steps: log in, enter the game, check the version, load the config bundle and
 /// fetch the first player data. Every step reports its result only through the OnFinish callback it

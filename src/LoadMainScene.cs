@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
 using System;
 using System.Collections.Generic;
 

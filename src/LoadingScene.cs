@@ -1,6 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
-using TouchScript.Gestures;
 
 public class LoadingScene : MonoMainScene
 {

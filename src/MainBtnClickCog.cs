@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
 
 /// <summary>
 /// 主界面底部按钮组件

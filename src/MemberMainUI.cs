@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
 
 /// <summary>
 /// Host for the three member sub-screens (member list, activity log, join requests); only one

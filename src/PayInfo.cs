@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ProtoType;
-using MiniJSONYT;
-using Utils;
 
 public class MonthVipItem : IJsonSerialize
 {
@@ -27,7 +24,7 @@ public class MonthVipItem : IJsonSerialize
     }
 }
 
-public class PayInfo
+public class PayInfo : IJsonSerialize
 {
     public List<Recharge> Prays;
     public List<MonthVipItem> MonthVips;

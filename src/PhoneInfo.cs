@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using signal.osnet.signals;
-using Services = signal.osnet.services;
 using cn.sharesdk.unity3d;
 
 /// <summary>

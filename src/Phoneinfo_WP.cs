@@ -2,10 +2,6 @@ using UnityEngine;
 using System;
 
 
-using Msg.DCMsg;
-using signal.osnet.signals;
-using Services = signal.osnet.services;
-using DBXRuntime;
 
 /// <summary>
 /// Delegates the work to static hooks that another part of the program must set; TakePhoto,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Fm2.JHScLib;
-using JHSZ.Games;
 
 public class PrayHelper
 {

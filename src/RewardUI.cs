@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using signal.osnet.signals;
 
 /// <summary>
 /// Stack of reward pop-ups that hides itself after hideTime milliseconds with no new reward.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Net;
 using UnityEngine;
 
 public class SShopDataMgr

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using signal.osnet;
-using util;
 
 /// <summary>
 /// Shop window with two tabs: tab 0 shows the goods for sale and tab 1 shows the

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoBuf;
 
 //招募神将
 public class SelectHireUI : UIList

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using signal.osnet;
 
 /// <summary>
 /// Hero skill tab: two main skills and a grid of talents, levelled up with the hero's own point

@@ -1,6 +1,4 @@
 using UnityEngine;
-using signal.osnet;
-using LitJson;
 
 /// <summary>
 /// Skill window with a hero tab and a companion tab, plus a companion card selector.

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using LitJson;
 using System.Collections.Generic;
-using signal.osnet;
 
 /// <summary>
 /// Companion skill tab: a companion is picked first, then skills are levelled with the companion

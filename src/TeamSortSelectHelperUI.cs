@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 public class TeamSortSelectHelperUI : UIList {
 	public TeamSortUI teamSortUI;

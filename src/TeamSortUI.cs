@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Formation screen. Cards are swapped between slots by dragging, a formation is picked, and then

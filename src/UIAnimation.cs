@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 
-using signal.osnet.signals;
-using sg.script.instance;
-using sg.script.vo;
 
 public class UIAnimation : UIBase
 {

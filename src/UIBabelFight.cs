@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using signal.osnet.protobuf;
 
 /// <summary>
 /// Picks which heroes fight on the tower floor, with six places in all. One place is kept for a

@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.protobuf;
 
 /// <summary>
 /// Holder for the team screens of a floor. A null first argument opens the team list, anything else

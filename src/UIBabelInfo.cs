@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using signal.osnet.protobuf;
 /// <summary>
 /// Main tower screen. It shows the floor, its enemies or rewards, the reset button and the way into
 /// fighting, renting and hiring.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using signal.osnet.protobuf;
 
 /// <summary>
 /// Floor message dialog showing the fight team and the hired hero, with routes to the team,

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using game.main;
-using srgame;
 
 /// <summary>
 /// Paged bag screen listing materials followed by gems; each row can be sold or, for chests,

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using sg.script.vo;
-using signal.osnet.signals;
-using sg.script.instance;
 
 public class UIBattleAccout : UIBase
 {

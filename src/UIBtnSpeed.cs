@@ -1,6 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
-using osnet.util;
 /// <summary>
 /// 设置按钮贴图
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GCGame.Table;
 using signal.osnet.signals;
 public class UIBtnWatch : UIBase
 {

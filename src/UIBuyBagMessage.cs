@@ -1,5 +1,4 @@
 using UnityEngine;
-using game.main;
 
 /// <summary>
 /// Prompt shown when the bag is full: buy more space, sort, or jump to card level-up.

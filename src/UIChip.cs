@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using srgame;
-using DG.Tweening;
-using game.main;
 
 /// <summary>
 /// Synthesis screen turning fragments into heroes (isCard true) or equipment (false), with a shared

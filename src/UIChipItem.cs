@@ -1,5 +1,4 @@
 using UnityEngine;
-using srgame;
 
 /// <summary>
 /// Row for one fragment type, showing progress towards synthesis and the universal fragments it may

@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.signals;
 
 public class UIFightChange : MonoBehaviour
 {

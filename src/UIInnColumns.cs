@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using signal.osnet.signals;
 
 /// <summary>
 /// Job panel: starts paid jobs, shows progress or the finished result, and runs the search for a

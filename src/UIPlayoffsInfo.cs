@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using signal.osnet.signals;
 
 /// <summary>
 /// Playoff bracket view. The page is the round (_nowType) and the toggle picks group A or B (ckB

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Mogo.Util;
 
 /// <summary>
 /// Screen for the qualifier stage: sign-up, countdowns, the player's own result text and the list

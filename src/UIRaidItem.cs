@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// One fight's reward block: a title and a grid of item icons, at least two rows high.
 /// </summary>
-public class UIRaidItem : UIBase
+public class UIRaidItem : UIBase, IGridItem
 {
     public UILabel uiTitle;
     public Raidfield raidfield;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using signal.osnet.protobuf;
 using System;
 
 //每次打开都刷新

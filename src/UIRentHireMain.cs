@@ -1,5 +1,4 @@
 using UnityEngine;
-using signal.osnet.protobuf;
 
 /// <summary>
 /// Tab container for rent and hire. Hiding it returns to the floor message the same way as

@@ -1,7 +1,4 @@
 using UnityEngine;
-using LitJson;
-using signal.osnet;
-using Sg3dFrame;
 
 /// <summary>
 /// Dialog that picks how many of one material to trade for currency, using a slider and

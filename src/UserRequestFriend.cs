@@ -1,7 +1,6 @@
 using UnityEngine; 
 using System.Collections.Generic; 
 using System; 
-using MiniJSON; 
 
 /// <summary>
 /// Holds the incoming friend requests loaded from the server. The list is only valid for a minute

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MiniJSON; 
 
 public class UserSample : IJsonSerialize, IPlayer
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
-using MiniJSON; 
-public class UserTeam 
+public class UserTeam : IJsonSerialize
 {
     public int PlayID;
     public int LeaderID;

@@ -1,0 +1,9 @@
+/// <summary>
+/// State of a share entry (its "state"): not shared, shared, reward taken.
+/// </summary>
+public enum E_Share_State
+{
+    None = 0,
+    Shared = 1,
+    Geted = 2
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Currency of a shop item (the server's "priceType").
+/// </summary>
+public enum PriceType
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// State of a scouted monster or boss ("monsterState"/"bossState").
+/// </summary>
+public enum ScoutBattleType
+{
+    Normal = 0
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Sex chosen when creating a role.
+/// </summary>
+public enum SexType
+{
+    Male = 0,
+    Famale = 1
+}
