@@ -142,9 +142,8 @@ public class AdPrayUI : UIBaseTab
                     cards[i].Load(data.CardData, data.Count);
                 }
             }
-            // Countdown length is the server refresh timestamp minus the current server time, cast
-            // to whole seconds.
-            refreshTime.BeginToEasy(MonoMainScene.mono, (int)(adPrayInfo.RefreshTime - GameHeartMgr.GetInstance().ServerTime), () => {
+            // Countdown length is the server refresh timestamp minus the current server time.
+            refreshTime.BeginToEasy(MonoMainScene.mono, adPrayInfo.RefreshTime - GameHeartMgr.GetInstance().ServerTime, () => {
                 LoadRerfersh();
             });
             

@@ -1320,7 +1320,7 @@ public class BattleMainScene : MonoMainScene
                             isDraw = true;
                         }
                     }
-                    uiBattMessage.Load(BattleManager.GetInstance().WinName, isDraw, () => { ResetPlay(); }, () => { BackGameMain(); }, isLieBao: true);
+                    uiBattMessage.Load(BattleManager.GetInstance().WinName, isDraw, () => { ResetPlay(); }, () => { BackGameMain(); }, isShow: true);
                 }
                 else if (IsWin || BattleManager.GetInstance().nowType == BattleType.Scout)
                 {

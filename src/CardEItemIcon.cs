@@ -195,7 +195,7 @@ public class CardEItemIcon : MonoBehaviour {
         itemNum.text = _nownum + "/" + _item.Count;
     }
 
-    public void SetInfo(UseMaterial item, OnBack onBack)
+    public void SetInfo(UseMaterial item, OnBack onBack = null)
     {
         this.onBack = onBack;
         SetInfo(item, 0);

@@ -21,7 +21,7 @@ public class CardMoreEffect : MonoBehaviour
     /// finishes, while the others play alongside without callbacks. With an empty array neither
     /// callback ever runs.
     /// </summary>
-    public void SetPlay(bool hasDlt, OnBack onMoreBack, OnBack onFinish)
+    public void SetPlay(bool hasDlt, OnBack onMoreBack, OnBack onFinish = null)
     {
         if (CardEffects != null && CardEffects.Length > 0)
         {

@@ -142,7 +142,7 @@ public class CopyLevelInfoUI : UIBase
                 resetTips.Close(
                     () => 
                     {
-                        InfoUIHelper.BuyGlod();
+                        InfoUIHelper.BuyGlod(null);
                     }
                 );
                 return;

@@ -28,7 +28,7 @@ public class CopyMapTitleUI : UIBase
         };
         UIEventListener.Get(btnMoney).onClick = (obj) =>
         {
-            InfoUIHelper.BuySilver();
+            InfoUIHelper.BuySilver(null);
         };
     }
 

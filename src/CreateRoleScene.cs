@@ -295,6 +295,6 @@ public class CreateRoleScene : MonoMainScene
         uiJobName.spriteName = CardStyle.GetJobText(card.JobType);
         jobimg.Load(this, job + "_B", CardSize.Big, delegate
         {
-        });
+        }, true);
     }
 }

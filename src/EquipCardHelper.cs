@@ -968,6 +968,15 @@ public class EquipCardHelper
         }
     }
 
+    /// <summary>
+    /// Indexes into the array GemSuitInfo returns: the set's gem count, then the tier text.
+    /// </summary>
+    public enum enmKey
+    {
+        suitcount,
+        strKey,
+    }
+
     //宝石镶嵌套装描述
     public static string[] GemSuitInfo(EquipCard selectCard,Gem selectGem,bool isInlay)
     {

@@ -129,7 +129,7 @@ public class FriendInfoUI : UIBase
         }
         avatar.Load(this, _userinfo, CardSize.Big, delegate()
         {
-        });
+        }, true);
 		viplv.text = _userinfo.viplv.ToString();
 		teampower.text = _userinfo.teampower.ToString();
 		battleranking.text = _userinfo.bettleranking.ToString();

@@ -31,7 +31,7 @@ public class NotificationMessageMgr
         {
             if (receive.isComplate)
             {
-                messageList = NotificationMessageItem.Deserializes(receive.body.listData);
+                messageList = JsonListBase<NotificationMessageItem>.Deserializes(receive.body.listData);
             }
         });
     }

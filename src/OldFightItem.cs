@@ -37,7 +37,7 @@ public class OldFightItem : MonoBehaviour
         stateImg.spriteName = _item.State == 1 ? "诛魔大会_胜利" : "诛魔大会_失败";
         timeText.text = _item.FightTime.ToString("yyyy.MM.dd");
         starIcon.Load(_item.FightStar);
-        bossIcon.Load(_item.BossIcon, CardBorderType.Gold, RewardType.Card);
+        bossIcon.Load(_item.BossIcon, CardBorderType.Gold, RewardType.Card, true);
         starName.text = _item.FightStar.Name;
         bossName.text = _item.BossName;
     }

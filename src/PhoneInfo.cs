@@ -285,7 +285,7 @@ public class PhoneInfo
 		GetPhoneInfo.NotificationMessage (message, hour,isRepeatDay);
 	}
 
-	static public void NotificationMessage (string message, DateTime newDate, bool isRepeatDay)
+	static public void NotificationMessage (string message, DateTime newDate, bool isRepeatDay = false)
 	{
 		GetPhoneInfo.NotificationMessage (message, newDate,isRepeatDay);
 	}

@@ -268,7 +268,7 @@ public class RewardUI : UIBase
         ClearAll();
     }
 
-    public void AddInfo(string info, bool shownow)
+    public void AddInfo(string info, bool shownow = true)
     {
         AddInfo(info, 1, shownow);
     }

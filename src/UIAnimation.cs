@@ -213,7 +213,7 @@ public class UIAnimation : UIBase
 		moveTween.PlayForward();
 	}
 
-	public void MoveBack(GameObject obj, float moveTime, Vector3 oldPosition, OnBack onFinish, bool isWorldPos)
+	public void MoveBack(GameObject obj, float moveTime, Vector3 oldPosition, OnBack onFinish, bool isWorldPos = true)
 	{
 		moveTween = TweenPosition.Begin(obj, moveTime, oldPosition, isWorldPos);
 		moveTween.enabled = false;

@@ -908,7 +908,7 @@ public class UIArenaRankItem : UIBase
             return;
         }
 
-        uiCard.Load(_card);
+        uiCard.Load((IPlayer)_card);
         labName.text = CardStyle.ToColorName(_card.GetCard().GetBGType, _card.PlayerName);
         labPower.text = _card.Power.ToString();
         uiJob.Load(_card.GetCard());

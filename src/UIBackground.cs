@@ -53,7 +53,7 @@ public class UIBackground : UIAssetBase
     /// </summary>
     /// <param name="mono"></param>
     /// <param name="onBack"></param>
-    public void LoadDynamicSprite(MonoBehaviour mono,OnBack onBack)
+    public void LoadDynamicSprite(MonoBehaviour mono,OnBack onBack = null)
     {
         isLock = true;
         if (BGTexture == null)

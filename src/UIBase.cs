@@ -161,7 +161,7 @@ public class UIBase : MonoBehaviour
 	/// 带tween的显示
 	/// </summary>
 	/// <param name="onBack">On back.</param>
-	public virtual void Show(bool isShow, OnBack onBack)
+	public virtual void Show(bool isShow = true, OnBack onBack = null)
 	{
         if (TweenBehavior != null)
         {

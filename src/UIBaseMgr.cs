@@ -36,7 +36,7 @@ public class UIBaseMgr {
         }
     }
 	
-	public void SendUIEvent(string uiname, string evename, object data)
+	public void SendUIEvent(string uiname, string evename, object data = null)
 	{
 		if (_uilist.ContainsKey(uiname))
 			_uilist[uiname].RecvUIEvent(evename, data);

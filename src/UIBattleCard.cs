@@ -464,7 +464,7 @@ public class UIBattleCard : UICard
     /// 设置成垂死状态
     /// </summary>
     /// <param name="onBack"></param>
-    public void SetDying(OnBack onBack)
+    public void SetDying(OnBack onBack = null)
     {
         // The dying state is shown only by dimming the panel to 0.6 alpha.
         Panel.alpha = 0.6f;

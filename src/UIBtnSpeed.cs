@@ -74,7 +74,7 @@ public class UIBtnSpeed : UIBase {
                     // Once the check passes, IsOpenTwice caches it, so the unlock lookup happens
                     // only once per button.
                     if (!InfoUIHelper.IsOpenFun(OpenFunType.TwiceSp)) {
-                         OpenFunItem fun = Global.GetInstance().openFunData.GetOpenFun(OpenFunType.TwiceSp);
+                         OpenFunItem fun = Global.GetInstance().openFunData.GetOpenFun((int)OpenFunType.TwiceSp);
                          if (fun != null) {
                               UIAlter.ShowInfo(fun.Intro + "二倍速");
                          }
@@ -96,7 +96,7 @@ public class UIBtnSpeed : UIBase {
                     if (!InfoUIHelper.IsOpenFun(OpenFunType.ThreeSp, false)) {
                          if (isShowInfo) {
                               isShowInfo = false;
-                              OpenFunItem fun = Global.GetInstance().openFunData.GetOpenFun(OpenFunType.ThreeSp);
+                              OpenFunItem fun = Global.GetInstance().openFunData.GetOpenFun((int)OpenFunType.ThreeSp);
                               if (fun != null) {
                                    UIAlter.ShowInfo(fun.Intro + "三倍速");
                               }

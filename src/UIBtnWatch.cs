@@ -21,7 +21,7 @@ public class UIBtnWatch : UIBase
     /// Shows a countdown from Second and disables the collider until it reaches zero. With Second
     /// at 1 or below, the first tick already ends it.
     /// </summary>
-    public void Begin(MonoBehaviour mono, int Second, OnBack onBack)
+    public void Begin(MonoBehaviour mono, int Second, OnBack onBack = null)
     {
         // The caption is saved so it can be put back when the countdown ends.
         _name = labTime.text;

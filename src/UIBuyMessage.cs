@@ -106,7 +106,7 @@ public class UIBuyMessage : UIMessage
       /// 关卡快速战斗  今日已重置关卡次数已耗尽
       /// </summary>
       /// <param name="onBack"></param>
-      public  void LoadNoResetCopyFight(OnBack onBack, bool isShow)
+      public  void LoadNoResetCopyFight(OnBack onBack, bool isShow = true)
      {
           // Players at the maximum VIP level do not get the hint to raise their VIP level.
           int viplv =Global.GetInstance().user.viplv  ;
@@ -121,7 +121,7 @@ public class UIBuyMessage : UIMessage
       /// </summary>
       /// <param name="onBack"></param>
       /// <param name="isShow"></param>
-      public  void LoadNoRaidsFight(OnBack onBack, bool isShow)
+      public  void LoadNoRaidsFight(OnBack onBack, bool isShow = true)
      {
           int viplv = Global.GetInstance().user.viplv;
           if (Global.GetInstance().vipData.IsMax(viplv))
@@ -285,7 +285,7 @@ public class UIBuyMessage : UIMessage
      /// </summary>
      /// <param name="onBack"></param>
      /// <param name="StaticID">购买对应物品ID</param>
-      public  void LoadMaterial(OnBack onBack, int StaticID,string name, bool isShow)
+      public  void LoadMaterial(OnBack onBack, int StaticID,string name, bool isShow = true)
      {
           GoldShopMgr.GetInstance().GetShopItemByType(RewardType.Material, StaticID, item => {
 

@@ -9,7 +9,7 @@ public class UICopyLiYuMessage : UIMessage
     public string message;
     private OnBack onTryOpenSkill;
 
-    public void Load(OnBack onTryOpenSkill, OnBack onConfirm, bool isShow)
+    public void Load(OnBack onTryOpenSkill, OnBack onConfirm, bool isShow = true)
     {
         this.onTryOpenSkill = onTryOpenSkill;
         UIEventListener.Get(this.btnUpgradeSkill).onClick = new UIEventListener.VoidDelegate(this.OnTryOpenSkill);

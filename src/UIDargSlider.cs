@@ -47,7 +47,7 @@ public class UIDargSlider : UIBase
     private int space = 3;
     #endregion
 
-    public void Load(int MinValue, int MaxValue, int DefValue, OnBackData onUpdate)
+    public void Load(int MinValue, int MaxValue, int DefValue, OnBackData onUpdate = null)
     {
         this.MinValue = MinValue;
         this.MaxValue = MaxValue;

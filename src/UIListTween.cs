@@ -27,7 +27,7 @@ public class UIListTween : UITweenBehavior
             return mTweens;
         }
     }
-    public void Show(bool isShow, OnBack onBack)
+    public void Show(bool isShow, OnBack onBack = null)
     {
         Show(isShow, false, onBack);
     }
@@ -39,7 +39,7 @@ public class UIListTween : UITweenBehavior
 			    MTweens[i].ResetToForward(isShow);
         }
     }
-    public void Show(bool isShow, bool isReset, OnBack onBack)
+    public void Show(bool isShow, bool isReset, OnBack onBack = null)
     {
         if (MTweens != null)
         {

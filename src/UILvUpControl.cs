@@ -101,7 +101,7 @@ public class UILvUpControl : UIBase
     }
 
 
-    public void Close(OnBack onBack)
+    public void Close(OnBack onBack = null)
     {
         hasReset = true;
         // At level 40 and above both backgrounds auto-display. Below that, only lvSpriteBG does.

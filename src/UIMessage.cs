@@ -23,7 +23,7 @@ public class UIMessage : UIBase
     }
 
     //====== 默认标题的弹出错 
-    public void Load(string message, OnBack onBack, bool isShow)
+    public void Load(string message, OnBack onBack, bool isShow = true)
     {
         Load(title, message, onBack, null, isShow);
     }
@@ -138,7 +138,7 @@ public class UIMessage : UIBase
         labEnter.text = "确定";
     }
 
-    public void Init(bool Show)
+    public void Init(bool Show = true)
     {
         if (null != Panel)
         {

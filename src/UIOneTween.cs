@@ -44,7 +44,7 @@ public class UIOneTween : UITweenBehavior
             return mTweens;
         }
     }
-    public void Show(bool isShow, OnBack onBack)
+    public void Show(bool isShow, OnBack onBack = null)
     {
         Show(isShow,false,onBack);
     }
@@ -55,7 +55,7 @@ public class UIOneTween : UITweenBehavior
             MTweens.Stop();
         }
     }
-    public void Show(bool isShow,bool isReset, OnBack onBack)
+    public void Show(bool isShow,bool isReset, OnBack onBack = null)
     {
         if(MTweens != null)
         {
@@ -93,7 +93,7 @@ public class UIOneTween : UITweenBehavior
         UIOneTween tw = new UIOneTween(go);
         return tw;
     }
-    public static UIOneTween Show(GameObject go, bool isShow, OnBack onBack)
+    public static UIOneTween Show(GameObject go, bool isShow, OnBack onBack = null)
     {
         UIOneTween tw = Load(go);
         tw.Show(isShow, onBack);

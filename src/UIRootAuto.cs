@@ -23,7 +23,7 @@ public class UIRootAuto : UIRoot
 	/// </summary>
 	public void RunScale()
 	{
-		if (Global.platform == RuntimePlatform.OSXEditor)
+		if (Application.platform == RuntimePlatform.OSXEditor)
 		{
 			Config.ForceResetHeightScale();
 		}

@@ -38,7 +38,7 @@ public class UITips : MonoBehaviour
         this.SetUIShow(bshow, this.equipInfoUI, equip);
     }
 
-    public void SetCardInfoShow(bool bshow, object card)
+    public void SetCardInfoShow(bool bshow, object card = null)
     {
         this.SetUIShow(bshow, this.cardInfoUI, card);
     }

@@ -5,17 +5,12 @@
 public interface UITweenBehavior
 {
     /// <summary>
-    /// Plays forward to show or in reverse to hide, without a callback.
+    /// Plays forward to show or in reverse to hide; onBack may be left out.
     /// </summary>
-    void Show(bool isShow)
-    {
-        Show(isShow, null);
-    }
-
-    void Show(bool isShow, OnBack onBack);
+    void Show(bool isShow, OnBack onBack = null);
 
     /// <summary>
     /// With isReset the tween first jumps back to its start.
     /// </summary>
-    void Show(bool isShow, bool isReset, OnBack onBack);
+    void Show(bool isShow, bool isReset, OnBack onBack = null);
 }

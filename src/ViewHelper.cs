@@ -31,7 +31,7 @@ public class ViewHelper
 		});
 	}
 
-	public static void GridRePosition(List<HelpItemShowCog> items, UIGrid.Arrangement arrangement, int space, bool hideInactive)
+	public static void GridRePosition(List<HelpItemShowCog> items, UIGrid.Arrangement arrangement, int space, bool hideInactive = false)
 	{
 		float totalWidth = 0f;
 		float totalHeight = 0f;

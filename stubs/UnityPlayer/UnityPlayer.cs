@@ -1,0 +1,24 @@
+// Stand-in for the Unity player: points the client at a server, loads the first scene through the
+// engine stand-in and runs frames until the game quits (or for the number of frames given).
+// Usage: UnityPlayer [server address, default the GAME_SERVER_URL setting] [frames]
+using System;
+using UnityEngine;
+
+public static class UnityPlayer
+{
+    public static void Main(string[] args)
+    {
+        if (args.Length > 0)
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", args[0]);
+        }
+        int frames = args.Length > 1 ? int.Parse(args[1]) : int.MaxValue;
+        Engine.LoadScene("LoadMain");
+        for (int i = 0; i < frames && !Application.quitRequested; i++)
+        {
+            Engine.Frame();
+            // Frames follow the engine's clock, so timers and server answers keep their real pace.
+            System.Threading.Thread.Sleep((int)(Engine.FixedStep * 1000));
+        }
+    }
+}
