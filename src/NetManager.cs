@@ -52,9 +52,9 @@ public partial class NetManager
 
     /// <summary>
     /// 版本服务器地址：the first server the client asks (GetVersion); its answer names the user
-    /// centre. A setting the host may change.
+    /// centre. The setting Global.user_center_address (GAME_SERVER_URL).
     /// </summary>
-    public static string server_version = "http://127.0.0.1";
+    public static string server_version = Global.user_center_address;
 
     /// <summary>
     /// 用户中心地址（账号、服务器列表）：from the version answer; before that, the version server.

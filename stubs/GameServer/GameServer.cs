@@ -2,7 +2,8 @@
 // Listens on 127.0.0.1, reads the action from the last part of the path ("/game/arena!getInfo"
 // gives "arena!getInfo") and answers with the envelope NetManager.CallServer reads:
 //   {"state":"done","errCount":0,"errmsg":"","body":<data/arena.getInfo.json>}
-// An action with no file gets the error answer. "$SERVER" in a file becomes this listener's address.
+// An action with no file gets the error answer. "$SERVER" in a file becomes this listener's address,
+// "$HOST" its host and "$PORT" (quoted) its port as a number.
 // Stateless. Payment actions answer unpaid; only a caller holding the instance may set PaymentsPaid.
 using System;
 using System.IO;
@@ -74,7 +75,8 @@ public class GameServer
         {
             return Error("no answer for " + action);
         }
-        string body = File.ReadAllText(file).Replace("$SERVER", Address);
+        string port = Address.Substring(Address.LastIndexOf(':') + 1);
+        string body = File.ReadAllText(file).Replace("$SERVER", Address).Replace("\"$PORT\"", port).Replace("$HOST", "127.0.0.1");
         return "{\"state\":\"done\",\"errCount\":0,\"errmsg\":\"\",\"body\":" + body + "}";
     }
 

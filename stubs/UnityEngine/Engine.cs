@@ -126,7 +126,7 @@ namespace UnityEngine
             try
             {
                 sceneRoot = new GameObject(name);
-                if (t != null) FillPlaceholders(sceneRoot.AddComponent(t), 2);
+                if (t != null) FillPlaceholders(sceneRoot.AddComponent(t), 4);
                 else Debug.LogError("LoadLevel " + name + ": no controller class " + typeName);
             }
             finally { suspend--; }

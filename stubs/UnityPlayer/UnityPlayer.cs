@@ -13,7 +13,9 @@ public static class UnityPlayer
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", args[0]);
         }
         int frames = args.Length > 1 ? int.Parse(args[1]) : int.MaxValue;
-        Engine.LoadScene("LoadMain");
+        // The game's scripts, as the player loads Assembly-CSharp.
+        System.Reflection.Assembly.Load("Game");
+        Engine.LoadScene("Loading");
         for (int i = 0; i < frames && !Application.quitRequested; i++)
         {
             Engine.Frame();
