@@ -55,7 +55,8 @@ public class MonoMainScene : MonoBehaviour
             NowScene = ScenesAssetData.DetermineScenes();
         }
         Trace.Log(NowScene);
-        if (NowScene != ScenesID.Loading)
+        // LoadMain checks the version and loads the data itself before any login.
+        if (NowScene != ScenesID.Loading && NowScene != ScenesID.LoadMain)
         {
             Global global = Global.GetInstance();
             // A null versionURL means startup data was never loaded, as when the app opens
@@ -605,9 +606,10 @@ public class MonoMainScene : MonoBehaviour
         if (mainCallBack.Count > 0)
         {
             // Each callback is isolated: one that throws shows the fail alert and the rest still
-            // run. The whole list is then cleared.
-            mainCallBack.ForEach((netEvent) =>
+            // run, those a callback adds too. The whole list is then cleared.
+            for (int i = 0; i < mainCallBack.Count; i++)
             {
+                ICallEvent netEvent = mainCallBack[i];
                 try
                 {
                     netEvent.CallEvent();
@@ -617,7 +619,7 @@ public class MonoMainScene : MonoBehaviour
                     UIAlter.OpenFail();
                     Trace.LogError("ReMainCallErr:" + e.Message + "; Data:" + e.Data + ";Source: " + e.Source + ";Source:" + e.StackTrace + ";InnerException:" + e.InnerException);
                 }
-            });
+            }
             mainCallBack.Clear();
         }
     }

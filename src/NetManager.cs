@@ -714,13 +714,14 @@ public partial class NetManager
     }
 
     /// <summary>
-    /// 服务器公告：body is the list of ServerNoteItem data.
+    /// 服务器公告：body is the list of ServerNoteItem data. Asked on the login screen, before a
+    /// server is chosen, so it comes from the user centre.
     /// </summary>
     public static void GetServerNote(MonoBehaviour mono, callback fun)
     {
         NetSender send = new NetSender();
         NetManager.CallServer(mono,
-                   NetManager.server_user_game + "/note!getList", send, false, Global.GetInstance().useracc.sessionId,
+                   NetManager.server_user_center + "/note!getList", send, false, Global.GetInstance().useracc.sessionId,
                        fun);
     }
 

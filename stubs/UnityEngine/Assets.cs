@@ -159,8 +159,41 @@ namespace UnityEngine
         }
 
 
+        bool blank;
+
+        /// The build's assets are not in this repository: a bundle of the streaming assets that is missing
+        /// stands as a blank one. Its prefabs are blank placeholders; its art (textures, sounds, text) is missing.
+        internal static AssetBundle Blank() { return new AssetBundle { blank = true }; }
+
+        static GameObject assets;
+
+        /// An inactive holder outside the scene: prefabs under it don't run and survive scene loads.
+        static GameObject Assets()
+        {
+            if (assets == null) { assets = new GameObject("assets"); assets.SetActive(false); Engine.objects.Remove(assets); }
+            return assets;
+        }
+
+        static Object BlankAsset(string name, Type type)
+        {
+            Object o;
+            if (type == typeof(GameObject) || type == typeof(Object)) o = new GameObject(name) { blank = true };
+            else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) o = new GameObject(name) { blank = true }.GetComponent(type);
+            else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = ScriptableObject.CreateInstance(type);
+            else return null;
+            GameObject go = o as GameObject ?? (o as Component)?.gameObject;
+            if (go != null) go.transform.SetParent(Assets().transform, false);
+            o.name = name;
+            return o;
+        }
+
         public Object LoadAsset(string name, Type type)
         {
+            if (blank && name != null && !destroyed)
+            {
+                if (!loaded.TryGetValue(name, out Object b) || !type.IsInstanceOfType(b)) loaded[name] = b = BlankAsset(name, type);
+                return b;
+            }
             if (destroyed || name == null || !entries.ContainsKey(name)) return null;
             if (!loaded.TryGetValue(name, out Object o))
             {

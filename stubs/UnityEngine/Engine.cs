@@ -55,6 +55,17 @@ namespace UnityEngine
 
         /// One frame of the player loop: Start for new behaviours, FixedUpdate steps, Update, Invoke timers, coroutines,
         /// LateUpdate, OnGUI, end-of-frame coroutines, a requested scene load, then the queued Destroy calls.
+        /// A touch on the active object of that name that takes clicks: it gets "OnClick", as the UI camera sends it.
+        /// False when there is none.
+        public static bool Click(string name)
+        {
+            GameObject go = objects.Find(g => !g.destroyed && g.name == name && g.activeInHierarchy
+                && g.components.Exists(c => c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null));
+            if (go == null) return false;
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
         public static void Frame()
         {
             inFrame = true;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GameObject: components, activation, lookup by name.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -11,6 +12,8 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfField = true;
+        /// Stands for a prefab whose asset is missing: it carries whatever component is asked of it.
+        internal bool blank;
         readonly Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -77,7 +80,16 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
+            if (!blank || !typeof(Component).IsAssignableFrom(type)) return null;
+            // An abstract type is carried as its first concrete type by name.
+            if (type.IsAbstract) type = Array.Find(Array.FindAll(type.Assembly.GetTypes(), t => type.IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.Name).ToArray(), t => true);
+            if (type == null) return null;
+            Component added;
+            Engine.suspend++;
+            try { added = AddComponent(type); Engine.FillPlaceholders(added, 3); }
+            finally { Engine.suspend--; }
+            if (activeInHierarchy) Engine.WakeComponent(added);
+            return added;
         }
         public Component GetComponent(string type)
         {

@@ -99,6 +99,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name);
             go.activeSelfField = src.activeSelfField;
+            go.blank = src.blank;
             go.layer = src.layer;
             map[src] = go;
             Transform st = src.transform, gt = go.transform;

@@ -71,6 +71,7 @@ namespace UnityEngine
                 {
                     string path = Uri.UnescapeDataString(u.Substring(7));
                     if (File.Exists(path)) result = File.ReadAllBytes(path);
+                    else if (path.StartsWith(Application.streamingAssetsPath)) { result = new byte[0]; bundle = AssetBundle.Blank(); bundleRead = true; }
                     else err = "Couldn't open file " + path;
                     return;
                 }
