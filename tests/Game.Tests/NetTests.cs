@@ -31,6 +31,7 @@ public class NetTests : IDisposable
     public void Dispose()
     {
         server.Stop();
+        NetManager.SetDef();
         Engine.Reset();
         MonoMainScene.NowScene = ScenesID.Count;
         Global.GetInstance().user_game_address = string.Empty;
@@ -85,6 +86,21 @@ public class NetTests : IDisposable
         Assert.Contains("arena!getList20", receive.errmsg);
         Assert.False(ok);
         Assert.Equal(8, ArenaNetManager.arenaInfo.Ranking);
+    }
+
+    [Fact]
+    public void A_call_to_a_server_that_is_down_hands_the_heartbeat_a_timeout()
+    {
+        server.Stop();
+        NetReceive receive = null;
+
+        NetManager.GameHeart(scene, r => receive = r);
+        RunUntil(() => receive != null);
+
+        Assert.Equal(E_NetState.timeout, receive.state);
+        Assert.False(receive.isComplate);
+        Assert.True(NetManager.NetTimeOut);
+        Assert.Empty(NetManager.TimeOutUrl);
     }
 
     [Fact]

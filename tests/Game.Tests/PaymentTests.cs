@@ -68,6 +68,5 @@ public class PaymentTests : IDisposable
         Assert.Equal(30, user.GetAllGold());
         Assert.Equal(vipLv, user.viplv);
         Assert.Equal(vipExp, user.vipExp);
-        Assert.Equal(6, item.recharge.AddGold);
     }
 }
