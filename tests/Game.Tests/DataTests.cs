@@ -59,6 +59,34 @@ public class DataTests : IDisposable
     }
 
     [Fact]
+    public void Fed_exp_levels_a_card_by_the_table_and_stops_at_the_players_level()
+    {
+        Global global = LoadTables();
+        int playerLevel = global.user.lv;
+        global.user.lv = 5;
+        try
+        {
+            RoleCard card = new RoleCard(2001);
+
+            RoleCard exact = RoleCardHelper.GetNewLevelCard(card, 30 + 120);
+            RoleCard short1 = RoleCardHelper.GetNewLevelCard(card, 30 + 120 - 1);
+            RoleCard capped = RoleCardHelper.GetNewLevelCard(card, 100000);
+
+            Assert.Equal(3, exact.Level);
+            Assert.Equal(0, exact.Exp);
+            Assert.Equal(2, short1.Level);
+            Assert.Equal(119, short1.Exp);
+            Assert.Equal(5, capped.Level);
+            Assert.Equal(750 - 1, capped.Exp);
+            Assert.Equal(5, global.roleCardData.GetRoleCard(2001).BreakUpCount);
+        }
+        finally
+        {
+            global.user.lv = playerLevel;
+        }
+    }
+
+    [Fact]
     public void JsonListBase_reads_a_server_list_into_data_classes()
     {
         string answer = "[{\"id\":3,\"money\":6,\"gold\":60,\"addGold\":6,\"payFirst\":1},"
