@@ -6,7 +6,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Server calls through NetManager.CallServer against the in-process stand-in server; answers reach their handlers in the scene's Update.</summary>
+/// <summary>Server calls through NetManager.CallServer against the in-process stand-in server (which answers payment
+/// actions unpaid); answers reach their handlers in the scene's Update.</summary>
 public class NetTests : IDisposable
 {
     readonly string data = Directory.CreateTempSubdirectory("game-server-").FullName;
@@ -122,5 +123,39 @@ public class NetTests : IDisposable
         Assert.Equal(8, cards.FindCard(2).Level);
         Assert.Equal(2002, cards.FindCard(2).StaticID);
         Assert.Null(cards.FindCard(3));
+    }
+
+    /// <summary>A component on an object built as a prefab would be: its fields filled before it wakes.</summary>
+    static T Build<T>(Action<T> set) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        set(c);
+        Engine.FillPlaceholders(c, 3);
+        go.SetActive(true);
+        return c;
+    }
+
+    [Fact]
+    public void An_unpaid_purchase_shows_the_failure_and_credits_nothing()
+    {
+        UIAlter alter = Build<UIAlter>(a => a.LoadFailMessage = "load failed");
+        AddGoldUI shop = Build<AddGoldUI>(s => { });
+        AddGoldItemCog item = Build<AddGoldItemCog>(i => i.mainUI = shop);
+        item.SetInfo(new Recharge { ID = 3, Money = 6, Gold = 60, AddGold = 6 });
+        User user = Global.GetInstance().user;
+        user.gold = 10;
+        user.vgold = 20;
+        int vipLv = user.viplv, vipExp = user.vipExp;
+
+        UIEventListener.Get(item.buyClick).OnClick();
+        UIEventListener.Get(shop.uiBuyMessage.btnEnter).OnClick();
+        bool shown = Engine.RunUntil(() => { Thread.Sleep(5); return alter.LabMessage.text == "load failed"; }, 1000);
+
+        Assert.True(shown, "no failure shown");
+        Assert.Equal(30, user.GetAllGold());
+        Assert.Equal(vipLv, user.viplv);
+        Assert.Equal(vipExp, user.vipExp);
     }
 }
