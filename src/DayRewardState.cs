@@ -3,7 +3,6 @@
 /// </summary>
 public enum DayRewardState
 {
-    None = 0,
     CanGet = 1,
     Rewarded = 2
 }

@@ -3,10 +3,4 @@
 /// </summary>
 public enum E_Equip_Type
 {
-    Weapon = 1,
-    Helmet = 2,
-    Armor = 3,
-    Bracelet = 4,
-    Necklace = 5,
-    Ring = 6
 }

@@ -3,7 +3,6 @@
 /// </summary>
 public enum E_Share_State
 {
-    None = 0,
     Shared = 1,
     Geted = 2
 }

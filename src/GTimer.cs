@@ -51,19 +51,6 @@ public class GTimer
     }
 
     /// <summary>
-    /// Starts a timer that fires repeatCount times (0: until stopped).
-    /// </summary>
-    public static GTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer)
-    {
-        return AddTimer(mono, delay, repeatCount, onTimer, null, true);
-    }
-
-    public static GTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer, bool autoStart)
-    {
-        return AddTimer(mono, delay, repeatCount, onTimer, null, autoStart);
-    }
-
-    /// <summary>
     /// Starts a timer that fires repeatCount times, then calls onComplete.
     /// </summary>
     public static GTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer, Signal.listen onComplete)

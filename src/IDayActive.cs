@@ -9,5 +9,4 @@ public interface IDayActive
     string GetProcess();
     string GetReward();
     DayActiveState GetState();
-    int GetPriority();
 }

@@ -1,11 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// An item laid out by size in a list: its height, width and object.
+/// An item laid out by size in a list.
 /// </summary>
 public interface IGridItem
 {
-    int height();
-    int width();
-    GameObject go();
 }

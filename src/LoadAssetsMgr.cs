@@ -211,14 +211,14 @@ public class LoadAssetsMgr : AssetsManage
             {
                 if (AssetBundleData.IsTableText(www.bytes))
                 {
-                    data = new AssetBundleData(path, www.bytes);
+                    data = new AssetBundleData(www.bytes);
                 }
                 else
                 {
                     AssetBundle bundle = www.assetBundle;
                     if (bundle != null)
                     {
-                        data = new AssetBundleData(path, bundle);
+                        data = new AssetBundleData(bundle);
                     }
                 }
             }
@@ -241,7 +241,7 @@ public class LoadAssetsMgr : AssetsManage
             // A package that could not be read is kept as an empty one: lookups in it find
             // nothing, and it is read again after DelAllAssetBundlg.
             Trace.LogError("资源包加载失败:" + path + " " + www.error);
-            data = new AssetBundleData(path, (AssetBundle)null);
+            data = new AssetBundleData((AssetBundle)null);
             m_Events.onLoadErr.dispatch(path);
         }
         _bundles[path] = data;

@@ -29,11 +29,6 @@ public class NetReceive
     public int errCount;
 
     /// <summary>
-    /// 应答原文
-    /// </summary>
-    public string text;
-
-    /// <summary>
     /// 数据更新：the envelope's "update" object, one entry per key, applied to Global's data by
     /// NetManager before the handler runs.
     /// </summary>
@@ -57,7 +52,6 @@ public class NetReceive
     /// </summary>
     public NetReceive(string text)
     {
-        this.text = text;
         state = E_NetState.error;
         Dictionary<string, object> envelope = null;
         try

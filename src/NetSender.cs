@@ -21,23 +21,10 @@ public class NetSender
     }
 
     /// <summary>
-    /// 参数个数
-    /// </summary>
-    public int Count
-    {
-        get { return messages.Count; }
-    }
-
-    /// <summary>
     /// The request body: a JSON object of every added key, e.g. {"id":3,"count":1}.
     /// </summary>
     public string ToJson()
     {
         return Json.Serialize(messages);
-    }
-
-    public override string ToString()
-    {
-        return ToJson();
     }
 }

@@ -32,19 +32,14 @@ public class OTimer : GTimer
         return Init(new OTimer(mono, delay, repeat ? 0 : 1), onTimer, null, true);
     }
 
-    public static new OTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer)
+    public static OTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer)
     {
         return AddTimer(mono, delay, repeatCount, onTimer, null, true);
     }
 
-    public static new OTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer, bool autoStart)
+    public static OTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer, bool autoStart)
     {
         return AddTimer(mono, delay, repeatCount, onTimer, null, autoStart);
-    }
-
-    public static new OTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer, Signal.listen onComplete)
-    {
-        return AddTimer(mono, delay, repeatCount, onTimer, onComplete, true);
     }
 
     public static new OTimer AddTimer(MonoBehaviour mono, int delay, int repeatCount, Signal.listen onTimer, Signal.listen onComplete, bool autoStart)

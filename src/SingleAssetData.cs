@@ -8,21 +8,15 @@ public class SingleAssetData
 {
     public string name;
 
-    public AssetType type;
-
-    public string path;
-
     public AssetBundle assetBundle;
 
     private Object _asset;
 
     private int _useCount;
 
-    public SingleAssetData(string name, AssetType type, string path, AssetBundle bundle)
+    public SingleAssetData(string name, AssetBundle bundle)
     {
         this.name = name;
-        this.type = type;
-        this.path = path;
         this.assetBundle = bundle;
     }
 
@@ -42,11 +36,6 @@ public class SingleAssetData
             }
         }
         return data;
-    }
-
-    public int useCount
-    {
-        get { return _useCount; }
     }
 
     /// <summary>

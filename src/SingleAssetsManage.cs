@@ -57,7 +57,7 @@ public class SingleAssetsManage : AssetsManage
             waiting.Add(onBack);
         }
         _loading[path] = waiting;
-        mono.StartCoroutine(LoadAsset(name, type, path));
+        mono.StartCoroutine(LoadAsset(name, path));
     }
 
     /// <summary>
@@ -123,7 +123,7 @@ public class SingleAssetsManage : AssetsManage
         }
     }
 
-    private static IEnumerator LoadAsset(string name, AssetType type, string path)
+    private static IEnumerator LoadAsset(string name, string path)
     {
         WWW www = new WWW(LoadAssetsMgr.GetLoadUrl(path, NewLoadAssetData));
         yield return www;
@@ -131,7 +131,7 @@ public class SingleAssetsManage : AssetsManage
         AssetBundle bundle = string.IsNullOrEmpty(www.error) ? www.assetBundle : null;
         if (bundle != null)
         {
-            data = new SingleAssetData(name, type, path, bundle);
+            data = new SingleAssetData(name, bundle);
         }
         else
         {

@@ -3,7 +3,6 @@
 /// </summary>
 public enum UIBGType
 {
-    Static = 0,
     Dynamic = 1,
     New = 2
 }

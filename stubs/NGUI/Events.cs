@@ -13,7 +13,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void BoolDelegate(GameObject go, bool state);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
-    public object parameter;
     public VoidDelegate onClick;
     public BoolDelegate onPress;
     public VectorDelegate onDrag;
@@ -80,12 +79,6 @@ public class UIImageButton : MonoBehaviour
     public bool isEnabled
     {
         get { Collider col = GetComponent<Collider>(); return col == null || col.enabled; }
-        set
-        {
-            Collider col = GetComponent<Collider>();
-            if (col != null) col.enabled = value;
-            UpdateImage();
-        }
     }
 
     void OnEnable() { UpdateImage(); }
@@ -171,7 +164,7 @@ public class UIToggle : MonoBehaviour
 /// <summary>A text field: keeps its value, shows it on its label and raises onChange and onSubmit.</summary>
 public class UIInput : MonoBehaviour
 {
-    public enum InputType { Standard, AutoCorrect, Password }
+    public enum InputType { Standard, Password = 2 }
 
     public static UIInput current;
 
@@ -212,21 +205,12 @@ public class UIInput : MonoBehaviour
         EventDelegate.Execute(onChange);
         current = before;
     }
-
-    /// <summary>Raises onSubmit (the player confirmed the text).</summary>
-    public void Submit()
-    {
-        UIInput before = current;
-        current = this;
-        EventDelegate.Execute(onSubmit);
-        current = before;
-    }
 }
 
 /// <summary>A value from 0 to 1 shown by a foreground widget; changes raise onChange with current set.</summary>
 public class UIProgressBar : MonoBehaviour
 {
-    public enum FillDirection { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+    public enum FillDirection { LeftToRight, RightToLeft }
 
     /// <summary>The bar whose value is changing, while its onChange handlers run.</summary>
     public static UIProgressBar current;
@@ -296,8 +280,6 @@ public class UIDragDropContainer : MonoBehaviour
 /// </summary>
 public class UIDragDropItem : MonoBehaviour
 {
-    public bool cloneOnDrag = false;
-
     protected Transform mTrans;
     protected Transform mParent;
     protected Collider mCollider;

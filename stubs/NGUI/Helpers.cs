@@ -11,7 +11,6 @@ public class EventDelegate
     Callback mCallback;
     public bool oneShot;
 
-    public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
 
     public bool Execute()
@@ -103,11 +102,7 @@ public static class NGUITools
     {
         if (go == null) return null;
         BoxCollider box = go.GetComponent<BoxCollider>();
-        if (box == null)
-        {
-            box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-        }
+        if (box == null) box = go.AddComponent<BoxCollider>();
         UpdateWidgetCollider(box);
         return box;
     }

@@ -111,7 +111,7 @@ public class UIGrid : MonoBehaviour
 public class UITable : MonoBehaviour
 {
     public delegate void OnReposition();
-    public enum Direction { Down, Up }
+    public enum Direction { Down }
 
     /// <summary>Cells per row; 0 puts every child on one row.</summary>
     public int columns = 0;
@@ -246,7 +246,7 @@ public class SpringPanel : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
     public delegate void OnDragNotification();
-    public enum Movement { Horizontal, Vertical, Unrestricted }
+    public enum Movement { Horizontal, Vertical }
 
     public Movement movement = Movement.Horizontal;
     public bool restrictWithinPanel = true;

@@ -3,11 +3,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A group of widgets with a shared alpha and depth and an optional clip region.</summary>
+/// <summary>A group of widgets with a shared alpha and an optional clip region.</summary>
 public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
-    [SerializeField] int mDepth = 0;
     [SerializeField] Vector4 mClipRange = Vector4.zero;
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
 
@@ -15,12 +14,6 @@ public class UIPanel : UIRect
     {
         get { return mAlpha; }
         set { mAlpha = Mathf.Clamp01(value); }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 
     /// <summary>Clip rectangle before scrolling: centre x, centre y, width, height.</summary>

@@ -235,8 +235,6 @@ public class TweenAlpha : UITweener
         set { if (cachedRect != null) cachedRect.alpha = value; }
     }
 
-    public float alpha { get { return value; } set { this.value = value; } }
-
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
@@ -524,7 +522,6 @@ public class UISpriteAnimation : MonoBehaviour
         mSpriteNames.Sort(string.CompareOrdinal);
     }
 
-    public void Play() { mActive = true; }
     public void Pause() { mActive = false; }
 
     /// <summary>Shows the first frame and plays from there.</summary>

@@ -13,7 +13,6 @@ public abstract class UIRect : MonoBehaviour
         public Transform target;
         public float relative = 0f;
         public int absolute = 0;
-        public AnchorPoint() { }
         public AnchorPoint(float relative) { this.relative = relative; }
     }
 
@@ -24,14 +23,13 @@ public abstract class UIRect : MonoBehaviour
 
     public abstract float alpha { get; set; }
     public Transform cachedTransform { get { return transform; } }
-    public GameObject cachedGameObject { get { return gameObject; } }
     public bool isAnchored { get { return leftAnchor.target || rightAnchor.target || bottomAnchor.target || topAnchor.target; } }
 }
 
 /// <summary>A rectangle of width x height around its pivot, with colour, alpha and depth.</summary>
 public class UIWidget : UIRect
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, Bottom = 7, BottomRight }
 
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
@@ -161,7 +159,7 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Overflow { ShrinkContent, ResizeFreely = 2, ResizeHeight }
 
     [SerializeField] string mText = "";
     [SerializeField] int mFontSize = 16;
@@ -200,22 +198,9 @@ public class UILabel : UIWidget
         set { if (mBlankWidth != value) { mBlankWidth = value; ProcessText(); } }
     }
 
-    public int fontSize
-    {
-        get { return mFontSize; }
-        set { value = Mathf.Clamp(value, 0, 256); if (mFontSize != value) { mFontSize = value; ProcessText(); } }
-    }
-
-    public Overflow overflowMethod
-    {
-        get { return mOverflow; }
-        set { if (mOverflow != value) { mOverflow = value; ProcessText(); } }
-    }
-
     public int spacingX
     {
         get { return mSpacingX; }
-        set { if (mSpacingX != value) { mSpacingX = value; ProcessText(); } }
     }
 
     public int spacingY
@@ -266,7 +251,7 @@ public class UILabel : UIWidget
 /// <summary>A widget drawing one sprite of an atlas.</summary>
 public class UISprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+    public enum Type { Simple, Filled = 3 }
 
     UIAtlas mAtlas;
     [SerializeField] string mSpriteName;
@@ -288,7 +273,6 @@ public class UISprite : UIWidget
     public Type type
     {
         get { return mType; }
-        set { mType = value; }
     }
 
     public float fillAmount
@@ -296,8 +280,6 @@ public class UISprite : UIWidget
         get { return mFillAmount; }
         set { value = Mathf.Clamp01(value); if (mFillAmount != value) { mFillAmount = value; MarkAsChanged(); } }
     }
-
-    public Material material { get { return mAtlas != null ? mAtlas.spriteMaterial : null; } }
 
     /// <summary>The atlas entry named by spriteName, or null.</summary>
     public UISpriteData GetAtlasSprite()
@@ -336,12 +318,6 @@ public class UITexture : UIWidget
         set { if (mMat != value) { mMat = value; MarkAsChanged(); } }
     }
 
-    public Rect uvRect
-    {
-        get { return mRect; }
-        set { mRect = value; MarkAsChanged(); }
-    }
-
     /// <summary>Takes the texture's size in pixels.</summary>
     public override void MakePixelPerfect()
     {
@@ -360,10 +336,6 @@ public class UISpriteData
     public int y = 0;
     public int width = 0;
     public int height = 0;
-    public int borderLeft = 0;
-    public int borderRight = 0;
-    public int borderTop = 0;
-    public int borderBottom = 0;
     public int paddingLeft = 0;
     public int paddingRight = 0;
     public int paddingTop = 0;
@@ -396,7 +368,6 @@ public class UIAtlas : MonoBehaviour
     public List<UISpriteData> spriteList
     {
         get { return mSprites; }
-        set { mSprites = value; }
     }
 
     public UISpriteData GetSprite(string name)

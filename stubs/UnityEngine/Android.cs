@@ -17,9 +17,6 @@ namespace UnityEngine
         }
         public void Call(string methodName, params object[] args) { Nothing<object>(methodName); }
         public T Call<T>(string methodName, params object[] args) { return Nothing<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) { Nothing<object>(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Nothing<T>(methodName); }
-        public T Get<T>(string fieldName) { return Nothing<T>(fieldName); }
         public T GetStatic<T>(string fieldName) { return Nothing<T>(fieldName); }
         public void Dispose() { }
     }

@@ -7,14 +7,14 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, WP8Player = 20, WP = 22 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, WP8Player = 20 }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        internal static LogCallback logHandlers, threadedLogHandlers;
+        internal static LogCallback threadedLogHandlers;
         internal static string loadedLevelNameField = "";
         static string persistentPath;
 
@@ -59,7 +59,6 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Engine.RequestLoad(name, null); }
         public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Engine.RequestLoad(name, op); return op; }
 
-        public static void RegisterLogCallback(LogCallback handler) { logHandlers = handler; }
         public static void RegisterLogCallbackThreaded(LogCallback handler) { threadedLogHandlers = handler; }
 
         /// Opening a URL is the desktop shell's job; the player records it in the log.
@@ -116,25 +115,22 @@ namespace UnityEngine
                 else Console.Error.WriteLine(type + ": " + text + (type == LogType.Exception ? Environment.NewLine + stack : ""));
             }
             Application.threadedLogHandlers?.Invoke(text, stack, type);
-            Application.logHandlers?.Invoke(text, stack, type);
         }
     }
 
     public static class Screen
     {
-        /// The window size; starts at the game's design size (portrait 640x1136), changed by SetResolution.
-        public static int width { get; private set; } = 640;
-        public static int height { get; private set; } = 1136;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
+        /// The window size: the game's design size (portrait 640x1136).
+        public static int width { get; } = 640;
+        public static int height { get; } = 1136;
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
-    /// Keys as the start program and tests feed them: Press(key) makes GetKeyDown(key) true during the next frame.
+    /// Keys: nothing feeds key presses to this player, so no key is ever down.
     public static class Input
     {
         static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
-        public static void Press(KeyCode key) { downFrame[key] = Time.frameCount + 1; }
         public static bool GetKeyDown(KeyCode key) { return downFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
     }
 
@@ -212,7 +208,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
@@ -222,7 +217,6 @@ namespace UnityEngine
     /// The Resources folder of the player: files under dataPath/Resources (no assets ship with the repository).
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             string dir = Path.Combine(Application.dataPath, "Resources");
@@ -233,7 +227,7 @@ namespace UnityEngine
                 foreach (string f in Directory.GetFiles(Path.GetDirectoryName(baseName), Path.GetFileName(baseName) + ".*")) { file = f; break; }
             if (file == null) return null;
             byte[] bytes = File.ReadAllBytes(file);
-            if (type == typeof(TextAsset) || type == typeof(Object) && !IsImage(bytes)) return new TextAsset(bytes) { name = Path.GetFileNameWithoutExtension(file) };
+            if (type == typeof(TextAsset) || type == typeof(Object) && !IsImage(bytes)) return new TextAsset { name = Path.GetFileNameWithoutExtension(file) };
             if (typeof(Texture).IsAssignableFrom(type) || type == typeof(Object))
             {
                 Texture2D t = new Texture2D(2, 2);
@@ -247,7 +241,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { GC.Collect(); return new AsyncOperation { doneField = true }; }
     }
 
-    public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
     public static class Handheld
     {
@@ -257,7 +251,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState normal { get; } = new GUIStyleState();
     }
     public class GUIStyleState { public Color textColor { get; set; } = Color.black; }
 

@@ -4,19 +4,18 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Text;
 using StbImageSharp;
 using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureFormat { RGBA32 = 4 }
+    public enum FilterMode { Bilinear = 1, Trilinear = 2 }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public virtual int width { get; }
+        public virtual int height { get; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
@@ -25,16 +24,15 @@ namespace UnityEngine
     {
         Color32[] px;
         int w, h;
-        public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            w = Math.Max(width, 0); h = Math.Max(height, 0); this.format = format;
+            w = Math.Max(width, 0); h = Math.Max(height, 0);
             px = new Color32[w * h];
         }
-        public override int width { get { return w; } set { } }
-        public override int height { get { return h; } set { } }
+        public override int width { get { return w; } }
+        public override int height { get { return h; } }
 
         Color GetPixel(int x, int y)
         {
@@ -72,7 +70,7 @@ namespace UnityEngine
             ImageResult image;
             try { image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
             catch (Exception) { return false; }
-            w = image.Width; h = image.Height; px = new Color32[w * h]; format = TextureFormat.ARGB32;
+            w = image.Width; h = image.Height; px = new Color32[w * h];
             for (int y = 0; y < h; y++)
                 for (int x = 0; x < w; x++)
                 {
@@ -105,20 +103,11 @@ namespace UnityEngine
     {
         public Material(Material source) { mainTexture = source.mainTexture; name = source.name; }
         public Texture mainTexture { get; set; }
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; else textures[propertyName] = texture; }
+        public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; }
     }
 
     public class Font : Object { }
-    public class TextAsset : Object
-    {
-        readonly byte[] data;
-        public TextAsset() { data = new byte[0]; }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-        internal TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
-        public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
-    }
+    public class TextAsset : Object { }
 
     public class ScriptableObject : Object
     {
@@ -202,7 +191,7 @@ namespace UnityEngine
                     Texture2D t = new Texture2D(2, 2);
                     o = t.LoadImage(entries[name]) ? t : null;
                 }
-                else o = new TextAsset(entries[name]);
+                else o = new TextAsset();
                 if (o != null) { o.name = name; loaded[name] = o; }
             }
             return o != null && type.IsInstanceOfType(o) ? o : null;

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class Collider2D : Behaviour { }
@@ -20,31 +19,12 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 1f;
-        public bool orthographic { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
-        public float fieldOfView { get; set; } = 60f;
-
-        /// World point to viewport (0..1 across the view, z = distance in front of the camera).
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            float hh = orthographic ? orthographicSize : l.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            if (hh == 0) return new Vector3(0.5f, 0.5f, l.z);
-            return new Vector3((l.x / (hh * aspect) + 1f) * 0.5f, (l.y / hh + 1f) * 0.5f, l.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            float hh = orthographic ? orthographicSize : v.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            Vector3 l = new Vector3((v.x * 2f - 1f) * hh * aspect, (v.y * 2f - 1f) * hh, v.z);
-            return transform.position + transform.rotation * l;
-        }
     }
 
     public class AudioClip : Object
     {
-        public float length { get; set; }
+        public float length { get; }
     }
 
     public class AudioSource : Behaviour
@@ -67,14 +47,13 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
+        public float length { get; }
+        public WrapMode wrapMode { get; }
     }
 
     public class AnimationState
     {
         public AnimationClip clip { get; internal set; }
-        public string name { get; internal set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public bool enabled { get; set; }
@@ -87,13 +66,13 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         readonly List<AnimationState> queue = new List<AnimationState>();
-        public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
+        public AnimationClip clip { get; }
+        public WrapMode wrapMode { get; }
         public AnimationState this[string name] { get { states.TryGetValue(name, out AnimationState s); return s; } }
 
         public void AddClip(AnimationClip c, string newName)
         {
-            states[newName] = new AnimationState { clip = c, name = newName, wrapMode = c.wrapMode };
+            states[newName] = new AnimationState { clip = c, wrapMode = c.wrapMode };
         }
 
         AnimationState Find(string n)

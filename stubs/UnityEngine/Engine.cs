@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: the live objects, the frame (Start/Update/coroutines/Invoke/LateUpdate/Destroy),
+// Stand-in for the Unity player loop: the live objects, the frame (Start/Update/coroutines/LateUpdate/Destroy),
 // scene loading and the placeholders that stand for the scene and prefab assets.
 using System;
 using System.Collections;
@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         internal static int suspend;
         static bool inFrame;
@@ -26,7 +25,7 @@ namespace UnityEngine
 
         /// Seconds one frame lasts; 0 or less makes frames last the real time between calls.
         /// With a fixed step each frame first waits for the WWW requests in flight, so a run does not depend on network speed.
-        public static float FixedStep { get; set; } = 1f / 30f;
+        public static float FixedStep { get; } = 1f / 30f;
 
         /// The objects with no parent, in creation order.
         public static GameObject[] Roots { get { return objects.FindAll(g => !g.destroyed && g.transform.parentField == null).ToArray(); } }
@@ -34,11 +33,11 @@ namespace UnityEngine
         /// Loads scene <paramref name="name"/> now (as Application.LoadLevel does outside a frame).
         public static void LoadScene(string name) { DoLoad(name); }
 
-        /// Destroys every object (DontDestroyOnLoad ones too) and drops coroutines, timers and queued work: a fresh player.
+        /// Destroys every object (DontDestroyOnLoad ones too) and drops coroutines and queued work: a fresh player.
         public static void Reset()
         {
             foreach (GameObject root in Roots) DestroyNow(root);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
             pendingLevel = null; pendingOp = null;
             Application.loadedLevelNameField = "";
             Application.quitRequested = false;
@@ -53,7 +52,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// One frame of the player loop: Start for new behaviours, FixedUpdate steps, Update, Invoke timers, coroutines,
+        /// One frame of the player loop: Start for new behaviours, FixedUpdate steps, Update, coroutines,
         /// LateUpdate, OnGUI, end-of-frame coroutines, a requested scene load, then the queued Destroy calls.
         /// A touch on the active object of that name that takes clicks: it gets "OnClick", as the UI camera sends it.
         /// False when there is none.
@@ -89,7 +88,6 @@ namespace UnityEngine
                 }
                 foreach (Behaviour b in snap)
                     if (!b.destroyed && b.started && b.isActiveAndEnabled) Send(b, "Update");
-                RunInvokes();
                 foreach (Coroutine c in coroutines.ToArray())
                     if (!c.done && !(c.wait is WaitForEndOfFrame) && Ready(c)) Step(c);
                 foreach (Behaviour b in snap)
@@ -258,7 +256,6 @@ namespace UnityEngine
             if (c is MonoBehaviour m)
             {
                 StopCoroutines(m, x => true);
-                invokes.RemoveAll(i => i.owner == (object)m);
             }
         }
 
@@ -302,16 +299,16 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(c, args);
-                if (r is IEnumerator e && c is MonoBehaviour mb && !mb.destroyed) StartCoroutine(mb, e, m.Name);
+                if (r is IEnumerator e && c is MonoBehaviour mb && !mb.destroyed) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (ArgumentException e) { Debug.LogException(e); }
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine c = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(c);
             Step(c);
             return c;
@@ -348,27 +345,7 @@ namespace UnityEngine
             c.waitFrame = Time.frameCount;
             c.wait = y;
             if (y is WaitForSeconds ws) c.waitUntil = Time.time + ws.seconds;
-            else if (y is IEnumerator inner) c.wait = StartCoroutine(c.owner, inner, null);
-        }
-
-        // ---- Invoke ----
-        internal sealed class InvokeTimer { public MonoBehaviour owner; public string method; public float due; public float repeat; }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            if (FindMethod(owner.GetType(), method, 0) == null) { Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called."); return; }
-            invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeTimer i in invokes.ToArray())
-            {
-                if (i.due > Time.time || !invokes.Contains(i)) continue;
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.due = Math.Max(i.due + i.repeat, Time.time); else invokes.Remove(i);
-                Send(i.owner, i.method);
-            }
+            else if (y is IEnumerator inner) c.wait = StartCoroutine(c.owner, inner);
         }
 
         // ---- placeholders ----

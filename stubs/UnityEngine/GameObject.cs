@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool blank;
         readonly Transform tr;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -24,10 +23,6 @@ namespace UnityEngine
             tr.gameObject = this;
             components.Add(tr);
             Engine.objects.Add(this);
-        }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return tr; } }
@@ -44,7 +39,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -91,46 +85,10 @@ namespace UnityEngine
             if (activeInHierarchy) Engine.WakeComponent(added);
             return added;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && TypeNamed(c.GetType(), type)) return c;
-            return null;
-        }
-        static bool TypeNamed(Type t, string n)
-        {
-            for (; t != null; t = t.BaseType) if (t.Name == n || t.FullName == n) return true;
-            return false;
-        }
         public T[] GetComponents<T>() { return Comps<T>(false, false, true).ToArray(); }
-        public Component[] GetComponents(Type type) { return Comps<Component>(false, false, true, type).ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Comps<T>(false, false, true)); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = Comps<T>(true, includeInactive, false); return l.Count > 0 ? l[0] : default(T); }
-        public Component GetComponentInChildren(Type type) { List<Component> l = Comps<Component>(true, false, false, type); return l.Count > 0 ? l[0] : null; }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Comps<T>(true, includeInactive, true).ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(Comps<T>(true, includeInactive, true)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Comps<Component>(true, includeInactive, true, type).ToArray(); }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parentField)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> res = new List<T>();
-            for (Transform t = tr; t != null; t = t.parentField)
-                if (includeInactive || t.gameObject.activeInHierarchy) res.AddRange(t.gameObject.Comps<T>(false, true, true));
-            return res.ToArray();
-        }
 
         internal List<T> Comps<T>(bool children, bool includeInactive, bool all, Type type = null)
         {
@@ -153,8 +111,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
