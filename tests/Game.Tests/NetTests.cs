@@ -158,4 +158,127 @@ public class NetTests : IDisposable
         Assert.Equal(vipLv, user.viplv);
         Assert.Equal(vipExp, user.vipExp);
     }
+
+    static void LoadTables()
+    {
+        bool? tables = null;
+        InitHelper.LoadGameData(r => tables = r);
+        RunUntil(() => tables != null);
+        Assert.True(tables);
+    }
+
+    [Fact]
+    public void GetGuildMemberList_sorts_fans_by_job_then_online_then_last_login_and_keeps_the_star()
+    {
+        File.WriteAllText(Path.Combine(data, "guild.getMemberList.json"), "[" + Fan(1, 1, false, "2026-01-01 10:00:00", 30) + ","
+            + Fan(2, 4, false, "2025-01-01", 1) + "," + Fan(3, 1, true, "2024-01-01", 5) + "," + Fan(4, 1, false, "2026-03-01", 1) + "]");
+        LoadTables();
+        GuildDataManager.fansList = new System.Collections.Generic.List<GuildMember>();
+        bool? ok = null;
+
+        GuildDataManager.GetGuildMemberList(scene, false, r => ok = r);
+        RunUntil(() => ok != null);
+
+        Assert.True(ok);
+        Assert.Equal(new[] { 2, 3, 4, 1 }, GuildDataManager.fansList.ConvertAll(m => m.playerid));
+        Assert.Equal(GuildJobType.Star, GuildDataManager.StarMember.guildJob);
+        Assert.Equal(2, GuildDataManager.StarMember.playerid);
+        Assert.Equal(30, GuildDataManager.GetFansByID(1).maincard.Level);
+    }
+
+    static string Fan(int id, int role, bool online, string login, int lv)
+    {
+        return "{\"role\":" + role + ",\"playerId\":" + id + ",\"name\":\"f" + id + "\",\"icon\":\"1\",\"level\":" + lv
+            + ",\"vipLevel\":0,\"classId\":1,\"staticId\":1001,\"onLine\":" + (online ? "true" : "false")
+            + ",\"acceptFlowerNum\":0,\"starRanking\":0,\"bettleRanking\":0,\"signature\":\"\",\"fightForce\":0,"
+            + "\"mainHeroForce\":0,\"guildExp\":0,\"lastLoginTime\":\"" + login + "\"}";
+    }
+
+    [Fact]
+    public void LoadUserFriend_reads_the_friends_and_spells_out_their_team_bonuses()
+    {
+        File.WriteAllText(Path.Combine(data, "friend.getList.json"), "{\"friends\":["
+            + "{\"friendId\":5,\"name\":\"a\",\"icon\":\"1\",\"level\":12,\"vipLevel\":1,\"intimacy\":40,\"onLine\":true,"
+            + "\"staticId\":1001,\"addEffect\":\"att:50;crit:10:1\",\"helpCount\":2},"
+            + "{\"friendId\":6,\"name\":\"b\",\"icon\":\"1\",\"level\":3,\"vipLevel\":0,\"intimacy\":0,\"onLine\":false,"
+            + "\"staticId\":1001,\"addEffect\":\"\",\"helpCount\":0}]}");
+        LoadTables();
+        UserFriend friends = Global.GetInstance().userfriend;
+        bool? ok = null;
+
+        friends.LoadUserFriend(scene, r => ok = r);
+        RunUntil(() => ok != null);
+
+        Assert.True(ok);
+        Assert.Equal(2, friends.friendlist.Count);
+        Assert.Equal("攻击 + 50\n暴击 + 10%", friends.GetFriend(5).AddProperty);
+        Assert.Equal(12, friends.GetFriend(5).maincard.Level);
+        Assert.Equal(string.Empty, friends.GetFriend(6).AddProperty);
+        Assert.Null(friends.GetFriend(7));
+    }
+
+    [Fact]
+    public void LoadUserTask_splits_the_tasks_by_state_and_finds_the_main_task()
+    {
+        File.WriteAllText(Path.Combine(data, "task.getAllDo.json"),
+            "[{\"taskId\":9,\"taskState\":0,\"taskType\":1,\"staticId\":4,\"taskNum\":\"0\"},"
+            + "{\"taskId\":7,\"taskState\":2,\"taskType\":1,\"staticId\":2,\"taskNum\":\"0,5\"},"
+            + "{\"taskId\":8,\"taskState\":3,\"taskType\":1,\"staticId\":3,\"taskNum\":\"1\"}]");
+        LoadTables();
+        UserTask tasks = Global.GetInstance().usertask;
+        bool? ok = null;
+
+        tasks.LoadUserTask(scene, r => ok = r);
+        RunUntil(() => ok != null);
+
+        Assert.True(ok);
+        Assert.True(tasks.loadok);
+        Assert.Equal(3, tasks.Count);
+        Assert.Empty(tasks.CanGetTask);
+        Assert.Equal(7, Assert.Single(tasks.NowTask).ID);
+        Assert.Equal(8, Assert.Single(tasks.CanFinishTask).ID);
+        Assert.Equal(9, tasks.GetMainTask().ID);
+        Assert.Equal("0/1", tasks.NowTask[0].ToRateString());
+    }
+
+    [Fact]
+    public void LoadUserCopy_reads_the_progress_and_selects_the_current_chapter_copy_and_level()
+    {
+        File.WriteAllText(Path.Combine(data, "copy.getProcess.json"), "{\"process\":{\"currAreaId\":1,\"currPowerId\":11,"
+            + "\"currPowerPointId\":1102,\"clearCount\":2,\"maxClearCount\":5,\"resetGold\":20,\"resetCount\":1}}");
+        LoadTables();
+        UserCopy copy = new UserCopy();
+        bool? ok = null;
+
+        copy.LoadUserCopy(scene, r => ok = r);
+        RunUntil(() => ok != null);
+
+        Assert.True(ok);
+        Assert.Equal(1, copy.selectchapter.nowid);
+        Assert.Equal(11, copy.selectcopy.nowid);
+        Assert.Equal(1102, copy.selectlevel.nowid);
+        Assert.Equal("1/3", copy.MakeScheduleText(copy.selectcopy));
+        Assert.Equal("0/0", copy.MakeScheduleText(copy.selectchapter.FindCopyDataByID(12)));
+        Assert.Equal(3, copy.RaidsLimit);
+    }
+
+    [Fact]
+    public void LoadNetData_sorts_the_bag_into_equipment_materials_and_chests_and_skips_other_codes()
+    {
+        File.WriteAllText(Path.Combine(data, "bag.getList.json"), "[{\"ic\":\"chest\",\"iid\":3,\"sid\":6001,\"in\":2},"
+            + "{\"ic\":\"equip\",\"iid\":1,\"sid\":5003,\"istar\":1,\"hid\":0,\"istate\":0},"
+            + "{\"ic\":\"material\",\"iid\":2,\"sid\":3001,\"in\":5},{\"ic\":\"skill_chip\",\"iid\":4,\"sid\":3002,\"in\":1}]");
+        LoadTables();
+        bool? ok = null;
+
+        MaterialManager.LoadNetData(scene, r => ok = r);
+        RunUntil(() => ok != null);
+
+        Assert.True(ok);
+        Assert.Equal(5003, Assert.Single(Global.GetInstance().equipcards.dataList).StaticID);
+        Assert.Equal(5, MaterialManager.GetMaterial(3001).Count);
+        Assert.Null(MaterialManager.GetMaterial(3002));
+        Assert.Equal(new[] { 3001, 6001 }, MaterialManager.GetAllMaterial().ConvertAll(m => m.StaticID));
+        Assert.Equal(2, MaterialManager.GetAllMaterial()[1].Count);
+    }
 }
