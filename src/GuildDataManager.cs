@@ -409,7 +409,7 @@ public class GuildDataManager
 
     private static bool isUnLoad(IList list, DateTime lastData)
     {
-	    return list!=null && list.Count > 0 && CanUnLoad(lastData);
+	    return list!=null && list.Count > 0 && !CanUnLoad(lastData);
     }
 
     public static bool CanUnLoad(DateTime lastdate)

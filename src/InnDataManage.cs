@@ -166,14 +166,12 @@ public class InnDataManage
                 }
                 else if (state == 2)
                 {
-                    // The reload receives onFinish, so the caller gets the reload's result even
-                    // though the invite was refused.
-                    GetFansAssistList(mono, onFinish);
+                    GetFansAssistList(mono, delegate(bool reloaded) { onFinish(false); });
                     UIAlter.ShowInfo("邀请达到上限");
                 }
                 else if (state == 3)
                 {
-                    GetFansAssistList(mono, onFinish);
+                    GetFansAssistList(mono, delegate(bool reloaded) { onFinish(false); });
                     UIAlter.ShowInfo("不是同一个粉丝团");
                 }
 

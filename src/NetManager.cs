@@ -191,7 +191,8 @@ public partial class NetManager
     ///            that id, or added when new;
     ///   "delCards": list of IDs of cards the player no longer has;
     ///   "items": list of bag entries by "ic" code (see ApplyItems);
-    ///   "delEquips": list of IDs of equipment the player no longer has.
+    ///   "delEquips": list of IDs of equipment the player no longer has;
+    ///   "tasks": list of tasks' new states (see ApplyTasks).
     /// </summary>
     private static void ApplyUpdate(NetReceive receive)
     {
@@ -235,10 +236,41 @@ public partial class NetManager
                     }
                 }
                 break;
+            case "tasks":
+                ApplyTasks(data as List<object>);
+                break;
             default:
                 Trace.LogError("NetUpdate: unknown key " + key);
                 break;
         }
+    }
+
+    /// <summary>
+    /// Each task is {"taskId", "staticId", "taskState"}: state 4 (handed in, as DayActiveState.Geted)
+    /// removes it from the player's tasks, any other state is set on it (or adds it); then
+    /// Event_TaskUpdate tells the task map.
+    /// </summary>
+    private static void ApplyTasks(List<object> tasks)
+    {
+        if (tasks == null)
+        {
+            return;
+        }
+        UserTask usertask = Global.GetInstance().usertask;
+        foreach (object one in tasks)
+        {
+            MiniJsonData data = new MiniJsonData(one);
+            int state = (int)data["taskState"];
+            if (state == (int)DayActiveState.Geted)
+            {
+                usertask.DelTask((int)data["taskId"]);
+            }
+            else
+            {
+                usertask.UpdateTask((int)data["taskId"], (int)data["staticId"], (TaskState)state);
+            }
+        }
+        Global.GetInstance().Event_TaskUpdate.dispatch();
     }
 
     private static void ApplyCards(List<object> cards)

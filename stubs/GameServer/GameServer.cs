@@ -2,11 +2,15 @@
 // Listens on 127.0.0.1, reads the action from the last part of the path ("/game/arena!getInfo"
 // gives "arena!getInfo") and answers with the envelope NetManager.CallServer reads:
 //   {"state":"done","errCount":0,"errmsg":"","body":<data/arena.getInfo.json>}
+// A file that holds an object of exactly two keys, {"body":...,"update":{...}}, gives the envelope's
+// "update" beside the body: the player's changed data that NetManager.ApplyUpdate reads ("user",
+// "cards", "delCards", "items", "delEquips", "tasks").
 // An action with no file gets the error answer. "$SERVER" in a file becomes this listener's address,
 // "$HOST" its host and "$PORT" (quoted) its port as a number.
 // Stateless. Payment actions answer unpaid; only a caller holding the instance may set PaymentsPaid.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -77,7 +81,18 @@ public class GameServer
         }
         string port = Address.Substring(Address.LastIndexOf(':') + 1);
         string body = File.ReadAllText(file).Replace("$SERVER", Address).Replace("\"$PORT\"", port).Replace("$HOST", "127.0.0.1");
-        return "{\"state\":\"done\",\"errCount\":0,\"errmsg\":\"\",\"body\":" + body + "}";
+        string update = string.Empty;
+        using (JsonDocument doc = JsonDocument.Parse(body))
+        {
+            JsonElement root = doc.RootElement;
+            if (root.ValueKind == JsonValueKind.Object && root.TryGetProperty("update", out JsonElement changes)
+                && root.TryGetProperty("body", out JsonElement inner) && root.EnumerateObject().Count() == 2)
+            {
+                body = inner.GetRawText();
+                update = ",\"update\":" + changes.GetRawText();
+            }
+        }
+        return "{\"state\":\"done\",\"errCount\":0,\"errmsg\":\"\",\"body\":" + body + update + "}";
     }
 
     static string Error(string message)

@@ -23,6 +23,10 @@ namespace UnityEngine
         static double lastTick;
         static float fixedAccum;
 
+        // HttpHelper blocks a pool thread for each request; with frames faster than real time the pool's slow
+        // growth would hold requests back for seconds, so the player sets its floor once, as it starts.
+        static Engine() { System.Threading.ThreadPool.SetMinThreads(64, 64); }
+
         /// Seconds one frame lasts; 0 or less makes frames last the real time between calls.
         /// With a fixed step each frame first waits for the WWW requests in flight, so a run does not depend on network speed.
         public static float FixedStep { get; } = 1f / 30f;

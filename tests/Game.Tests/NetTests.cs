@@ -125,24 +125,12 @@ public class NetTests : IDisposable
         Assert.Null(cards.FindCard(3));
     }
 
-    /// <summary>A component on an object built as a prefab would be: its fields filled before it wakes.</summary>
-    static T Build<T>(Action<T> set) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        set(c);
-        Engine.FillPlaceholders(c, 3);
-        go.SetActive(true);
-        return c;
-    }
-
     [Fact]
     public void An_unpaid_purchase_shows_the_failure_and_credits_nothing()
     {
-        UIAlter alter = Build<UIAlter>(a => a.LoadFailMessage = "load failed");
-        AddGoldUI shop = Build<AddGoldUI>(s => { });
-        AddGoldItemCog item = Build<AddGoldItemCog>(i => i.mainUI = shop);
+        UIAlter alter = InGame.Build<UIAlter>(a => a.LoadFailMessage = "load failed");
+        AddGoldUI shop = InGame.Build<AddGoldUI>(s => { });
+        AddGoldItemCog item = InGame.Build<AddGoldItemCog>(i => i.mainUI = shop);
         item.SetInfo(new Recharge { ID = 3, Money = 6, Gold = 60, AddGold = 6 });
         User user = Global.GetInstance().user;
         user.gold = 10;

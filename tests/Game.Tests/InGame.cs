@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game as a player has it after the start (LoadMain, the login, a click on EnterGame, GameMain), against the
+/// server stand-in answering from a copy of its shipped data; and the scene parts that the placeholder scenes lack
+/// (JOBS.md, "What the placeholder scenes lack"), nothing else. One per test: <c>using (InGame game = new InGame())</c>.
+/// </summary>
+public sealed class InGame : IDisposable
+{
+    public readonly GameServer server;
+
+    /// <summary>The folder the server answers from: the shipped answers; a test may write its own for a case.</summary>
+    public readonly string data = Directory.CreateTempSubdirectory("game-data-").FullName;
+
+    public InGame()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-player-").FullName);
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+        {
+            File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+        }
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new GameServer(port, data);
+        server.Start();
+        NetManager.server_version = server.Address;
+        Engine.Reset();
+        MonoMainScene.NowScene = ScenesID.Count;
+        Engine.LoadScene("LoadMain");
+        Assert.True(Run(() => Application.loadedLevelName == "LoginMain"), "stopped at " + Application.loadedLevelName);
+        // The server panel takes the click once the login and the server list are in.
+        Assert.True(Run(() => Engine.Click("EnterGame")), "EnterGame can't be clicked");
+        Assert.True(Run(() => Application.loadedLevelName == "GameMain"), "stopped at " + Application.loadedLevelName);
+    }
+
+    /// <summary>The town's scene controller.</summary>
+    public GameMainScene Scene
+    {
+        get { return (GameMainScene)MonoMainScene.mono; }
+    }
+
+    /// <summary>Runs frames until <paramref name="reached"/> holds (false after about 3000 frames).</summary>
+    public static bool Run(Func<bool> reached)
+    {
+        return Engine.RunUntil(() => { Thread.Sleep(2); return reached(); }, 3000);
+    }
+
+    /// <summary>Runs frames until <paramref name="reached"/> holds, and fails the test with <paramref name="what"/> when it doesn't.</summary>
+    public static void Until(Func<bool> reached, string what)
+    {
+        Assert.True(Run(reached), what);
+    }
+
+    /// <summary>The server's answer to <paramref name="action"/> ("arena!getInfo") from here on.</summary>
+    public void Answer(string action, string json)
+    {
+        File.WriteAllText(Path.Combine(data, action.Replace('!', '.') + ".json"), json);
+    }
+
+    /// <summary>A component on an object built as a prefab would be: its fields filled before it wakes.</summary>
+    public static T Build<T>(Action<T> set) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        set(c);
+        Engine.FillPlaceholders(c, 3);
+        go.SetActive(true);
+        return c;
+    }
+
+    /// <summary>The alert box: the real one is made under LoadMain and dies with it.</summary>
+    public UIAlter Alert()
+    {
+        return Build<UIAlter>(a => a.LoadFailMessage = "load failed");
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        NetManager.SetDef();
+        Engine.Reset();
+        MonoMainScene.NowScene = ScenesID.Count;
+        Directory.Delete(data, true);
+    }
+}
