@@ -91,4 +91,30 @@ public sealed class InGame : IDisposable
         MonoMainScene.NowScene = ScenesID.Count;
         Directory.Delete(data, true);
     }
+
+    /// <summary>The colliders the scene's buttons carry: one on each object under <paramref name="roots"/> that has none.</summary>
+    public static void Colliders(params Component[] roots)
+    {
+        foreach (Component root in roots)
+        {
+            foreach (Transform t in root.gameObject.GetComponentsInChildren<Transform>(true))
+            {
+                if (t.collider == null)
+                {
+                    t.gameObject.AddComponent<BoxCollider>();
+                }
+            }
+        }
+    }
+
+    /// <summary>The tab list a tab control holds in the scene, its tabs opened before they show.</summary>
+    public static void Tabs(UITabControl control, params UIBaseTab[] tabs)
+    {
+        control.needTryOpen = true;
+        foreach (UIBaseTab tab in tabs)
+        {
+            tab.TabControl = control;
+            control.TabList.Add(tab);
+        }
+    }
 }
