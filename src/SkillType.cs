@@ -1,9 +1,9 @@
 /// <summary>
-/// Kind of a skill (the table's ShowType).
+/// Kind of a skill (the table's ShowType): 0 a main skill, 1 an awakening skill (talent).
 /// </summary>
 public enum SkillType
 {
-    General = 0,
-    Super = 1,
-    Talent = 2
+    Super = 0,
+    Talent = 1,
+    General = 2
 }

@@ -83,6 +83,56 @@ public sealed class InGame : IDisposable
         return Build<UIAlter>(a => a.LoadFailMessage = "load failed");
     }
 
+    /// <summary>The town's panels as the scene has them: shut, and the one the close-all path shows panels through
+    /// named "Anchor_ResetAptitude".</summary>
+    public void Panels()
+    {
+        Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
+        Scene.resetAptitudeMainUI.gameObject.SetActive(false);
+        Scene.CloseMainUI();
+        Engine.Run(1);
+    }
+
+    /// <summary>A tab control's tab list as its scene holds it; tryOpen: each tab opens through its own TryOpen.</summary>
+    public static void Tabs(UITabControl control, bool tryOpen, params UIBaseTab[] tabs)
+    {
+        control.needTryOpen = tryOpen;
+        foreach (UIBaseTab tab in tabs)
+        {
+            tab.TabControl = control;
+            control.TabList.Add(tab);
+        }
+    }
+
+    /// <summary>A dialog's show and hide tween, which UIOneTween plays and UIMessage.Close waits on.</summary>
+    public static void Tween(UIBase dialog)
+    {
+        dialog.gameObject.AddComponent<TweenAlpha>().duration = 0.1f;
+    }
+
+    /// <summary>A multi-part effect's parts (CardMoreEffect.CardEffects): one without animation, which ends at once.</summary>
+    public static void Effects(CardMoreEffect effect)
+    {
+        EffectControl part = Build<EffectControl>(e => { });
+        part.spriteAnimation = null;
+        part.particleSystem = null;
+        effect.CardEffects = new[] { part };
+    }
+
+    /// <summary>The scene's parts below the placeholder depth: c's unset parts, and those of the parts below it,
+    /// filled to depth levels.</summary>
+    public static void Deeper(Component c, int depth)
+    {
+        foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+        {
+            Component part = f.GetValue(c) as Component;
+            Transform t = part == null || part == c ? null : part.transform.parent;
+            while (t != null && t != c.transform) t = t.parent;
+            if (t != null && depth > 1) Deeper(part, depth - 1);
+        }
+        Engine.FillPlaceholders(c, depth);
+    }
+
     public void Dispose()
     {
         server.Stop();
