@@ -83,13 +83,22 @@ public sealed class InGame : IDisposable
         return Build<UIAlter>(a => a.LoadFailMessage = "load failed");
     }
 
+    public void Dispose()
+    {
+        server.Stop();
+        NetManager.SetDef();
+        Engine.Reset();
+        MonoMainScene.NowScene = ScenesID.Count;
+        Directory.Delete(data, true);
+    }
+
     /// <summary>The town's panels as the scene has them: shut, and the one the close-all path shows panels through
     /// named "Anchor_ResetAptitude".</summary>
-    public void Panels()
+    public static void Panels(GameMainScene scene)
     {
-        Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
-        Scene.resetAptitudeMainUI.gameObject.SetActive(false);
-        Scene.CloseMainUI();
+        scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
+        scene.resetAptitudeMainUI.gameObject.SetActive(false);
+        scene.CloseMainUI();
         Engine.Run(1);
     }
 
@@ -131,14 +140,5 @@ public sealed class InGame : IDisposable
             if (t != null && depth > 1) Deeper(part, depth - 1);
         }
         Engine.FillPlaceholders(c, depth);
-    }
-
-    public void Dispose()
-    {
-        server.Stop();
-        NetManager.SetDef();
-        Engine.Reset();
-        MonoMainScene.NowScene = ScenesID.Count;
-        Directory.Delete(data, true);
     }
 }

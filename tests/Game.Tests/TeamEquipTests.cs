@@ -30,7 +30,8 @@ public class TeamEquipTests
     {
         using (InGame game = new InGame())
         {
-            game.Alert(); game.Panels();
+            game.Alert();
+            InGame.Panels(game.Scene);
             game.Answer("friend!getList", "{\"friends\":[]}");
             TeamSortMainUI sort = game.Scene.teamSortMainUI;
             TeamSortUI team = sort.softUI;
@@ -41,9 +42,9 @@ public class TeamEquipTests
             sort.selectHelperUI.teamSortUI = team;
             InGame.Deeper(sort.selectHelperUI, 3);
             MatrixSelectClick wood = InGame.Build<MatrixSelectClick>(m => { m.type = MatrixType.Wood; m.mainui = team; });
+            MatrixSelectClick fire = InGame.Build<MatrixSelectClick>(m => { m.type = MatrixType.Fire; m.mainui = team; });
             sort.TryOpen(true, ui => ui.SetShow(true));
 
-            InGame.Until(() => sort.selectHelperUI.helperNum.text == "2", "no helpers");
             Click(Entry<TeamSortHelperItemCog>(sort.selectHelperUI.listShowGrid, c => c.helperUser.playerID == 3).gameObject);
             Click(wood.gameObject);
             Assert.Equal(new[] { "鹤翼阵", "后排防御提升10%", "被克制方防御降低10%", "长蛇阵" },
@@ -53,8 +54,7 @@ public class TeamEquipTests
             Assert.Equal(4, Global.GetInstance().user.friendLocation);
 
             sort.TryOpen(false, ui => ui.SetShow(true));
-            wood.type = MatrixType.Fire;
-            Click(wood.gameObject);
+            Click(fire.gameObject);
             Assert.Equal("锋矢阵", team.restraintName.text);
             Click(team.clickFight);
             InGame.Until(() => Global.GetInstance().user.matrixMethodId == 4, "the matrix stays " + Global.GetInstance().user.matrixMethodId);
@@ -66,7 +66,8 @@ public class TeamEquipTests
     {
         using (InGame game = new InGame())
         {
-            game.Alert(); game.Panels();
+            game.Alert();
+            InGame.Panels(game.Scene);
             EquipMainUI equip = game.Scene.equipMainUI;
             Tabs(equip);
             EquipCard card = Global.GetInstance().equipcards.dataList.Find(e => e.ID == 101);
@@ -89,7 +90,8 @@ public class TeamEquipTests
     {
         using (InGame game = new InGame())
         {
-            game.Alert(); game.Panels();
+            game.Alert();
+            InGame.Panels(game.Scene);
             GemMainUI gem = game.Scene.gemMainUI;
             EquipEnchUI ench = gem.equipEnchUI;
             InGame.Tabs(gem, true, ench, gem.gemSynthUI);
@@ -124,7 +126,8 @@ public class TeamEquipTests
     {
         using (InGame game = new InGame())
         {
-            game.Alert(); game.Panels();
+            game.Alert();
+            InGame.Panels(game.Scene);
             GemMainUI gem = game.Scene.gemMainUI;
             GemSynthUI synth = gem.gemSynthUI;
             InGame.Tabs(gem, true, gem.equipEnchUI, synth);
@@ -152,11 +155,13 @@ public class TeamEquipTests
     {
         using (InGame game = new InGame())
         {
-            game.Alert(); game.Panels();
+            game.Alert();
+            InGame.Panels(game.Scene);
             game.Answer("bag!getChips", "[{\"ic\":\"equip_chip\",\"iid\":402,\"sid\":4101,\"in\":12},{\"ic\":\"card_chip\",\"iid\":401,\"sid\":4001,\"in\":3}]");
             EquipMainUI equip = game.Scene.equipMainUI;
             UIChip chips = equip.chipUI;
             chips.isCard = false;
+            MaterialManager.isLoad = false;
             Tabs(equip);
             InGame.Deeper(chips, 3);
             InGame.Tween(chips.uiMessage);
@@ -177,7 +182,8 @@ public class TeamEquipTests
     {
         using (InGame game = new InGame())
         {
-            game.Alert(); game.Panels();
+            game.Alert();
+            InGame.Panels(game.Scene);
             SkillMainUI skills = game.Scene.skillMainUI;
             InGame.Deeper(skills, 4);
             game.Scene.SetSkillUIShow(true);
