@@ -83,7 +83,7 @@ public class ArenaBabelTests
     {
         UIRentHireMain tabs = info.uiRentHire;
         tabs.rentHireUI = rent;
-        InGame.Tabs(tabs, rent.tab, hire.tab);
+        InGame.Tabs(tabs, true, rent.tab, hire.tab);
         rent.tab.TryOpenList.Add(rent);
         hire.tab.TryOpenList.Add(hire);
         info.OnOpenUI(MainBtnType.BabelHire);
@@ -144,7 +144,7 @@ public class ArenaBabelTests
         {
             StarVsBossUI boss = game.Scene.starVsBossUI;
             game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
-            InGame.Tabs(boss, boss.nowFightUI);
+            InGame.Tabs(boss, true, boss.nowFightUI);
             boss.nowFightUI.timeText.gameObject.AddComponent<UIStopWatch>().labTime = boss.nowFightUI.timeText;
             boss.nowFightUI.btnAtk.AddComponent<UISprite>();
             InGame.Colliders(boss.nowFightUI);
