@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -90,5 +91,35 @@ public sealed class InGame : IDisposable
         Engine.Reset();
         MonoMainScene.NowScene = ScenesID.Count;
         Directory.Delete(data, true);
+    }
+
+    /// <summary>A list the scene fills (tabs, slots, icons): <paramref name="n"/> parts built as prefabs are.</summary>
+    public static List<T> Slots<T>(int n) where T : Component
+    {
+        List<T> slots = new List<T>();
+        for (int i = 0; i < n; i++)
+        {
+            slots.Add(Build<T>(c => { }));
+        }
+        return slots;
+    }
+
+    /// <summary>The parts deeper than the placeholder depth under <paramref name="panel"/>, as the scene holds them.</summary>
+    public static void Deepen(Component panel)
+    {
+        foreach (Component c in panel.gameObject.GetComponentsInChildren<Component>(true))
+        {
+            Engine.FillPlaceholders(c, 2);
+        }
+    }
+
+    /// <summary>The tab list the scene gives <paramref name="control"/>, each tab joined to it as its Awake does.</summary>
+    public static void Tabs(UITabControl control, params UIBaseTab[] tabs)
+    {
+        control.TabList = new List<UIBaseTab>(tabs);
+        foreach (UIBaseTab tab in tabs)
+        {
+            tab.TabControl = control;
+        }
     }
 }
