@@ -1,223 +1,237 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>The card jobs: card info and fetters, atlas, level-up, evolution, break and split, reset aptitude, wake.</summary>
 public class CardTests
 {
-    readonly ITestOutputHelper output;
-    public CardTests(ITestOutputHelper o) { output = o; }
-    static void Log(string s) { System.IO.File.AppendAllText("/tmp/g2/log.txt", s + "\n"); }
+    /// <summary>The town with the alert box, the reset panel's scene name, and its panels closed as its start closes them.</summary>
+    static InGame Town()
+    {
+        InGame game = new InGame();
+        game.Alert();
+        game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
+        Engine.Run(2);
+        game.Scene.SetResetAptitudeUIShow(false);
+        Engine.Run(2);
+        return game;
+    }
+
+    static RoleCard Card(int id)
+    {
+        return Global.GetInstance().rolecards.FindCard(id);
+    }
+
+    /// <summary>A click a frame or two later, as a player's.</summary>
+    static void Click(GameObject button)
+    {
+        Engine.Run(2);
+        UIEventListener.Get(button).OnClick();
+    }
+
+    /// <summary>The picker's row of the card <paramref name="id"/> clicked once it shows.</summary>
+    static void Pick<T>(UIGrid list, Func<T, RoleCard> card, int id) where T : Component
+    {
+        T row = null;
+        Engine.Run(2);
+        InGame.Until(() => (row = Array.Find(list.GetComponentsInChildren<T>(), c => card(c).ID == id)) != null, "no row of " + id);
+        row.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>An effect of the scene's list, one with no frames to wait for.</summary>
+    static EffectControl[] Effect()
+    {
+        return new[] { new GameObject("effect").AddComponent<EffectControl>() };
+    }
+
+    /// <summary>The card edit panel with the scene's tabs: level-up, evolution, chips, break.</summary>
+    static EditCardUI Edit(InGame game)
+    {
+        EditCardUI edit = game.Scene.cardLvUpMainUI.editCardUI;
+        InGame.Tabs(edit, edit.lvupUI, edit.evolutionUI, InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.chipUI)),
+            InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.cardBreakUI)));
+        edit.needTryOpen = true;
+        InGame.Deepen(edit);
+        return edit;
+    }
+
+    /// <summary>The reset aptitude panel with the scene's tabs: reset, wake.</summary>
+    static ResetAptitudeMainUI ResetPanel(InGame game)
+    {
+        ResetAptitudeMainUI main = game.Scene.resetAptitudeMainUI;
+        InGame.Tabs(main, main.resetAptitudeUI, main.cardWakeUI);
+        main.needTryOpen = true;
+        InGame.Deepen(main);
+        main.resetAptitudeUI.resetClick.AddComponent<BoxCollider>();
+        return main;
+    }
 
     [Fact]
-    public void ExploreInfo()
+    public void Card_info_shows_the_card_and_its_fetter_with_the_members_owned()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            UIFetterItem item = game.Scene.uiTips.cardInfoUI.fetterInfo.fetterItem;
-            item.cardIcons = InGame.Slots<UICardICO>(4).ToArray();
-            item.cardIconsName = InGame.Slots<UILabel>(4).ToArray();
-            Debug.Log("=== ACTION");
-            game.Scene.uiTips.SetCardInfoShow(true, Global.GetInstance().rolecards.FindCard(3));
-            for (int i = 0; i < 100; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
             CardInfoUI ui = game.Scene.uiTips.cardInfoUI;
-            Log("active " + ui.activeSelf + " hp " + ui.cardHp.text + " apt " + ui.cardAptitude.text + " from " + ui.cardFrom.text + " info " + ui.cardInfo.text);
-            foreach (Transform t in ui.fetterInfo.parent.transform) { UIFetterItem f = t.GetComponent<UIFetterItem>(); if (f != null) Log("fetter " + f.fetterName.text + " | " + f.fetterInfo.text + " | " + f.gameObject.activeSelf); }
+            ui.fetterInfo.fetterItem.cardIcons = InGame.Slots<UICardICO>(4).ToArray();
+            ui.fetterInfo.fetterItem.cardIconsName = InGame.Slots<UILabel>(4).ToArray();
+
+            game.Scene.uiTips.SetCardInfoShow(true, Card(3));
+
+            UIFetterItem fetter = ui.fetterInfo.parent.GetComponentsInChildren<UIFetterItem>(false)[0];
+            Assert.Equal("110/200", ui.cardAptitude.text);
+            Assert.Equal("[00ff00]五虎上将（2 / 2）[-]", fetter.fetterName.text);
+            Assert.Equal("[fff799]赵云[-]", fetter.cardIconsName[1].text);
         }
     }
 
     [Fact]
-    public void ExploreAtlas()
+    public void The_atlas_counts_the_collected_cards_among_those_it_shows()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            game.Scene.cardAtlasUI.cardListShow = InGame.Slots<CardAtlasItemCog>(30);
-            Debug.Log("=== ACTION");
-            game.Scene.SetCardAtlasUIShow(true);
-            for (int i = 0; i < 100; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
             CardAtlasUI ui = game.Scene.cardAtlasUI;
-            Log("active " + ui.activeSelf + " num " + ui.hasActiveNum.text);
+            ui.cardListShow = InGame.Slots<CardAtlasItemCog>(30);
+
+            game.Scene.SetCardAtlasUIShow(true);
+
+            InGame.Until(() => ui.hasActiveNum.text.Length > 0, "no atlas");
+            Assert.Equal("3/4", ui.hasActiveNum.text);
+            Assert.Equal(new[] { false, false, true, false, false },
+                ui.cardListShow.GetRange(0, 5).ConvertAll(s => s.gameObject.activeSelf && s.maskShow.activeSelf).ToArray());
+            Assert.False(ui.cardListShow[4].gameObject.activeSelf);
         }
     }
 
     [Fact]
-    public void ExploreLvUp()
+    public void Level_up_swallows_the_picked_idle_cards_and_pays_silver()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            EditCardUI edit = game.Scene.cardLvUpMainUI.editCardUI;
-            edit.TabList = new List<UIBaseTab> { edit.lvupUI, edit.evolutionUI, InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.chipUI)), InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.cardBreakUI)) };
-            CardLvUpUI ui = edit.lvupUI;
-            InGame.Deepen(ui);
+            CardLvUpUI ui = Edit(game).lvupUI;
             ui.effectControl.CardEffects = Effect();
-            Debug.Log("=== ACTION");
-            game.Scene.SetCardLvUpShow(true, Global.GetInstance().rolecards.FindCard(5));
-            for (int i = 0; i < 50; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            Log("open " + game.Scene.cardLvUpMainUI.activeSelf + " enabled " + ui.Enabled + " lv " + ui.cardLv.text + " money " + ui.needMoney.text);
-            UIEventListener.Get(ui.easySelectBtn).OnClick();
-            Log("picked " + ui.cardlist.Count + " money " + ui.needMoney.text + " hpadd " + ui.cardHpAdd.text);
-            UIEventListener.Get(ui.enterBtn).OnClick();
-            for (int i = 0; i < 100; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            RoleCard c = Global.GetInstance().rolecards.FindCard(5);
-            Log("after lv " + c.Level + " label " + ui.cardLv.text + " cards " + Global.GetInstance().rolecards.dataList.Count + " silver " + Global.GetInstance().user.money + " list " + (ui.cardlist == null));
+            game.Scene.SetCardLvUpShow(true, Card(5));
+            InGame.Until(() => ui.cardLv.text == "1", "no level-up tab");
+            Click(ui.easySelectBtn);
+            Assert.Equal("[FFCC00]消耗银两 [-][EEEEEE]30[-]", ui.needMoney.text);
+
+            Click(ui.enterBtn);
+
+            InGame.Until(() => ui.cardLv.text == "3", "not levelled");
+            Assert.Null(Card(4));
+            Assert.Null(Card(6));
+            Assert.Equal(19970, Global.GetInstance().user.money);
         }
     }
 
-    static EffectControl[] Effect() { return new[] { new GameObject("eft").AddComponent<EffectControl>() }; }
-
     [Fact]
-    public void ExploreEvo()
+    public void Evolution_previews_and_makes_the_cross_card_with_the_materials()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            EditCardUI edit = game.Scene.cardLvUpMainUI.editCardUI;
-            edit.TabList = new List<UIBaseTab> { edit.lvupUI, edit.evolutionUI, InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.chipUI)), InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.cardBreakUI)) };
+            EditCardUI edit = Edit(game);
             CardEvolutionUI ui = edit.evolutionUI;
-            InGame.Deepen(ui);
             SelectCardUI pick = game.Scene.cardLvUpMainUI.selectCardUI;
-            pick.editui = edit; pick.lvupui = edit.lvupUI; pick.evolutionui = ui; ui.selectUI = pick;
+            pick.editui = edit;
+            pick.evolutionui = ui;
+            ui.selectUI = pick;
             InGame.Deepen(pick);
             ui.effectControl.CardEffects = Effect();
             ui.itemList = InGame.Slots<CardEItemIcon>(2);
-            Debug.Log("=== ACTION");
             game.Scene.SetCardLvUpShow(true, 1);
-            for (int i = 0; i < 50; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            Log("open " + game.Scene.cardLvUpMainUI.activeSelf + " enabled " + ui.Enabled + " lv " + ui.cardLv.text + " money " + ui.decMoney.text);
-            Debug.Log("=== AVATAR");
-            UIEventListener.Get(ui.avatarBtn).OnClick();
-            for (int i = 0; i < 20; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            CardListItemCog first = System.Array.Find(pick.listShowGrid.GetComponentsInChildren<CardListItemCog>(), c => c.card.ID == 4);
-            foreach (RoleCard rc in Global.GetInstance().rolecards.dataList) Log("card " + rc.ID + " " + rc.StaticID + " cross " + rc.CardData.CrossStaticID + " " + rc.canEvolution);
-            Log("picker type " + ui.selectUI.selectType + " showItem " + (ui.selectUI.showItem != null) + " grid " + (ui.selectUI.listShowGrid != null));
-            Log("picker " + ui.selectUI.activeSelf + " first " + (first == null ? "null" : first.card.ID + " " + first.labCanEvolution.text + first.labCanEvolution.gameObject.activeSelf));
-            first.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            for (int i = 0; i < 20; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            Log("sel " + (ui.selectCard == null ? "null" : ui.selectCard.ID.ToString()) + " lv " + ui.cardLv.text + " money " + ui.decMoney.text + " hpadd " + ui.cardHpAdd.text + " item0 " + ui.itemList[0].gameObject.activeSelf);
-            UIEventListener.Get(ui.enterClick).OnClick();
-            for (int i = 0; i < 20; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            UIEventListener.Get(ui.tips1.btnEnter).OnClick();
-            for (int i = 0; i < 100; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            RoleCard c = Global.GetInstance().rolecards.FindCard(4);
-            Log("after sid " + c.StaticID + " hp " + ui.cardHp.text + " silver " + Global.GetInstance().user.money + " mat " + MaterialManager.GetMByType(3001, RewardType.Material));
+            InGame.Until(() => ui.Enabled, "no evolution tab");
+            Click(ui.avatarBtn);
+            Pick<CardListItemCog>(pick.listShowGrid, c => c.card, 4);
+            InGame.Until(() => ui.cardLv.text == "30", "no card picked");
+            Assert.Equal("+1311", ui.cardHpAdd.text);
+
+            Click(ui.enterClick);
+            Click(ui.tips1.btnEnter);
+
+            InGame.Until(() => Card(4).StaticID == 2006, "not evolved");
+            Assert.Equal(Card(4).HP.ToString(), ui.cardHp.text);
+            Assert.Null(MaterialManager.GetMByType(3001, RewardType.Material));
+            Assert.Equal(15000, Global.GetInstance().user.money);
         }
     }
 
     [Fact]
-    public void ExploreBreak()
+    public void Break_and_split_give_up_the_card_for_the_materials_the_server_sends()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            EditCardUI edit = game.Scene.cardLvUpMainUI.editCardUI;
-            edit.TabList = new List<UIBaseTab> { edit.lvupUI, edit.evolutionUI, InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.chipUI)), InGame.Build<UIBaseTab>(t => t.TryOpenList.Add(edit.cardBreakUI)) };
-            edit.needTryOpen = true;
-            UICardBreak ui = edit.cardBreakUI;
-            InGame.Deepen(ui);
-            Debug.Log("=== ACTION");
+            UICardBreak ui = Edit(game).cardBreakUI;
             game.Scene.SetCardLvUpShow(true, 3);
-            for (int i = 0; i < 50; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            UICardBItem[] items = ui.listShowGrid.GetComponentsInChildren<UICardBItem>();
-            Log("open " + ui.activeSelf + " items " + items.Length + " univ " + ui.labUnivChip.text);
-            foreach (UICardBItem it in items) Log(" item " + it._card.ID + " " + it.labInfo.text + " " + it.labBreak.text);
-            UIEventListener.Get(items[0].btnBreak).OnClick();
-            UIEventListener.Get(ui.uiMessage.btnEnter).OnClick();
-            for (int i = 0; i < 50; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            items = ui.listShowGrid.GetComponentsInChildren<UICardBItem>();
-            Log("after items " + items.Length + " univ " + ui.labUnivChip.text + " cards " + Global.GetInstance().rolecards.dataList.Count + " alert " + UIAlter.nowAlter);
-            UIEventListener.Get(ui.uiTogS.gameObject).OnClick();
-            items = ui.listShowGrid.GetComponentsInChildren<UICardBItem>();
-            foreach (UICardBItem it in items) Log(" sitem " + it._card.ID + " " + it.labInfo.text + " " + it.labBreak.text);
-            UIEventListener.Get(items[0].btnBreak).OnClick();
-            UIEventListener.Get(ui.uiMessage.btnEnter).OnClick();
-            for (int i = 0; i < 50; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); }
-            Log("after split cards " + Global.GetInstance().rolecards.dataList.Count + " mat " + MaterialManager.GetMByType(3001, RewardType.Material).Count);
+            InGame.Until(() => ui.labUnivChip.text == "0", "no break tab");
+            UICardBItem[] rows = ui.listShowGrid.GetComponentsInChildren<UICardBItem>();
+            Assert.Equal("[cce198]可获得灵魂之晶 5[-]", Assert.Single(rows).labInfo.text);
+
+            Click(rows[0].btnBreak);
+            Click(ui.uiMessage.btnEnter);
+            InGame.Until(() => ui.labUnivChip.text == "5", "not broken");
+            Click(ui.uiTogS.gameObject);
+            Click(ui.listShowGrid.GetComponentsInChildren<UICardBItem>()[0].btnBreak);
+            Click(ui.uiMessage.btnEnter);
+
+            InGame.Until(() => Card(5) == null, "not split");
+            Assert.Null(Card(4));
+            Assert.Equal(6, MaterialManager.GetMByType(3001, RewardType.Material).Count);
+            Assert.Equal("[EEEEEE]获得 [00FFFF]1[-] X 进化丹[-]", UIAlter.nowAlter.LabMessage.text);
         }
     }
 
-    static void Frames(int n) { for (int i = 0; i < n; i++) { Engine.Frame(); System.Threading.Thread.Sleep(3); } }
-
     [Fact]
-    public void ExploreReset()
+    public void Reset_aptitude_shows_the_rerolled_growth_and_saves_it()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            ResetAptitudeMainUI main = game.Scene.resetAptitudeMainUI;
-            InGame.Tabs(main, main.resetAptitudeUI, main.cardWakeUI);
-            ResetAptitudeUI ui = main.resetAptitudeUI;
-            InGame.Deepen(ui);
-            ui.effectControl = new GameObject("eft").AddComponent<EffectControl>();
-            Debug.Log("=== ACTION");
+            ResetAptitudeUI ui = ResetPanel(game).resetAptitudeUI;
+            ui.effectControl = Effect()[0];
             game.Scene.SetResetAptitudeUIShow(true);
-            Frames(50);
-            Log("open " + main.activeSelf + " tab " + ui.Enabled + " count " + ui.countNum.text + " need " + ui.needNum.text + " have " + ui.haveNum.text + " lab " + ui.labReset.text);
-            UIEventListener.Get(ui.selectBtn).OnClick();
-            Frames(10);
-            CardRASelectItemCog[] items = ui.selectUI.listShowGrid.GetComponentsInChildren<CardRASelectItemCog>();
-            Log("picker " + ui.selectUI.activeSelf + " items " + items.Length);
-            CardRASelectItemCog two = System.Array.Find(items, c => c.card.ID == 2);
-            two.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Frames(10);
-            Log("sel now " + ui.nowAptitude.text + " new " + ui.newAptitude.text);
-            UIEventListener.Get(ui.resetClick).OnClick();
-            Frames(50);
-            Log("reset now " + ui.nowAptitude.text + " new " + ui.newAptitude.text + " count " + ui.countNum.text + " have " + ui.haveNum.text + " change " + ui.Ischange);
-            UIEventListener.Get(ui.enterClick).OnClick();
-            Frames(50);
-            Log("save now " + ui.nowAptitude.text + " new " + ui.newAptitude.text + " card " + Global.GetInstance().rolecards.FindCard(2).Aptitude + " alert " + UIAlter.nowAlter.LabMessage.text);
+            InGame.Until(() => ui.countNum.text == "10", "no reset tab");
+            Click(ui.selectBtn);
+            Pick<CardRASelectItemCog>(ui.selectUI.listShowGrid, c => c.card, 2);
+            InGame.Until(() => ui.nowAptitude.text == "120/200", "no card picked");
+
+            Click(ui.resetClick);
+            Click(ui.moreResetAptitude.btnEnter);
+            InGame.Until(() => ui.newAptitude.text == "[00FF00]135[-]/200", "not rerolled");
+            Assert.Equal("9", ui.countNum.text);
+            Assert.Equal("19000", ui.haveNum.text);
+            Click(ui.enterClick);
+
+            InGame.Until(() => ui.nowAptitude.text == "135/200", "not saved");
+            Assert.Equal(135, Card(2).Aptitude);
         }
     }
 
     [Fact]
-    public void ExploreWake()
+    public void Wake_shows_the_main_cards_force_and_wakes_a_partner_with_stones()
     {
-        using (InGame game = new InGame())
+        using (InGame game = Town())
         {
-            game.Alert();
-            Frames(2);
-            ResetAptitudeMainUI main = game.Scene.resetAptitudeMainUI;
-            InGame.Tabs(main, main.resetAptitudeUI, main.cardWakeUI);
+            ResetAptitudeMainUI main = ResetPanel(game);
             CardWakeUI ui = main.cardWakeUI;
-            InGame.Deepen(ui);
-            InGame.Deepen(ui.selectUI);
             ui.effectControl.CardEffects = Effect();
             ui.cardICOs = InGame.Slots<CardEItemIcon>(2).ToArray();
-            Debug.Log("=== ACTION");
+            ui.selectUI.showItem.isKickMainCard = false;
             game.Scene.SetResetAptitudeUIShow(true);
-            Frames(50);
-            UIEventListener.Get(ui.DoActiveBtn).OnClick();
-            Frames(20);
-            Log("open " + main.activeSelf + " tab " + ui.Enabled + " sliv " + ui.labUseSliv.text);
-            UIEventListener.Get(ui.btnSltCard).OnClick();
-            Frames(10);
-            CardListItemCog[] items = ui.selectUI.listShowGrid.GetComponentsInChildren<CardListItemCog>();
-            Log("picker " + ui.selectUI.activeSelf + " items " + items.Length);
-            foreach (CardListItemCog it in items) Log(" it " + it.card.ID);
-            CardListItemCog one = System.Array.Find(items, c => c.card.ID == 1);
-            one.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Frames(20);
-            Log("main old " + ui.labValueOld.text + " new " + ui.labValue.text + " sliv " + ui.labUseSliv.text);
-            UIEventListener.Get(ui.btnSltCard).OnClick();
-            Frames(10);
-            items = ui.selectUI.listShowGrid.GetComponentsInChildren<CardListItemCog>();
-            System.Array.Find(items, c => c.card.ID == 2).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Frames(20);
-            Log("two old " + ui.labValueOld.text + " new " + ui.labValue.text + " sliv " + ui.labUseSliv.text + " mask " + ui.cardMask.activeSelf);
-            UIEventListener.Get(ui.btnWake).OnClick();
-            UIEventListener.Get(ui.uiMessage.btnEnter).OnClick();
-            Frames(100);
-            RoleCard c = Global.GetInstance().rolecards.FindCard(2);
-            Log("after wake " + c.WakeLV + " old " + ui.labValueOld.text + " new " + ui.labValue.text + " sliv " + ui.labUseSliv.text + " silver " + Global.GetInstance().user.money + " mat " + MaterialManager.GetMByType(3003, RewardType.Material).Count);
+            InGame.Until(() => main.activeSelf, "no reset panel");
+            Click(ui.DoActiveBtn);
+            Click(ui.btnSltCard);
+            Pick<CardListItemCog>(ui.selectUI.listShowGrid, c => c.card, 1);
+            InGame.Until(() => ui.labValue.text == "[00ff00]2600[-]", "no wake force");
+            Click(ui.btnSltCard);
+            Pick<CardListItemCog>(ui.selectUI.listShowGrid, c => c.card, 2);
+            Assert.Equal("[00ff00]130/220[-]", ui.labValue.text);
+
+            Click(ui.btnWake);
+            Click(ui.uiMessage.btnEnter);
+            InGame.Until(() => ui.uiWakeOver.newAptitude.text == "130/220", "not woken");
+            Click(ui.uiWakeOver.btnClose);
+
+            Assert.Equal(1, Card(2).WakeLV);
+            Assert.Equal("[ff3600]130[-]/220", ui.labValueOld.text);
+            Assert.Equal(2, MaterialManager.GetMByType(3003, RewardType.Material).Count);
         }
     }
 }

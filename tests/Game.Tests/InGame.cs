@@ -109,7 +109,7 @@ public sealed class InGame : IDisposable
     {
         foreach (Component c in panel.gameObject.GetComponentsInChildren<Component>(true))
         {
-            Engine.FillPlaceholders(c, 2);
+            Engine.FillPlaceholders(c, 3);
         }
     }
 
