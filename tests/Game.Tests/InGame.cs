@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -94,9 +93,9 @@ public sealed class InGame : IDisposable
     }
 
     /// <summary>A list the scene fills (tabs, slots, icons): <paramref name="n"/> parts built as prefabs are.</summary>
-    public static List<T> Slots<T>(int n) where T : Component
+    public static System.Collections.Generic.List<T> Slots<T>(int n) where T : Component
     {
-        List<T> slots = new List<T>();
+        System.Collections.Generic.List<T> slots = new System.Collections.Generic.List<T>();
         for (int i = 0; i < n; i++)
         {
             slots.Add(Build<T>(c => { }));
@@ -116,7 +115,7 @@ public sealed class InGame : IDisposable
     /// <summary>The tab list the scene gives <paramref name="control"/>, each tab joined to it as its Awake does.</summary>
     public static void Tabs(UITabControl control, params UIBaseTab[] tabs)
     {
-        control.TabList = new List<UIBaseTab>(tabs);
+        control.TabList = new System.Collections.Generic.List<UIBaseTab>(tabs);
         foreach (UIBaseTab tab in tabs)
         {
             tab.TabControl = control;
