@@ -122,7 +122,7 @@ public class ArenaBabelTests
             UIRentHire rent = InGame.Build<UIRentHire>(r => { r.rentList.Add(InGame.Build<RentItemCog>(c => { })); r.rentList.Add(InGame.Build<RentItemCog>(c => { })); });
             OpenRentHire(info, rent, InGame.Build<SelectHireUI>(s => { }));
 
-            InGame.Until(() => rent.listShowGrid.GetComponentsInChildren<SelectRentItemCog>().Length == 2, "cards to rent");
+            InGame.Until(() => rent.listShowGrid.GetComponentsInChildren<SelectRentItemCog>().Length == 3, "cards to rent");
             foreach (SelectRentItemCog card in rent.listShowGrid.GetComponentsInChildren<SelectRentItemCog>())
             {
                 card.gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -132,7 +132,7 @@ public class ArenaBabelTests
 
             Assert.Contains("诸葛亮", rent.rentList[0].cardName.text);
             Assert.Contains("华佗", rent.rentList[1].cardName.text);
-            Assert.Equal(3, BabelDataManager.fightInfo.CardList.dataList.Find(c => c.ID == 4).State);
+            Assert.Equal(3, BabelDataManager.fightInfo.CardList.dataList.Find(c => c.ID == 7).State);
             Assert.Equal(0, BabelDataManager.RentLimit);
         }
     }

@@ -156,4 +156,24 @@ public sealed class InGame : IDisposable
         }
         Engine.FillPlaceholders(c, depth);
     }
+
+    /// <summary>A list the scene fills (tabs, slots, icons): <paramref name="n"/> parts built as prefabs are.</summary>
+    public static System.Collections.Generic.List<T> Slots<T>(int n) where T : Component
+    {
+        System.Collections.Generic.List<T> slots = new System.Collections.Generic.List<T>();
+        for (int i = 0; i < n; i++)
+        {
+            slots.Add(Build<T>(c => { }));
+        }
+        return slots;
+    }
+
+    /// <summary>The parts deeper than the placeholder depth under <paramref name="panel"/>, as the scene holds them.</summary>
+    public static void Deepen(Component panel)
+    {
+        foreach (Component c in panel.gameObject.GetComponentsInChildren<Component>(true))
+        {
+            Engine.FillPlaceholders(c, 3);
+        }
+    }
 }
