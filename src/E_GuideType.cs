@@ -1,5 +1,5 @@
 /// <summary>
-/// Guide ids GuideMgr.GetGuide is asked for (GM is the new-game guide, id 1, steps 10001...),
+/// Guide ids GuideMgr.GetGuide is asked for (GM is the new-game guide, id 1, steps 10010...),
 /// and the two kinds of guide step: Dialog (with text) and OnlyBox (arrow only).
 /// </summary>
 public enum E_GuideType
