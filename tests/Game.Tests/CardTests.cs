@@ -93,10 +93,10 @@ public class CardTests
             game.Scene.SetCardAtlasUIShow(true);
 
             InGame.Until(() => ui.hasActiveNum.text.Length > 0, "no atlas");
-            Assert.Equal("3/4", ui.hasActiveNum.text);
-            Assert.Equal(new[] { false, false, true, false, false },
+            Assert.Equal("3/5", ui.hasActiveNum.text);
+            Assert.Equal(new[] { false, false, true, false, true },
                 ui.cardListShow.GetRange(0, 5).ConvertAll(s => s.gameObject.activeSelf && s.maskShow.activeSelf).ToArray());
-            Assert.False(ui.cardListShow[4].gameObject.activeSelf);
+            Assert.False(ui.cardListShow[5].gameObject.activeSelf);
         }
     }
 
