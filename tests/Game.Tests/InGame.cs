@@ -91,4 +91,26 @@ public sealed class InGame : IDisposable
         MonoMainScene.NowScene = ScenesID.Count;
         Directory.Delete(data, true);
     }
+
+    /// <summary>The real scene's name of the reset-aptitude panel, whose close branch shows a panel opened with close-all (GameMainScene.SetUIShow).</summary>
+    public static void NameResetAptitude(GameMainScene scene)
+    {
+        scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
+    }
+
+    /// <summary>The reward pop-up's five hidden slots with their tweens, which the real scene holds.</summary>
+    public static void RewardSlots(RewardUI rewards)
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            RewardItemCog slot = Build<RewardItemCog>(c =>
+            {
+                c.mainUI = rewards;
+                c.tween = c.gameObject.AddComponent<TweenAlpha>();
+                c.closeTween = c.gameObject.AddComponent<TweenAlpha>();
+            });
+            slot.gameObject.SetActive(false);
+            rewards.itemList.Add(slot);
+        }
+    }
 }
