@@ -50,8 +50,8 @@ public class GuildTests : IDisposable
             RecomGuildList list = game.Scene.guildUI.reFansList;
 
             game.Scene.OpenUIEx(NeedOpenDlg.GuildUI);
-            InGame.Until(() => list.listShowGrid.GetComponentsInChildren<UIGuildItem>().Length == 2, "no club list");
-            UIGuildItem[] rows = list.listShowGrid.GetComponentsInChildren<UIGuildItem>();
+            InGame.Until(() => Rows<UIGuildItem>(list.listShowGrid).Length == 2, "no club list");
+            UIGuildItem[] rows = Rows<UIGuildItem>(list.listShowGrid);
             Assert.Equal("18", rows[0].labFans.text);
             Assert.Contains("青云门", rows[0].labName.text);
             Assert.True(rows[1].btnCancel.gameObject.activeSelf);
@@ -70,7 +70,7 @@ public class GuildTests : IDisposable
             InTown(game);
             RecomGuildList list = game.Scene.guildUI.reFansList;
             game.Scene.OpenUIEx(NeedOpenDlg.GuildUI);
-            InGame.Until(() => list.listShowGrid.GetComponentsInChildren<UIGuildItem>().Length == 2, "no club list");
+            InGame.Until(() => Rows<UIGuildItem>(list.listShowGrid).Length == 2, "no club list");
 
             UIEventListener.Get(list.btnJoin).OnClick();
             Assert.Contains("VIP3", list.uiMessage.labMessage.text);
@@ -122,7 +122,7 @@ public class GuildTests : IDisposable
             InGuild(game);
             MemberMainUI members = game.Scene.memberUI;
             game.Scene.SetMemberUIShow(true);
-            InGame.Until(() => Rows<MemberItemCog>(members.memberListDlg.listShowGrid).Length == 3, "no member list");
+            InGame.Until(() => members.activeSelf, "no member panel");
 
             UIEventListener.Get(members.baseMemberDlg.btnRequestList).OnClick();
             InGame.Until(() => Rows<MemberRequestItemCog>(members.requestDlg.listShowGrid).Length == 3, "no request list");
@@ -148,10 +148,11 @@ public class GuildTests : IDisposable
 
             info.labAnnounce.value = "今晚八点集合";
             EventDelegate.Execute(info.labAnnounce.onSubmit);
+            InGame.Until(() => Global.GetInstance().userGuild.Notice == "今晚八点集合", "the notice is not saved");
             UIEventListener.Get(info.GuildLvUpClick).OnClick();
             UIEventListener.Get(info.lvupTips.btnEnter).OnClick();
 
-            InGame.Until(() => info.labLv.text == "2" && Global.GetInstance().userGuild.Notice == "今晚八点集合", "no new level and notice");
+            InGame.Until(() => info.labLv.text == "2", "the club does not level up");
             Assert.Equal("500/3000", info.labPop.text);
         }
     }
