@@ -91,4 +91,13 @@ public sealed class InGame : IDisposable
         MonoMainScene.NowScene = ScenesID.Count;
         Directory.Delete(data, true);
     }
+
+    /// <summary>The tab list the scene gives a tab control: one tab per page, in the order given, showing that page.</summary>
+    public static void Tabs(UITabControl control, params UIBase[] pages)
+    {
+        foreach (UIBase page in pages)
+        {
+            control.TabList.Add(Build<UIBaseTab>(t => { t.ActiveShow = page.gameObject; t.TabControl = control; }));
+        }
+    }
 }
