@@ -100,4 +100,15 @@ public sealed class InGame : IDisposable
             control.TabList.Add(Build<UIBaseTab>(t => { t.ActiveShow = page.gameObject; t.TabControl = control; }));
         }
     }
+
+    /// <summary>A slot list the scene fills: <paramref name="count"/> components, each on its own object.</summary>
+    public static T[] Slots<T>(int count) where T : Component
+    {
+        T[] slots = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            slots[i] = Build<T>(c => { });
+        }
+        return slots;
+    }
 }
