@@ -5,7 +5,8 @@ using Xunit;
 /// <summary>The social jobs (friends, chat, mail, task map, inn, system) as the scene's buttons open them.</summary>
 public class SocialTests
 {
-    /// <summary>The town once it has opened; the window and friend list an earlier test left are not kept.</summary>
+    /// <summary>The town once it has opened, with the reset-aptitude anchor's name and the closed panels the scene has;
+    /// the window and friend list an earlier test left in the game's statics are not kept.</summary>
     static InGame Town()
     {
         Global.GetInstance()._gamewindowstate = GameWindowState.GameMain;
