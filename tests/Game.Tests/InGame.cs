@@ -198,4 +198,13 @@ public sealed class InGame : IDisposable
             rewards.itemList.Add(slot);
         }
     }
+
+    /// <summary>The tab list the scene gives a tab control: one tab per page, in the order given, showing that page.</summary>
+    public static void PageTabs(UITabControl control, params UIBase[] pages)
+    {
+        foreach (UIBase page in pages)
+        {
+            control.TabList.Add(Build<UIBaseTab>(t => { t.ActiveShow = page.gameObject; t.TabControl = control; }));
+        }
+    }
 }
