@@ -3,6 +3,6 @@
 /// </summary>
 public enum DefType
 {
-    Normal = 0,
-    Health = 1
+    Normal = 1,
+    Health = 2
 }

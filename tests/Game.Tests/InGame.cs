@@ -91,4 +91,15 @@ public sealed class InGame : IDisposable
         MonoMainScene.NowScene = ScenesID.Count;
         Directory.Delete(data, true);
     }
+
+    /// <summary>A tab control's tab list as its scene holds it; tryOpen: each tab opens through its own TryOpen.</summary>
+    public static void Tabs(UITabControl control, bool tryOpen, params UIBaseTab[] tabs)
+    {
+        control.needTryOpen = tryOpen;
+        foreach (UIBaseTab tab in tabs)
+        {
+            tab.TabControl = control;
+            control.TabList.Add(tab);
+        }
+    }
 }
