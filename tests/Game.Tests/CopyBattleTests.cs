@@ -94,6 +94,7 @@ public class CopyBattleTests : IDisposable
             game.Alert();
 
             Click(info.fightBtn);
+            InGame.Until(() => !info.activeSelf, "no team screen");
             Click(info.sortMainUI.softUI.clickFight);
             BattleMainScene battle = Battle(game);
 
@@ -108,12 +109,67 @@ public class CopyBattleTests : IDisposable
         }
     }
 
-    /// <summary>The copies panel on tab <paramref name="tab"/>, opened once the town is, with the scene's parts: the panel the close-all path
-    /// shows panels through, the panel's tabs, and the level buttons' info panels.</summary>
+    [Fact]
+    public void A_won_arena_fight_plays_to_its_result_and_back_to_the_arena_with_the_new_ranking()
+    {
+        using (InGame game = new InGame())
+        {
+            game.Answer("arena!getInfo", Arena(5));
+            game.Answer("arena!getMyRanking", "\"5\"");
+            Town(game);
+            UIArenaMain arena = Arena(game.Scene);
+            Global.GetInstance().gamewindowstate = GameWindowState.Arena;
+            InGame.Until(() => arena.uiArenas.listShowGrid.gameObject.GetComponentInChildren<UIArenaItem>(false) != null, "no arena");
+            game.Alert();
+
+            Assert.Equal("5", arena.labIndex.text);
+            Click(arena.uiArenas.listShowGrid.gameObject.GetComponentInChildren<UIArenaItem>(false).uiCard.gameObject);
+            InGame.Until(() => Global.GetInstance().BattleRank == 4, "no challenge of ranking 4");
+            Click(arena.teamSortUI.softUI.clickFight);
+            BattleMainScene battle = Battle(game);
+
+            Assert.Equal("50", battle.winAccout.labPrestige.text);
+            Assert.Equal("1000", battle.winAccout.labGold.text);
+            game.Answer("arena!getInfo", Arena(3));
+            Click(battle.winAccout.BtnBack);
+            InGame.Until(() => Application.loadedLevelName == "GameMain", "not back in town");
+            arena = Arena(game.Scene);
+            InGame.Until(() => arena.labIndex.text == "3", "not back at the arena");
+            Assert.Equal(21000, Global.GetInstance().user.money);
+        }
+    }
+
+    /// <summary>The arena screen with the parts its placeholder lacks: the scene's team screen, its list's rows
+    /// and scroll bar, and the colliders of its buttons.</summary>
+    static UIArenaMain Arena(GameMainScene scene)
+    {
+        UIArenaMain arena = scene.arenaMainUI.uiArenaMain;
+        arena.teamSortUI = scene.teamSortMainUI;
+        arena.goFR.AddComponent<BoxCollider>();
+        arena.btnBackFR.AddComponent<BoxCollider>();
+        Engine.FillPlaceholders(arena.uiArenas.listScroll, 1);
+        foreach (UIArenaItem row in new[] { arena.uiArenas.leftItem, arena.uiArenas.rightItem })
+        {
+            Engine.FillPlaceholders(row, 3);
+            row.btnLook.AddComponent<BoxCollider>();
+            row.uiCard.gameObject.AddComponent<BoxCollider>();
+        }
+        return arena;
+    }
+
+    static string Arena(int ranking)
+    {
+        return "{\"arenaMy\":{\"ranking\":" + ranking + ",\"playerId\":1,\"freeCount\":3,\"buyCount\":0,\"rewardFlag\":0,"
+            + "\"buyGold\":20,\"clearCd\":0,\"clearGold\":10,\"cdTime\":0,\"rewardTime\":0},\"reward\":[],\"list\":["
+            + "{\"ranking\":4,\"playerId\":7,\"playerName\":\"Rival\",\"level\":28,\"staticId\":1004,\"fightForce\":1400,\"icon\":\"1\"},"
+            + "{\"ranking\":6,\"playerId\":8,\"playerName\":\"Other\",\"level\":25,\"staticId\":1003,\"fightForce\":1200,\"icon\":\"1\"}]}";
+    }
+
+    /// <summary>The copies panel on tab <paramref name="tab"/>, opened once the town is, with the scene's parts: the
+    /// panel the close-all path shows panels through, the panel's tabs, and the level buttons' info panels.</summary>
     static CopyChapterMainUI Copies(InGame game, int tab)
     {
-        Engine.Run(1);
-        InGame.Until(() => !game.Scene.ChangeWindow, "the town does not open");
+        Town(game);
         CopyChapterMainUI copies = game.Scene.copychapterui;
         game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
         game.Scene.resetAptitudeMainUI.gameObject.SetActive(false);
@@ -191,6 +247,13 @@ public class CopyBattleTests : IDisposable
         battle.winAccout.IsWin = true;
         InGame.Until(() => battle.winAccout.BtnBack.GetComponent<UIEventListener>() != null, "no result panel");
         return battle;
+    }
+
+    /// <summary>Runs until the town's first view has opened (it closes the panels open before it).</summary>
+    static void Town(InGame game)
+    {
+        Engine.Run(1);
+        InGame.Until(() => !game.Scene.ChangeWindow, "the town does not open");
     }
 
     /// <summary>A touch on a button: its OnClick.</summary>
