@@ -21,6 +21,11 @@ public class SingleAssetsManage : AssetsManage
 
     private static Dictionary<string, List<OnLoadSingleAssets>> _loading = new Dictionary<string, List<OnLoadSingleAssets>>();
 
+    /// <summary>
+    /// The behaviour each load runs on; a load stops with it (a scene left), and is then started again.
+    /// </summary>
+    private static Dictionary<string, MonoBehaviour> _loaders = new Dictionary<string, MonoBehaviour>();
+
     public static string GetAssetPath(string name, AssetType type)
     {
         return "/" + (int)type + "/" + name + ".abd";
@@ -43,7 +48,7 @@ public class SingleAssetsManage : AssetsManage
             return;
         }
         List<OnLoadSingleAssets> waiting;
-        if (_loading.TryGetValue(path, out waiting))
+        if (_loading.TryGetValue(path, out waiting) && _loaders[path] != null)
         {
             if (onBack != null)
             {
@@ -57,6 +62,7 @@ public class SingleAssetsManage : AssetsManage
             waiting.Add(onBack);
         }
         _loading[path] = waiting;
+        _loaders[path] = mono;
         mono.StartCoroutine(LoadAsset(name, path));
     }
 
