@@ -96,7 +96,7 @@ public class CopyBattleTests : IDisposable
             Click(info.fightBtn);
             InGame.Until(() => !info.activeSelf, "no team screen");
             Click(info.sortMainUI.softUI.clickFight);
-            BattleMainScene battle = Battle(game);
+            BattleMainScene battle = Battle();
 
             Assert.Equal("200", battle.winAccout.labGold.text);
             Assert.Equal("30", battle.winAccout.labExp.text);
@@ -126,7 +126,7 @@ public class CopyBattleTests : IDisposable
             Click(arena.uiArenas.listShowGrid.gameObject.GetComponentInChildren<UIArenaItem>(false).uiCard.gameObject);
             InGame.Until(() => Global.GetInstance().BattleRank == 4, "no challenge of ranking 4");
             Click(arena.teamSortUI.softUI.clickFight);
-            BattleMainScene battle = Battle(game);
+            BattleMainScene battle = Battle();
 
             Assert.Equal("50", battle.winAccout.labPrestige.text);
             Assert.Equal("1000", battle.winAccout.labGold.text);
@@ -196,7 +196,7 @@ public class CopyBattleTests : IDisposable
 
     /// <summary>The battle scene once it loads, with the parts its placeholder lacks (six card slots a side, the
     /// effects and hit numbers, the fade's step, tweens, the win panel), played to its result panel.</summary>
-    static BattleMainScene Battle(InGame game)
+    static BattleMainScene Battle()
     {
         InGame.Until(() => Application.loadedLevelName == "BattleMain", "no battle");
         BattleMainScene battle = (BattleMainScene)MonoMainScene.mono;
