@@ -32,6 +32,13 @@ public sealed class InGame : IDisposable
         server = new GameServer(port, data);
         server.Start();
         NetManager.server_version = server.Address;
+        // The game's state outlives a test in this process; a new player starts in the town, with no fight or helper
+        // pending and the friends not yet loaded.
+        Global global = Global.GetInstance();
+        global._gamewindowstate = GameWindowState.GameMain;
+        global.BattleRank = 0;
+        global.userHelpers.selectHelperUser = null;
+        global.userfriend.forceRefresh = true;
         Engine.Reset();
         MonoMainScene.NowScene = ScenesID.Count;
         Engine.LoadScene("LoadMain");
