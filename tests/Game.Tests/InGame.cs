@@ -91,4 +91,23 @@ public sealed class InGame : IDisposable
         MonoMainScene.NowScene = ScenesID.Count;
         Directory.Delete(data, true);
     }
+
+    /// <summary>The reset-aptitude panel as the scene holds it: named "Anchor_ResetAptitude" and hidden, so that the
+    /// close-all sweep of <c>GameMainScene.SetUIShow</c> shows the panel being opened.</summary>
+    public static void AnchorResetAptitude(GameMainScene scene)
+    {
+        scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
+        scene.resetAptitudeMainUI.gameObject.SetActive(false);
+    }
+
+    /// <summary>A slot of the town's reward list, with the tweens the scene gives it.</summary>
+    public static RewardItemCog RewardSlot(GameMainScene scene)
+    {
+        return Build<RewardItemCog>(s =>
+        {
+            s.tween = s.gameObject.AddComponent<TweenAlpha>();
+            s.closeTween = s.gameObject.AddComponent<TweenAlpha>();
+            scene.rewardUI.itemList.Add(s);
+        });
+    }
 }

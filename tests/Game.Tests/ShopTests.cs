@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Pray, the shops, recharge and the VIP text, the bag's sale and chests, and share, opened as the town's
+/// buttons open them, against the server stand-in's shipped answers.</summary>
+public class ShopTests
+{
+    static void Click(Component c)
+    {
+        c.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>The gold shop window with its tab list (pray, shop) as the scene holds it.</summary>
+    static GoldShopMainUI OpenGoldShop(InGame game, GoldShopDlgShowState state, params UIBaseTab[] more)
+    {
+        game.Alert();
+        InGame.AnchorResetAptitude(game.Scene);
+        GoldShopMainUI shop = game.Scene.goleShopUI;
+        shop.TabList.AddRange(new UIBaseTab[] { shop.prayDlg, shop.goldShopDlg }.Concat(more));
+        foreach (UIBaseTab tab in more)
+        {
+            tab.TabControl = shop;
+        }
+        game.Scene.SetGoldShopUIShow(true, state);
+        return shop;
+    }
+
+    [Fact]
+    public void Buying_silver_in_the_gold_shop_shows_the_crit_amount_and_the_count_left()
+    {
+        using (InGame game = new InGame())
+        {
+            GoldShopMainUI shop = OpenGoldShop(game, GoldShopDlgShowState.GoldShop);
+            RewardItemCog slot = InGame.RewardSlot(game.Scene);
+            InGame.Until(() => shop.activeSelf && shop.goldShopDlg.GetComponentsInChildren<GoldItemCog>().Length == 3, "no shop items");
+            Assert.Equal("100", shop.goldShopDlg.GetComponentsInChildren<SServerItemCog>()[0].price.text);
+
+            Click(shop.goldShopDlg.GetComponentsInChildren<GoldItemCog>().First(c => c.itemname.text == "银两"));
+            UIEventListener.Get(shop.goldShopDlg.buyMessage.btnEnter).OnClick();
+            InGame.Until(() => shop.goldShopDlg.GetComponentsInChildren<GoldItemCog>().Any(c => c.buyLimit.text == "4"), "count unchanged");
+
+            Assert.Equal("[FFFF00]你获得了[-] 20000 [FFFF00]银两[-]", slot.textIcon.text);
+            Assert.Equal(40000, Global.GetInstance().user.money);
+            Assert.Equal(130, Global.GetInstance().user.GetAllGold());
+        }
+    }
+
+    [Fact]
+    public void The_ad_pray_wheel_gives_its_prize_and_a_gold_pray_gives_the_card_it_draws()
+    {
+        using (InGame game = new InGame())
+        {
+            PrayUI pray = game.Scene.goleShopUI.prayDlg;
+            pray.itemList.AddRange(new[] { InGame.Build<PrayItemCog>(c => c.mainUI = pray), InGame.Build<PrayItemCog>(c => c.mainUI = pray) });
+            AdPrayUI ad = InGame.Build<AdPrayUI>(a =>
+            {
+                a.cards = Enumerable.Range(0, 5).Select(i => InGame.Build<UICardICO>(c => { })).ToArray();
+                a.topLight = Enumerable.Range(0, 8).Select(i => InGame.Build<UISprite>(c => { })).ToArray();
+                a.lightEf = InGame.Build<TweenAlpha>(t => { });
+            });
+            GoldShopMainUI shop = OpenGoldShop(game, GoldShopDlgShowState.Pray, ad);
+            InGame.Until(() => shop.activeSelf && pray.itemList[1].needText.text == "100", "no pray costs");
+            Assert.Equal("2000", pray.itemList[0].needText.text);
+
+            UIEventListener.Get(ad.DoActiveBtn).OnClick();
+            InGame.Until(() => ad.labUseGold.text == "20", "no ad pray");
+            UIEventListener.Get(ad.btnPray).OnClick();
+            InGame.Until(() => UIEventListener.Get(ad.adParyEffect.mask).onClick != null, "the wheel shows no prize");
+            Assert.Equal(72f, ad.goRound.transform.localRotation.eulerAngles.z, 1);
+            UIEventListener.Get(ad.adParyEffect.mask).OnClick();
+            Assert.Equal("130", ad.labGold.text);
+            Assert.Equal(5, MaterialManager.GetCardChip(4001).Count);
+
+            UIEventListener.Get(pray.BuyOnceCardBtn).OnClick();
+            UIEventListener.Get(pray.buyMessage.btnEnter).OnClick();
+            InGame.Until(() => Global.GetInstance().rolecards.FindCard(4) != null, "no card drawn");
+            Assert.Equal(2003, Global.GetInstance().rolecards.FindCard(4).StaticID);
+            Assert.Equal("[FF00FF]进化丹[-][EEEEEE]x1[-]", pray.rewardUI.exItemText.text);
+            Assert.Equal(50, Global.GetInstance().user.GetAllGold());
+        }
+    }
+}
