@@ -80,4 +80,40 @@ public class ShopTests
             Assert.Equal(50, Global.GetInstance().user.GetAllGold());
         }
     }
+
+    [Fact]
+    public void The_special_shop_sells_for_dan_refreshes_and_takes_chips_for_dan()
+    {
+        using (InGame game = new InGame())
+        {
+            UIAlter alert = game.Alert();
+            game.Scene.guildMapUI.gameObject.SetActive(false);
+            SShopMainUI sshop = game.Scene.sshopMainUI;
+            sshop.TabList.AddRange(Enumerable.Range(0, 2).Select(i => InGame.Build<UIBaseTab>(t => t.TabControl = sshop)));
+            SShopGoodsUI goods = sshop.goodsMainUI;
+            RewardItemCog slot = InGame.RewardSlot(game.Scene);
+            game.Scene.SetSShopShow(true);
+            InGame.Until(() => goods.GetComponentsInChildren<GoodsItemUI>().Length == 3, "no goods");
+
+            Click(goods.GetComponentsInChildren<GoodsItemUI>().First(g => g.itemname.text.Contains("进化丹")));
+            UIEventListener.Get(goods.buyMessage.btnEnter).OnClick();
+            InGame.Until(() => goods.userDan.text == "70", "dan not spent");
+            Assert.Equal(7, MaterialManager.GetMaterial(3001).Count);
+            Assert.Contains("2 ", slot.textIcon.text);
+
+            UIEventListener.Get(goods.refreshBtn).OnClick();
+            UIEventListener.Get(goods.buyMessage.btnEnter).OnClick();
+            InGame.Until(() => goods.userDan.text == "80", "not refreshed");
+            Assert.Equal(2, goods.GetComponentsInChildren<GoodsItemUI>().Length);
+
+            SShopExchangeUI chips = sshop.chipsExchangeMainUI;
+            UIEventListener.Get(sshop.TabList[1].DoActiveBtn).OnClick();
+            InGame.Until(() => chips.GetComponentsInChildren<ChipsItemUI>().Length == 1, "no chips");
+            UIEventListener.Get(chips.BtnChange).OnClick();
+            UIEventListener.Get(chips.uiBCMessage.btnEnter).OnClick();
+            InGame.Until(() => alert.LabMessage.text == "兑换成功\n获得[ff3600] 10 [-]元丹", "no exchange");
+            Assert.Equal(110, Global.GetInstance().user.dan);
+            Assert.Null(MaterialManager.GetCardChip(4001));
+        }
+    }
 }
