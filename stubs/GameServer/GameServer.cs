@@ -56,10 +56,14 @@ public class GameServer
             string action = Action(context.Request.Url.AbsolutePath);
             byte[] answer = Encoding.UTF8.GetBytes(Answer(action));
             Console.WriteLine("GameServer: " + action);
-            context.Response.ContentType = "application/json; charset=UTF-8";
-            context.Response.ContentLength64 = answer.Length;
-            context.Response.OutputStream.Write(answer, 0, answer.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.ContentType = "application/json; charset=UTF-8";
+                context.Response.ContentLength64 = answer.Length;
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
+                context.Response.Close();
+            }
+            catch (Exception) { }
         }
     }
 

@@ -14,8 +14,7 @@ public class ShopTests
     /// <summary>The gold shop window with its tab list (pray, shop) as the scene holds it.</summary>
     static GoldShopMainUI OpenGoldShop(InGame game, GoldShopDlgShowState state, params UIBaseTab[] more)
     {
-        game.Alert();
-        InGame.AnchorResetAptitude(game.Scene);
+        InGame.TownShown(game.Scene);
         GoldShopMainUI shop = game.Scene.goleShopUI;
         shop.TabList.AddRange(new UIBaseTab[] { shop.prayDlg, shop.goldShopDlg }.Concat(more));
         foreach (UIBaseTab tab in more)
@@ -31,6 +30,7 @@ public class ShopTests
     {
         using (InGame game = new InGame())
         {
+            game.Alert();
             GoldShopMainUI shop = OpenGoldShop(game, GoldShopDlgShowState.GoldShop);
             RewardItemCog slot = InGame.RewardSlot(game.Scene);
             InGame.Until(() => shop.activeSelf && shop.goldShopDlg.GetComponentsInChildren<GoldItemCog>().Length == 3, "no shop items");
@@ -51,6 +51,7 @@ public class ShopTests
     {
         using (InGame game = new InGame())
         {
+            game.Alert();
             PrayUI pray = game.Scene.goleShopUI.prayDlg;
             pray.itemList.AddRange(new[] { InGame.Build<PrayItemCog>(c => c.mainUI = pray), InGame.Build<PrayItemCog>(c => c.mainUI = pray) });
             AdPrayUI ad = InGame.Build<AdPrayUI>(a =>
@@ -114,6 +115,31 @@ public class ShopTests
             InGame.Until(() => alert.LabMessage.text == "兑换成功\n获得[ff3600] 10 [-]元丹", "no exchange");
             Assert.Equal(110, Global.GetInstance().user.dan);
             Assert.Null(MaterialManager.GetCardChip(4001));
+        }
+    }
+
+    [Fact]
+    public void Recharge_lists_the_offers_and_the_gold_to_the_next_VIP_and_an_unpaid_order_credits_nothing()
+    {
+        using (InGame game = new InGame())
+        {
+            UIAlter alert = game.Alert();
+            AddGoldUI pay = game.Scene.goleShopUI.addGoldDlg;
+            pay.transform.parent = null;
+            OpenGoldShop(game, GoldShopDlgShowState.AddGold);
+            InGame.Until(() => pay.activeSelf && pay.listShowGrid.GetComponentsInChildren<AddGoldItemCog>().Length == 5, "no offers");
+            Assert.Equal("[FFFF00]当前[-] [00FF00]VIP0[-] [FFFF00]再购[-] [EEEEEE]10[-] [FFFF00]元宝升[-] [00FF00]VIP1[-]", pay.LabVipDes.text);
+            Assert.Equal(0f, pay.uiUpLv.uiBar.fillAmount);
+            UIEventListener.Get(pay.btnSltVip).OnClick();
+            Assert.Equal(pay.LabVipDes.text, game.Scene.uiVipDes.LabVipDes.text);
+            Assert.Equal(0f, game.Scene.uiVipDes.uiProgres.fillAmount);
+
+            AddGoldItemCog offer = pay.listShowGrid.GetComponentsInChildren<AddGoldItemCog>().First(c => c.rmbNum.text == "充值 98 元");
+            UIEventListener.Get(offer.buyClick).OnClick();
+            UIEventListener.Get(pay.uiBuyMessage.btnEnter).OnClick();
+            InGame.Until(() => alert.LabMessage.text == "load failed", "no failure shown");
+            Assert.Equal(150, Global.GetInstance().user.GetAllGold());
+            Assert.Equal(0, Global.GetInstance().user.viplv);
         }
     }
 }
