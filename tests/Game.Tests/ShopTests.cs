@@ -88,7 +88,7 @@ public class ShopTests
         using (InGame game = new InGame())
         {
             UIAlter alert = game.Alert();
-            game.Scene.guildMapUI.gameObject.SetActive(false);
+            InGame.TownShown(game.Scene);
             SShopMainUI sshop = game.Scene.sshopMainUI;
             sshop.TabList.AddRange(Enumerable.Range(0, 2).Select(i => InGame.Build<UIBaseTab>(t => t.TabControl = sshop)));
             SShopGoodsUI goods = sshop.goodsMainUI;
@@ -140,6 +140,37 @@ public class ShopTests
             InGame.Until(() => alert.LabMessage.text == "load failed", "no failure shown");
             Assert.Equal(150, Global.GetInstance().user.GetAllGold());
             Assert.Equal(0, Global.GetInstance().user.viplv);
+        }
+    }
+
+    [Fact]
+    public void The_bag_sells_idle_equipment_for_silver_and_opens_a_chest()
+    {
+        using (InGame game = new InGame())
+        {
+            UIAlter alert = game.Alert();
+            InGame.TownShown(game.Scene);
+            BagMainUI bag = game.Scene.bagMainUI;
+            bag.TabList.AddRange(Enumerable.Range(0, 3).Select(i => InGame.Build<UIBaseTab>(t => t.TabControl = bag)));
+            RewardItemCog slot = InGame.RewardSlot(game.Scene);
+            game.Scene.SetBagUIShow(true);
+            InGame.Until(() => bag.activeSelf && bag.uiBagCard.activeSelf, "no bag");
+
+            UIEventListener.Get(bag.TabList[1].DoActiveBtn).OnClick();
+            InGame.Until(() => bag.uiBagEquip.activeSelf, "no equipment tab");
+            UIEventListener.Get(bag.uiBagEquip.btnFastSell).OnClick();
+            UIEventListener.Get(bag.uiBagEquip.uiMessage.btnEnter).OnClick();
+            InGame.Until(() => alert.LabMessage.text.StartsWith("出售成功"), "not sold");
+            Assert.Equal("出售成功\n获得 [ff3600]6800[-] 银两", alert.LabMessage.text);
+            Assert.Equal(new[] { 101, 102 }, Global.GetInstance().equipcards.dataList.Select(e => e.ID).OrderBy(i => i));
+            Assert.Equal(26800, Global.GetInstance().user.money);
+
+            UIEventListener.Get(bag.TabList[2].DoActiveBtn).OnClick();
+            InGame.Until(() => bag.uiBagOther.GetComponentsInChildren<UIBagFragItem>().Any(r => r._card.Type == RewardType.Chest), "no chest");
+            UIEventListener.Get(bag.uiBagOther.GetComponentsInChildren<UIBagFragItem>().First(r => r._card.Type == RewardType.Chest).btnUse).OnClick();
+            InGame.Until(() => MaterialManager.GetInstance().Chests[0].Count == 1, "chest not opened");
+            Assert.Equal(7, MaterialManager.GetMaterial(3001).Count);
+            Assert.Contains("2000", slot.textIcon.text + slot.text.text);
         }
     }
 }
