@@ -92,15 +92,17 @@ public sealed class InGame : IDisposable
         Directory.Delete(data, true);
     }
 
-    /// <summary>The town once its view is shown (its load ends in a close-all sweep), with the guild map hidden as
-    /// in the scene and the reset-aptitude panel as the scene holds it: named "Anchor_ResetAptitude" and hidden, so
-    /// that the close-all sweep of <c>GameMainScene.SetUIShow</c> shows the panel being opened.</summary>
+    /// <summary>The town once its view is shown (its load ends in a close-all sweep), with the guild map (its NPCs have
+    /// no data) and the task map's collect bar hidden as in the scene, and the reset-aptitude panel as the scene holds
+    /// it: named "Anchor_ResetAptitude" and hidden, so that the close-all sweep of <c>GameMainScene.SetUIShow</c> shows
+    /// the panel being opened. Call it first thing, before the scene's first frame.</summary>
     public static void TownShown(GameMainScene scene)
     {
-        Until(() => scene.windowstate != GameWindowState.None && !scene.ChangeWindow, "the town view did not open");
         scene.guildMapUI.gameObject.SetActive(false);
+        scene.taskMapUI.npcClick.collectUI.gameObject.SetActive(false);
         scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
         scene.resetAptitudeMainUI.gameObject.SetActive(false);
+        Until(() => scene.windowstate != GameWindowState.None && !scene.ChangeWindow && scene.townui.activeSelf, "the town view did not open");
     }
 
     /// <summary>A slot of the town's reward list, with the tweens the scene gives it.</summary>

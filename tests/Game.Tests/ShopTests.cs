@@ -100,7 +100,7 @@ public class ShopTests
             UIEventListener.Get(goods.buyMessage.btnEnter).OnClick();
             InGame.Until(() => goods.userDan.text == "70", "dan not spent");
             Assert.Equal(7, MaterialManager.GetMaterial(3001).Count);
-            Assert.Contains("2 ", slot.textIcon.text);
+            Assert.Contains("你获得了[-] 2 ", slot.textIcon.text);
 
             UIEventListener.Get(goods.refreshBtn).OnClick();
             UIEventListener.Get(goods.buyMessage.btnEnter).OnClick();
@@ -170,7 +170,39 @@ public class ShopTests
             UIEventListener.Get(bag.uiBagOther.GetComponentsInChildren<UIBagFragItem>().First(r => r._card.Type == RewardType.Chest).btnUse).OnClick();
             InGame.Until(() => MaterialManager.GetInstance().Chests[0].Count == 1, "chest not opened");
             Assert.Equal(7, MaterialManager.GetMaterial(3001).Count);
-            Assert.Contains("2000", slot.textIcon.text + slot.text.text);
+            Assert.Contains("你获得了[-] 2000 ", slot.textIcon.text);
+        }
+    }
+
+    [Fact]
+    public void Sharing_reports_the_share_and_takes_its_gold()
+    {
+        using (InGame game = new InGame())
+        {
+            game.Alert();
+            InGame.TownShown(game.Scene);
+            ShareInfoUI share = game.Scene.shareInfoUI;
+            share.gameObject.SetActive(false);
+            share.shareList.AddRange(Enumerable.Range(0, 4).Select(i => InGame.Build<ShareItemCog>(c => c.mainUI = share)));
+            RewardItemCog slot = InGame.RewardSlot(game.Scene);
+            game.Scene.SetShareInfoUI(true);
+            InGame.Until(() => share.activeSelf && share.shareList[1].goldShow.text == "30", "no shares");
+            Assert.Equal(new[] { false, true, true, false }, share.shareList.Select(c => c.gameObject.activeSelf));
+            Assert.Equal("已领取", share.shareList[2].goldShow.text);
+
+            SysPlatform platform = Global.platform;
+            Global.platform = SysPlatform.WP;
+            try
+            {
+                UIEventListener.Get(share.shareList[1].shareBtn).OnClick();
+                InGame.Until(() => share.shareList[1].goldShow.text == "已领取", "no share reward");
+            }
+            finally
+            {
+                Global.platform = platform;
+            }
+            Assert.Equal(180, Global.GetInstance().user.GetAllGold());
+            Assert.Contains("你获得了[-] 30 ", slot.textIcon.text);
         }
     }
 }
