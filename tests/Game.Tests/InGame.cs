@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -32,20 +33,34 @@ public sealed class InGame : IDisposable
         server = new GameServer(port, data);
         server.Start();
         NetManager.server_version = server.Address;
-        // The game's state outlives a test in this process; a new player starts in the town, with no fight or helper
-        // pending and the friends not yet loaded.
+        // The game's state outlives a test in this process; a new player starts as in a new process: no shop list or
+        // new-state flags cached a moment ago, and in the town with no fight or helper pending, the friends, chips and
+        // arena ranks not yet loaded.
+        foreach (Type cache in new[] { typeof(GoldShopMgr), typeof(NewStateMgr) })
+        {
+            cache.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
         Global global = Global.GetInstance();
         global._gamewindowstate = GameWindowState.GameMain;
         global.BattleRank = 0;
         global.userHelpers.selectHelperUser = null;
         global.userfriend.forceRefresh = true;
+        MaterialManager.isLoad = false;
+        ArenaNetManager.ArenaRankRefresh = true;
         Engine.Reset();
+        // Nor answers of the last player's calls, which came in once its server stopped.
+        NetManager.SetDef();
+        lock (MonoMainScene.mainCallBack)
+        {
+            MonoMainScene.mainCallBack.Clear();
+        }
         MonoMainScene.NowScene = ScenesID.Count;
         Engine.LoadScene("LoadMain");
         Assert.True(Run(() => Application.loadedLevelName == "LoginMain"), "stopped at " + Application.loadedLevelName);
         // The server panel takes the click once the login and the server list are in.
         Assert.True(Run(() => Engine.Click("EnterGame")), "EnterGame can't be clicked");
         Assert.True(Run(() => Application.loadedLevelName == "GameMain"), "stopped at " + Application.loadedLevelName);
+        TownShown(Scene);
     }
 
     /// <summary>The town's scene controller.</summary>
