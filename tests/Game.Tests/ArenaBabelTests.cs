@@ -143,7 +143,6 @@ public class ArenaBabelTests
         using (InGame game = new InGame())
         {
             StarVsBossUI boss = game.Scene.starVsBossUI;
-            game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
             InGame.Tabs(boss, true, boss.nowFightUI);
             boss.nowFightUI.timeText.gameObject.AddComponent<UIStopWatch>().labTime = boss.nowFightUI.timeText;
             boss.nowFightUI.btnAtk.AddComponent<UISprite>();

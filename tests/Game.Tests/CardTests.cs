@@ -10,7 +10,6 @@ public class CardTests
     {
         InGame game = new InGame();
         game.Alert();
-        game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
         Engine.Run(2);
         game.Scene.SetResetAptitudeUIShow(false);
         Engine.Run(2);

@@ -18,7 +18,6 @@ public class CopyBattleTests : IDisposable
             CopyMgr.GetInstance().Clear();
         }
         Global.GetInstance().usercopy.Clear();
-        Global.GetInstance()._gamewindowstate = GameWindowState.GameMain;
     }
 
     [Fact]
@@ -171,7 +170,6 @@ public class CopyBattleTests : IDisposable
     {
         Town(game);
         CopyChapterMainUI copies = game.Scene.copychapterui;
-        game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
         game.Scene.resetAptitudeMainUI.gameObject.SetActive(false);
         game.Scene.copyui.copylevelclick.copyLevelInfoUI = game.Scene.copyLevelInfoUI;
         game.Scene.copyui.copylevelclick.activeLevelInfoUI = game.Scene.activeLevelInfoUI;

@@ -3,28 +3,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The guild jobs: club list, founding a club, members, club info, skills, shop, boss and war.</summary>
-public class GuildTests : IDisposable
+public class GuildTests
 {
-    public GuildTests()
-    {
-        Global.GetInstance()._gamewindowstate = GameWindowState.GameMain;
-    }
-
-    public void Dispose()
-    {
-        Global.GetInstance()._gamewindowstate = GameWindowState.GameMain;
-    }
-
-    /// <summary>The town shown, with the alert box, the guild map and its NPC template hidden and the reset-aptitude panel named as
-    /// the real scene holds them.</summary>
+    /// <summary>The town shown, with the alert box and the guild map's NPC template hidden as the real scene holds them.</summary>
     static void InTown(InGame game)
     {
         game.Alert();
         game.Scene.guildMapUI.npcCog.gameObject.SetActive(false);
-        game.Scene.guildMapUI.gameObject.SetActive(false);
         Engine.Run(1);
         InGame.Until(() => !game.Scene.ChangeWindow && !game.Scene.resetAptitudeMainUI.activeSelf, "the town does not open");
-        InGame.NameResetAptitude(game.Scene);
     }
 
     /// <summary>The club's map, entered as the town's club button does for a member of club 9.</summary>

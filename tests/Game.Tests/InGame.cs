@@ -33,12 +33,12 @@ public sealed class InGame : IDisposable
         server = new GameServer(port, data);
         server.Start();
         NetManager.server_version = server.Address;
-        // The game's state outlives a test in this process; a new player starts as in a new process: no shop list or
-        // new-state flags cached a moment ago, and in the town with no fight or helper pending, the friends, chips and
-        // arena ranks not yet loaded.
-        foreach (Type cache in new[] { typeof(GoldShopMgr), typeof(NewStateMgr) })
+        // The game's state outlives a test in this process; a new player starts as in a new process: no shop list,
+        // new-state flags or bag kept from a moment ago, and in the town with no fight or helper pending, the friends,
+        // chips and arena ranks not yet loaded.
+        foreach (Type cache in new[] { typeof(GoldShopMgr), typeof(NewStateMgr), typeof(MaterialManager) })
         {
-            cache.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            cache.GetField(cache == typeof(MaterialManager) ? "_impl" : "_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
         Global global = Global.GetInstance();
         global._gamewindowstate = GameWindowState.GameMain;
@@ -197,12 +197,6 @@ public sealed class InGame : IDisposable
         {
             Engine.FillPlaceholders(c, 3);
         }
-    }
-
-    /// <summary>The real scene's name of the reset-aptitude panel, whose close branch shows a panel opened with close-all (GameMainScene.SetUIShow).</summary>
-    public static void NameResetAptitude(GameMainScene scene)
-    {
-        scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
     }
 
     /// <summary>The reward pop-up's five hidden slots with their tweens, which the real scene holds.</summary>

@@ -14,7 +14,6 @@ public class ShopTests
     /// <summary>The gold shop window with its tab list (pray, shop) as the scene holds it.</summary>
     static GoldShopMainUI OpenGoldShop(InGame game, GoldShopDlgShowState state, params UIBaseTab[] more)
     {
-        InGame.TownShown(game.Scene);
         GoldShopMainUI shop = game.Scene.goleShopUI;
         shop.TabList.AddRange(new UIBaseTab[] { shop.prayDlg, shop.goldShopDlg }.Concat(more));
         foreach (UIBaseTab tab in more)
@@ -88,7 +87,6 @@ public class ShopTests
         using (InGame game = new InGame())
         {
             UIAlter alert = game.Alert();
-            InGame.TownShown(game.Scene);
             SShopMainUI sshop = game.Scene.sshopMainUI;
             sshop.TabList.AddRange(Enumerable.Range(0, 2).Select(i => InGame.Build<UIBaseTab>(t => t.TabControl = sshop)));
             SShopGoodsUI goods = sshop.goodsMainUI;
@@ -149,7 +147,6 @@ public class ShopTests
         using (InGame game = new InGame())
         {
             UIAlter alert = game.Alert();
-            InGame.TownShown(game.Scene);
             BagMainUI bag = game.Scene.bagMainUI;
             bag.TabList.AddRange(Enumerable.Range(0, 3).Select(i => InGame.Build<UIBaseTab>(t => t.TabControl = bag)));
             RewardItemCog slot = InGame.RewardSlot(game.Scene);
@@ -180,7 +177,6 @@ public class ShopTests
         using (InGame game = new InGame())
         {
             game.Alert();
-            InGame.TownShown(game.Scene);
             ShareInfoUI share = game.Scene.shareInfoUI;
             share.gameObject.SetActive(false);
             share.shareList.AddRange(Enumerable.Range(0, 4).Select(i => InGame.Build<ShareItemCog>(c => c.mainUI = share)));

@@ -5,16 +5,11 @@ using Xunit;
 /// <summary>The social jobs (friends, chat, mail, task map, inn, system) as the scene's buttons open them.</summary>
 public class SocialTests
 {
-    /// <summary>The town once it has opened, with the reset-aptitude anchor's name and the closed panels the scene has;
-    /// the window and friend list an earlier test left in the game's statics are not kept.</summary>
+    /// <summary>The town once it has opened, with the reset-aptitude panel closed.</summary>
     static InGame Town()
     {
-        Global.GetInstance()._gamewindowstate = GameWindowState.GameMain;
-        Global.GetInstance().userfriend.forceRefresh = true;
         InGame game = new InGame();
-        game.Scene.resetAptitudeMainUI.name = "Anchor_ResetAptitude";
         game.Scene.resetAptitudeMainUI.gameObject.SetActive(false);
-        game.Scene.guildMapUI.gameObject.SetActive(false);
         InGame.Until(() => game.Scene.windowstate == GameWindowState.GameMain && !game.Scene.ChangeWindow, "town");
         return game;
     }

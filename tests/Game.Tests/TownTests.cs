@@ -65,17 +65,6 @@ public class TownTests
         return scene;
     }
 
-    /// <summary>A slot of the town's reward list, with the tweens the scene gives it.</summary>
-    static void RewardSlot(GameMainScene scene)
-    {
-        InGame.Build<RewardItemCog>(s =>
-        {
-            s.tween = s.gameObject.AddComponent<TweenAlpha>();
-            s.closeTween = s.gameObject.AddComponent<TweenAlpha>();
-            scene.rewardUI.itemList.Add(s);
-        });
-    }
-
     [Fact]
     public void The_town_shows_the_players_info_the_world_map_and_back_home_the_opened_buildings()
     {
@@ -140,7 +129,7 @@ public class TownTests
             });
             Enter(game, "GameMain");
             GameMainScene scene = Town(game);
-            RewardSlot(scene);
+            InGame.RewardSlot(scene);
 
             scene.SetDayRewardUIShow(true);
             InGame.Until(() => scene.dayRewardUI.activeSelf, "no daily rewards");
@@ -166,7 +155,7 @@ public class TownTests
         using (InGame game = new InGame())
         {
             GameMainScene scene = Town(game);
-            RewardSlot(scene);
+            InGame.RewardSlot(scene);
             DayTaskUI tasks = InGame.Build<DayTaskUI>(t => { });
             UIBaseTab taskTab = Tab(tasks);
             InGame.Tabs(scene.huanggongUI, true, taskTab, Tab(InGame.Build<AchievementsUI>(a => { })));
