@@ -4,7 +4,7 @@ using UnityEngine;
 public class VipItem {
 	public int ID;			//Vip_id
 	public int Level;		//Vip 等级
-	public int Exp;			//Exp 到达该等级所需的Vip经验
+	public int Exp;			//Exp 离开该等级（升下一级）所需的Vip经验
 	public string VipItems;	//Vip每天赠送的礼品组合
 	public string Privilege;//Vip特权
 	public string Intro;	//页面显示\Vip 说明中的文字部分

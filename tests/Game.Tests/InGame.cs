@@ -26,11 +26,7 @@ public sealed class InGame : IDisposable
         {
             File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
         }
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server = new GameServer(port, data);
+        server = new GameServer(FreePort(), data);
         server.Start();
         NetManager.server_version = server.Address;
         // The game's state outlives a test in this process; a new player starts as in a new process: no shop list,
@@ -61,6 +57,16 @@ public sealed class InGame : IDisposable
         Assert.True(Run(() => Engine.Click("EnterGame")), "EnterGame can't be clicked");
         Assert.True(Run(() => Application.loadedLevelName == "GameMain"), "stopped at " + Application.loadedLevelName);
         TownShown(Scene);
+    }
+
+    /// <summary>A port on this machine that nothing listens on.</summary>
+    public static int FreePort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     /// <summary>The town's scene controller.</summary>

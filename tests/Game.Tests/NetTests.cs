@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -20,11 +18,7 @@ public class NetTests : IDisposable
         Engine.Reset();
         MonoMainScene.NowScene = ScenesID.Loading;
         scene = new GameObject("Loading").AddComponent<MonoMainScene>();
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server = new GameServer(port, data);
+        server = new GameServer(InGame.FreePort(), data);
         server.Start();
         Global.GetInstance().user_game_address = server.Address;
     }
