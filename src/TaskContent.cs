@@ -1,5 +1,5 @@
 /// <summary>
-/// Task content types (TaskItem.ContentType): 1 talk, GoTo a target and fight it, 3 collect, Enter a place.
+/// Task content types (TaskItem.ContentType): 1 talk, 2 GoTo a target and fight it, 3 collect, 4 Enter a place.
 /// </summary>
 public static class TaskContent
 {
