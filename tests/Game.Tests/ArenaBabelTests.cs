@@ -109,6 +109,7 @@ public class ArenaBabelTests
             Assert.Equal("1000", hire.tips.moneyText.text);
             Assert.Equal(101, BabelDataManager.fightInfo.HireItem.Card.ID);
             Assert.Equal(101, BabelDataManager.fightInfo.fightList[3].ID);
+            Assert.Equal(19000, Global.GetInstance().user.money);
         }
     }
 
