@@ -176,7 +176,7 @@ public class GuildTests
             InGuild(game);
             GuildShopMainUI shop = game.Scene.guildShopUI.guildShopMainUI;
             shop.showItem.mainUI = shop;
-            InGame.RewardSlots(game.Scene.rewardUI);
+            InGame.RewardSlots(game.Scene);
             game.Scene.SetGuildShopUIShow(true);
             InGame.Until(() => Rows<GGoodsItemUI>(shop.listShowGrid).Length == 2, "no goods");
             GGoodsItemUI goods = Array.Find(Rows<GGoodsItemUI>(shop.listShowGrid), g => g.price.text == "100");

@@ -206,18 +206,11 @@ public sealed class InGame : IDisposable
     }
 
     /// <summary>The reward pop-up's five hidden slots with their tweens, which the real scene holds.</summary>
-    public static void RewardSlots(RewardUI rewards)
+    public static void RewardSlots(GameMainScene scene)
     {
         for (int i = 0; i < 5; i++)
         {
-            RewardItemCog slot = Build<RewardItemCog>(c =>
-            {
-                c.mainUI = rewards;
-                c.tween = c.gameObject.AddComponent<TweenAlpha>();
-                c.closeTween = c.gameObject.AddComponent<TweenAlpha>();
-            });
-            slot.gameObject.SetActive(false);
-            rewards.itemList.Add(slot);
+            RewardSlot(scene).gameObject.SetActive(false);
         }
     }
 
@@ -248,6 +241,7 @@ public sealed class InGame : IDisposable
     {
         return Build<RewardItemCog>(s =>
         {
+            s.mainUI = scene.rewardUI;
             s.tween = s.gameObject.AddComponent<TweenAlpha>();
             s.closeTween = s.gameObject.AddComponent<TweenAlpha>();
             scene.rewardUI.itemList.Add(s);
