@@ -166,12 +166,12 @@ public class InnDataManage
                 }
                 else if (state == 2)
                 {
-                    GetFansAssistList(mono, delegate(bool reloaded) { onFinish(false); });
+                    GetFansAssistList(mono, delegate { });
                     UIAlter.ShowInfo("邀请达到上限");
                 }
                 else if (state == 3)
                 {
-                    GetFansAssistList(mono, delegate(bool reloaded) { onFinish(false); });
+                    GetFansAssistList(mono, delegate { });
                     UIAlter.ShowInfo("不是同一个粉丝团");
                 }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -135,9 +136,11 @@ public class SocialTests
             InGame.Until(() => fans.label_AssistCount.text == "2/5", "invited");
             Assert.True(rows[1].hadAssist.activeSelf);
 
+            List<GuildMember> before = InnDataManage.GetInstance().fAItemList;
             game.Answer("assist!inviteFans", "2");
             Click(rows[2].assistBtn);
-            InGame.Until(() => alert.LabMessage.text == "加载失败，请检查网络是否连接正常", "refused");
+            InGame.Until(() => InnDataManage.GetInstance().fAItemList != before, "refused and reloaded");
+            Assert.Equal("邀请达到上限", alert.LabMessage.text);
             Assert.Equal("2/5", fans.label_AssistCount.text);
         }
     }
