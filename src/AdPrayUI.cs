@@ -98,8 +98,8 @@ public class AdPrayUI : UIBaseTab
    
     /// <summary>
     /// Called when the refresh countdown ends; passes a null callback so LoadInfo does not reopen
-    /// the tab. netok is not set here and assetok was cleared earlier, so LoadInfo only runs its
-    /// body if both flags are true again.
+    /// the tab. The assets are already loaded, so both flags are set again here before LoadInfo
+    /// runs its body.
     /// </summary>
     void LoadRerfersh()
     {
@@ -109,6 +109,8 @@ public class AdPrayUI : UIBaseTab
             UIAlter.Close();
             if (loadok)
             {
+                netok = true;
+                assetok = true;
                 LoadInfo(null);
             }
         }));
