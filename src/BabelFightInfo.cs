@@ -154,10 +154,10 @@ public class BabelFightInfo : IJsonSerialize
                 if (roleCard.Location > 0 && !roleCard.Renting && !roleCard.IsDead)
                     cards[roleCard.Location - 1] = roleCard;
             }
-            if (HireItem != null && !HireItem.Card.IsDead)
+            if (HireItem != null && !HireItem.Card.IsDead && HireItem.Card.Location > 0)
             {
-                // The hired card's Location is not checked for zero here, so it must already hold
-                // a slot from 1 to 6.
+                // The hired card is included only when placed, so its Location must be a slot
+                // from 1 to 6.
                 cards[HireItem.Card.Location - 1] = HireItem.Card;
             }
             return cards;
@@ -209,7 +209,7 @@ public class BabelFightInfo : IJsonSerialize
                 {
                     power += card.Force;
                 }
-            if (HireItem != null && !HireItem.Card.IsDead)
+            if (HireItem != null && !HireItem.Card.IsDead && HireItem.Card.Location <= 0)
             {
                 power += HireItem.Card.Force;
             }
