@@ -153,6 +153,16 @@ public class BabelTeamUI : TeamCardInfoUI
         if (_isMeTeam && !_card.isfight)
         {
             _card = teamlist[0];
+            card = Global.GetInstance().rolecards.FindCard(_card.ID);
+            if (card != null)
+            {
+                _card.DetailEffects = card.DetailEffects;
+                _card.EquipEffects = card.EquipEffects;
+                _card.Aptitude = card.Aptitude;
+                _card.Skills = card.Skills;
+                _card.Attack = card.Attack;
+                _card.Renting = card.Renting;
+            }
         }
 
         aptitudeShow.SetActive(!_card.isMainCard);
