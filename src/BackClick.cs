@@ -29,12 +29,14 @@ public class BackClick : MonoBehaviour
             ResetAptitudeMainUI resetAptitudeMainUI = closetarght as ResetAptitudeMainUI;
             if (resetAptitudeMainUI.resetAptitudeUI.ActiveShow.activeSelf)
             {
-                // Closing waits for the player's confirmation, but the open target below is still
-                // shown at once.
+                // Closing and showing the open target both wait for the player's confirmation.
                 resetAptitudeMainUI.resetAptitudeUI.ConfirmMessage(delegate()
                 {
                     closetarght.SetShow(false);
+                    if (opentarght != null)
+                        opentarght.SetShow(true);
                 });
+                return;
             }
             else
             {
