@@ -153,9 +153,8 @@ public class BatchPeachEvolutionUI : UIMessage
         // change handling.
         UIProgressBar.current = siderBtn;
 
-        // Skipped when max is 0 to avoid division by zero; max equal to min still divides by zero
-        // here.
-        if (maxValue != 0)
+        // Skipped when max equals min to avoid division by zero.
+        if (maxValue != minValue)
             siderBtn.value = (float)(curValue - minValue) / (float)(maxValue - minValue);
 
         UIProgressBar.current = null;

@@ -137,9 +137,8 @@ public class UIEquipAutoIntensify : UIMessage
 	public void UpSlider()
 	{
 		UIProgressBar.current = siderBtn;
-        // With MaxValue equal to MinValue this divides by zero; the guard only covers MaxValue of
-        // 0.
-        if (MaxValue != 0)
+        // Skipped when MaxValue equals MinValue, which would divide by zero.
+        if (MaxValue != MinValue)
         {
             siderBtn.value = (float)(curLevel - MinValue) / (MaxValue - MinValue);
         }
