@@ -779,11 +779,11 @@ public class BattleMainScene : MonoMainScene
     /// <summary>
     /// Sets the number of hits per defender and the damage shown per hit. Integer division drops
     /// the remainder: Hurt 100 with ComboCount 3 shows 33 per hit. The full Hurt is still applied
-    /// once on the last hit. ComboCount is 0 before Attack raises it to 1, so this must run after
-    /// that.
+    /// once on the last hit. A ComboCount of 0 in the skill data is raised to 1 here, as in Attack.
     /// </summary>
     void FlyDelay(UIBattleCard atkCard, UIBattleCard defCard, Defenfield item)
     {
+        if (skillEffectItem.ComboCount == 0) { skillEffectItem.ComboCount = 1; }
         item.NowCombo = skillEffectItem.ComboCount;
         item.ComboHurt = item.Hurt / item.NowCombo;
         if(!skillEffectItem.IsLocateFly && skillEffectItem.IsLocate)
