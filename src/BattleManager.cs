@@ -193,11 +193,10 @@ public class BattleManager
         {
             nowType = BattleType.Copy;
             CopyLevelData selectCopy = Global.GetInstance().AttackCopyLevel;
-            // selectCopy is dereferenced here before the null check below, so a null copy level
-            // throws before the 1101 default is used.
-            IsFrist = selectCopy.StarCount == 0;
-            IsNormalCopy = selectCopy.father.IsNormalCopy;
-            IsActiveCopy = selectCopy.father.IsActiveCopy;
+            // With no copy level selected the flags are false and the 1101 default is used.
+            IsFrist = selectCopy != null && selectCopy.StarCount == 0;
+            IsNormalCopy = selectCopy != null && selectCopy.father.IsNormalCopy;
+            IsActiveCopy = selectCopy != null && selectCopy.father.IsActiveCopy;
             int AttackCopy = 1101;
             if (selectCopy != null)
             {
