@@ -119,6 +119,7 @@ public class CardEvolutionUI : UIBaseTab
     {
         _selectCard = card;
         _selectEquips.Clear();
+        _selectCards.Clear();
     }
 
     public void SetSelectEquip(EquipCard card)
