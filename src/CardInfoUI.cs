@@ -438,7 +438,7 @@ using UnityEngine;
         RefrshAddNum();
         fetterInfo.RefreshFetter(_card, (object obj) =>
              {
-                 DelayOpen(_card);
+                 DelayOpen(obj);
              });
         listScroll.relativePositionOnReset.y = 0f;
         listScroll.SetResetPosition();
