@@ -148,29 +148,18 @@ public class CardLvUpUI : UIBaseTab
             //滤除已经选中的
             foreach (var item in subList)
                 if (!_cardlist.Contains(item))
-                    if (card != null)
+                    if (selectedExp + item.SwallowEXP <= needExp)
                     {
-                        if (selectedExp + item.SwallowEXP >= needExp)
-                        {
-                            if (item.SwallowEXP < cardEXP)
-                            {
-                                card = item;
-                                cardEXP = item.SwallowEXP;
-                            }
-                        }
+                        card = item;
+                        cardEXP = 0;
+                        selectedExp += item.SwallowEXP;
+                        break;
                     }
-                    else
-                        if (selectedExp + item.SwallowEXP <= needExp)
-                        {
-                            card = item;
-                            selectedExp += item.SwallowEXP;
-                            break;
-                        }
-                        else
-                        {
-                            card = item;
-                            cardEXP = item.SwallowEXP;
-                        }
+                    else if (card == null || item.SwallowEXP < cardEXP)
+                    {
+                        card = item;
+                        cardEXP = item.SwallowEXP;
+                    }
             // Breaks when every candidate is already picked.
             if (card == null) break;
             // cardEXP is non-zero only for an overshooting pick; a pick that fits was already
