@@ -92,6 +92,7 @@ public class Config
     public static void ForceSetScale(float w, float h)
     {
         float scalerate = w / h;
+        _NowSizeScale = Vector3.zero;
         _NowPosScale = DefaultScale / scalerate;
         _NowPosScale = MathHelper.ReservationFloat(_NowPosScale, DefLength);
         Trace.LogWarning("NowScale:" + _NowPosScale);
@@ -99,7 +100,7 @@ public class Config
 
     public static Vector3 GetNowScale()
     {
-        // z is 0 only before first use, since the built vector always has z 1.
+        // z is 0 before first use and after ForceSetScale; the built vector always has z 1.
         if (_NowSizeScale.z == 0)
         {
             float temp = NowScale;
