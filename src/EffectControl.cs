@@ -391,7 +391,10 @@ public class EffectControl : MonoBehaviour
 				this.nowGO.SetActive(false);
 			}
 			this.IsAlive = false;
-			this.effectSount.sound = null;
+			if (this.effectSount != null)
+			{
+				this.effectSount.sound = null;
+			}
 		}
 		else
 		{
