@@ -89,8 +89,14 @@ public class EquipCardItem  {
 	/// </summary>
 	public void Init()
     {
-        // Any parse failure is swallowed, so fields after the failing step keep their previous
-        // values (for example a bad CopyLevel leaves Effects unset).
+        // Any parse failure is swallowed, so fields after the failing step keep the empty
+        // defaults set below (for example a bad CopyLevel leaves Effects all zero).
+        CopyLevels = new List<int>();
+        Effects = new int[(int)CardEffectEnum.Max];
+        LevelEffects = new int[(int)CardEffectEnum.Max];
+        NeedClassList = new int[0];
+        BGType = (CardBorderType)Quality;
+        FromType = (EquipGainType)GainType;
         try
         {
             CopyLevels = GetCopyLevels(CopyLevel);
@@ -113,9 +119,8 @@ public class EquipCardItem  {
 	
 	private int[] GetClassList(string str)
 	{
-		// Every comma-separated entry must be an integer; an empty NeedClass makes int.Parse throw
-		// and aborts the rest of Init.
-		string[] list = str.Split(',');
+		// Every non-empty comma-separated entry must be an integer; empty entries are skipped.
+		string[] list = str.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 		int[] intlist = new int[list.Length];
 		for (int i = 0; i < list.Length; i++)
 		{
