@@ -377,7 +377,7 @@ public class EquipInfoUI : UIBase
     void RefreshGemSuit()
     {
         //镶嵌宝石
-        if (_equip.GemID > 0 && !IsMaterial)
+        if (_equip.GemID > 0 && !IsMaterial && gemIcon != null)
         {
             Gem _gem = new Gem();
             ClearGemSuit(false);
