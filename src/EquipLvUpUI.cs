@@ -103,6 +103,9 @@ public class EquipLvUpUI : UIBase {
         base.OnDisable();
         bg.downLeft.SetActive(true);
         // Stops auto mode when hidden so the timer does not keep running against a hidden view.
+        if (autoLvUpTimer.running) {
+            OnCancelLvUp(null);
+        }
         autoLvUpTimer.Stop();
     }
 
