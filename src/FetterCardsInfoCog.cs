@@ -32,10 +32,12 @@ public class FetterCardsInfoCog : UIBase
             {
                 continue;
             }
-            // Owned members get the owned state only, with no icon or name load, so the slot keeps
-            // whatever it showed last.
+            // Owned members get the owned state; every shown slot loads its member's icon and name.
             if (rolecards.FindGroupID(item.FetterStaticID[i]))
             {
+                rCard = new RoleCard(item.FetterStaticID[i]);
+                cardIcons[i].Load(rCard);
+                cardIconsName[i].text = rCard.Name;
                 cardIcons[i].FetterCardShow(true, true);
             }
             else
