@@ -387,6 +387,7 @@ public class GameMainScene : MonoMainScene
         else
         {
             Trace.LogWarning("OnTryOpenUIFail:" + ui);
+            _lock = false;
             // On failure the screen falls back to town. If the state is already GameMain, setting
             // it again would raise nothing, so RefreshWindows is called directly; otherwise the
             // state change drives the refresh.
@@ -670,6 +671,7 @@ public class GameMainScene : MonoMainScene
                                 {
                                     if (loadok)
                                     {
+                                        UIAlter.Close();
                                         Global.GetInstance().usercopy.lastCopyLevel = null;
                                         Global.GetInstance().usercopy.selectcopy = copy.Copy;
                                         Global.GetInstance().usercopy.selectActiveCopy = copy;
@@ -684,6 +686,7 @@ public class GameMainScene : MonoMainScene
                             }
                             else
                             {
+                                UIAlter.Close();
                                 Global.GetInstance().usercopy.lastCopyLevel = null;
                                 Global.GetInstance().usercopy.selectcopy = copy.Copy;
                                 Global.GetInstance().usercopy.selectActiveCopy = copy;
@@ -692,6 +695,7 @@ public class GameMainScene : MonoMainScene
                             return;
                         }
                     }
+                    UIAlter.ShowInfo("当前没有开启的活动副本");
                 }
                 else
                 {
