@@ -136,11 +136,10 @@ public class GemSynthUI : UIBaseTab
                                     else
                                     {
                                         // The new count already lacks the gems used by successes,
-                                        // so those are added back to get only the failed ones, for
-                                        // example old 20, SynCount 4, 2 successes, new 8: 8 + 8 -
-                                        // 20 = -4 lost shows as a count below zero unless Count
-                                        // has been updated by then.
-                                        msg = string.Format("[4d2d09]成功合成高级符文[ff3600]{0}[-]个，失败[ff3600]{1}[-]次，", count, curCount - count) + (_selectAvBurst != null ? "因使用免爆符，其余符文无任何损失[-]" : "损失符文[ff3600]" + (_selectCard.Count + count * _selectCard.SynCount - nowCount) + "[-]个[-]");
+                                        // so those are taken off the drop to get only the failed
+                                        // ones, for example old 20, SynCount 4, 2 successes, new
+                                        // 8: 20 - 8 - 8 = 4 lost.
+                                        msg = string.Format("[4d2d09]成功合成高级符文[ff3600]{0}[-]个，失败[ff3600]{1}[-]次，", count, curCount - count) + (_selectAvBurst != null ? "因使用免爆符，其余符文无任何损失[-]" : "损失符文[ff3600]" + (nowCount - _selectCard.Count - count * _selectCard.SynCount) + "[-]个[-]");
                                     }
                                     uiMessage.Load(msg, delegate
                                     {
