@@ -128,11 +128,11 @@ public class GuildBattleTeamMgr
 
     private static int SortBattleCard(GuildBattleCard gbc1, GuildBattleCard gbc2)
     {
-        if (gbc1.IsFight)
+        if (gbc1.IsFight && !gbc2.IsFight)
         {
             return -1;
         }
-        if (gbc2.IsFight)
+        if (gbc2.IsFight && !gbc1.IsFight)
         {
             return 1;
         }
