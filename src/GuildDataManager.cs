@@ -12,6 +12,8 @@ public class GuildDataManager
     
     private static DateTime guildDate;
 
+    private static string guildListName;
+
     public static GuildBase meGuide;
 
     public static GuildPage guildPage;
@@ -39,7 +41,7 @@ public class GuildDataManager
         guildPage = null;
         if (guildList != null && guildList.Count > 0)
         {
-            if (isUnLoad(guildList, guildDate))
+            if (isUnLoad(guildList, guildDate) && guildListName == name)
             {
                 foreach (GuildPage gp in guildList)
                 {
@@ -85,6 +87,7 @@ public class GuildDataManager
                     guildList = new List<GuildPage>();
                 }
                 guildList.Add(guildPage);
+                guildListName = name;
                 if (!string.IsNullOrEmpty(name))
                 {
                     guildDate = DateTime.Now.AddHours(1);
