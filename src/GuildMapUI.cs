@@ -124,6 +124,7 @@ public class GuildMapUI : UIBase {
                             onFinish(true);
                         });
                     } else {
+                        Global.GetInstance().AttackGuildEnemy = null;
                         onFinish(true);
                     }
                 } else {
