@@ -108,9 +108,9 @@ public class GuildTeamSortUI :UITabControl
                 count++;
             }
         }
-        // waiting must be greater than zero, not just set, so an empty slot 0 never receives a
+        // waiting must be set, so any empty unlocked slot, slot 0 included, can receive the
         // card here.
-        if(waiting > 0)
+        if(waiting >= 0)
         {   
             // Caps per kind: 8 player cards, 4 non-player cards; the 4 matches the "/4" in
             // RefreshFightCount.
