@@ -103,7 +103,7 @@ public class GuildWarDataManager
             return;
         }
         List<GuildVSInfo> lista = playoffsInfo.FightListA[(int)type];
-        List<GuildVSInfo> listb = playoffsInfo.FightListA[(int)type];
+        List<GuildVSInfo> listb = playoffsInfo.FightListB[(int)type];
         if ((isA && lista != null && lista.Count > 0)
             || (!isA && listb != null && listb.Count > 0))
         {
