@@ -121,8 +121,13 @@ public class HttpHelper
         {
             bytedata = System.Text.Encoding.UTF8.GetBytes(data);
             Stream inputStream = new MemoryStream(bytedata);
+            MemoryStream zipStream = new MemoryStream();
+            GZipHelper.Compress(inputStream, zipStream);
+            byte[] zipped = zipStream.ToArray();
+            request.ContentLength = zipped.Length;
             Stream outStream = request.GetRequestStream();
-            request.ContentLength = GZipHelper.Compress(inputStream, outStream);
+            outStream.Write(zipped, 0, zipped.Length);
+            outStream.Close();
         }
         else
         {
