@@ -402,6 +402,10 @@ public class InitHelper
                     onFinish(true);
                 }
             }
+            else
+            {
+                onFinish(false);
+            }
         });
 
     }
