@@ -79,7 +79,7 @@ public class LevelExpData : ScriptableObject
     public int GetNewLevel(int level, int exp, bool ismaincard)
     {
         int newlevel = level;
-        int totalexp = 0;//需要经验的累计
+        long totalexp = 0;//需要经验的累计
         while (true)
         {
             totalexp += GetExp(newlevel, ismaincard);
@@ -100,7 +100,7 @@ public class LevelExpData : ScriptableObject
         // If not even one level is gained, the remainder is the full exp.
         result[1] = exp;
         int newlevel = level;
-        int totalexp = 0;//需要经验的累计
+        long totalexp = 0;//需要经验的累计
         while (true)
         {
             totalexp += GetExp(newlevel, ismaincard);
@@ -112,7 +112,7 @@ public class LevelExpData : ScriptableObject
             // Example: level 1 with 250 exp, where level 1 costs 100 and level 2 costs 200. After
             // 100 the level becomes 2 with 150 left. 300 then exceeds 250, so the result is [2,
             // 150].
-            result[1] = exp - totalexp;
+            result[1] = (int)(exp - totalexp);
         }
         result[0] = newlevel;
         return result;
