@@ -328,9 +328,13 @@ public class LoadMainScene : MonoMainScene
                         }
                         else
                         {
-                            // Stops progress updates on failure; the fail alert keeps whatever
-                            // retry handler was last set.
+                            // Stops progress updates on failure; the fail alert's click retries
+                            // the version update.
                             uiProgrees.IsStart = false;
+                            UIAlter.onClick = () =>
+                            {
+                                UpdateVersion(hasLoad);
+                            };
                             UIAlter.OpenFail();
                         }
                     });
