@@ -26,8 +26,7 @@ public class PrayHelper
     public delegate void OnBack(bool dook);
     public static void DoPray(PrayItem pray, int count, UserPray userpray, OnBack back)
     {
-        // The alert is closed only on success; on failure it stays open and only back(false) is
-        // reported.
+        // The alert is closed when the reply arrives, on success and on failure alike.
         UIAlter.Open();
         NetManager.DoPray(MonoMainScene.mono, pray.ID, count, (NetReceive receive) =>
         {
@@ -42,6 +41,7 @@ public class PrayHelper
             }
             else
             {
+                UIAlter.Close();
                 back(false);
             }
         });
