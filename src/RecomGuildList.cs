@@ -119,6 +119,8 @@ public class RecomGuildList : UIList
                     // browsing.
                     if (name != string.Empty)
                         UIAlter.ShowInfo("找不到您要查询的粉丝团");
+                    else
+                        UIAlter.Close();
                 }
                 // The callback is passed on to the base open, which is how LoadPage learns the
                 // network part is done.
