@@ -463,6 +463,10 @@ public class ResetAptitudeUI : UIBaseTab
                 }
                 Refresh(false);
             }
+            else
+            {
+                UIAlter.OpenFail();
+            }
         });
     }
 
