@@ -143,9 +143,10 @@ public class BagItem : IJsonSerialize
         if (rewards[0] != string.Empty)
         {
             RewardType type = RewardCode.GetRewardType(rewards[0]);
-            // The parsed static ID stays in a local and is never stored in StaticID, so StaticID
-            // keeps its previous value after this call.
+            // The parsed static ID is kept in a local and also stored in StaticID.
             int sID = int.Parse(rewards[1]);
+            StaticID = sID;
+            Type = type;
             Count = int.Parse(rewards[2]);
             switch (type)
             {
@@ -212,17 +213,22 @@ public class BagItem : IJsonSerialize
                     CardData = lingYu;
                     Name = GameConfigData.LYName;
                     break;
-                // Unlike Deserialize, Prestige makes no display item here, and Exp and VipExp get
-                // no Count. Renderers of string-built rewards see a null CardData for prestige.
+                // As in Deserialize, Prestige makes a display item here, and Exp and VipExp get
+                // their Count.
                 case RewardType.Prestige:
+                    PrestigeItem prestige = new PrestigeItem();
+                    CardData = prestige;
+                    Name = GameConfigData.SWName;
                     break;
                 case RewardType.VipExp:
                     VipExpItem vipExp = new VipExpItem();
+                    vipExp.Count = Count;
                     CardData = vipExp;
                     Name = vipExp.GetName();
                     break;
                 case RewardType.Exp:
                     ExpItem exp = new ExpItem();
+                    exp.Count = Count;
                     CardData = exp;
                     Name = exp.GetName();
                     break;
