@@ -191,13 +191,21 @@ public class RewardUI : UIBase
     {
 		hideTimer.Reset ();
 		hideTimer.Start ();
+        if (items.Count == 0) { return; }
         SetShow(true);
         TweenBehavior = UIOneTween.Load(gameObject);
         Show(true, null);
         int i = 0;
         BagItem item = items[i];
         // The first item is not checked for null or a missing name, unlike the later items.
-        AddInfo(item.Count +" "+ CardStyle.ToColorName(item.CardData.GetBGBorder(), item.Name), item.CardData);
+        if (item.CardData == null)
+        {
+            AddInfo(item.Count + " [FFFF00]" + item.Name + "[-]", null);
+        }
+        else
+        {
+            AddInfo(item.Count +" "+ CardStyle.ToColorName(item.CardData.GetBGBorder(), item.Name), item.CardData);
+        }
 
         i++;
         _locked = true;
@@ -210,7 +218,11 @@ public class RewardUI : UIBase
 					return;
 				}
 
-				AddInfo(item.Count + " " + CardStyle.ToColorName(item.CardData.GetBGBorder(), item.Name), item.CardData);
+				if (item.CardData == null) {
+					AddInfo(item.Count + " [FFFF00]" + item.Name + "[-]", null);
+				} else {
+					AddInfo(item.Count + " " + CardStyle.ToColorName(item.CardData.GetBGBorder(), item.Name), item.CardData);
+				}
 	            i++;
 	        }, delegate(object obj) {
 	            _locked = false;
