@@ -468,6 +468,7 @@ public class RoleCard : ICard, IJsonSerialize
     public void LocalRefresh(int addAptitude)
     {
         // Loads CardData first, since the lines after it read from it.
+        Quality = 0;
         BaseRefersh();
         Quality = CardData.MinQuality;
         MaxAptitude = CardData.MaxAptitude;
@@ -493,9 +494,8 @@ public class RoleCard : ICard, IJsonSerialize
             }
             if (Name == string.Empty) Name = CardData.Name;
 
-            // Quality is always reset to the config minimum here, which overrides any server
-            // value.
-            Quality = CardData.MinQuality; 
+            // Quality falls back to the config minimum only when none has been set.
+            if (Quality == 0) Quality = CardData.MinQuality; 
             if (this.Quality != 0)
             {
                 BGType = CardStyle.GetBorderType(Quality);
