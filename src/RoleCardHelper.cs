@@ -47,8 +47,8 @@ public class RoleCardHelper
     }
 
     /// <summary>
-    /// The callback runs only on a completed reply. On failure it never fires and the wait dialog
-    /// is never closed.
+    /// The callback gets true on a completed reply and false on a failed one; the wait dialog is
+    /// closed either way. A request with no answer gets NetManager's load-fail alert and no callback.
     /// </summary>
     public static void ChgCardState(MonoBehaviour mono, RoleCard card, int newstate, ChgCallBack callback)
     {
@@ -60,6 +60,11 @@ public class RoleCardHelper
                 UIAlter.Close();
                 card.State = newstate;
                 callback.Invoke(true);
+            }
+            else
+            {
+                UIAlter.Close();
+                callback.Invoke(false);
             }
         }));
     }
@@ -497,8 +502,7 @@ public class RoleCardHelper
 
     /// <summary>
     /// Each mode returns on its first difference; ties fall through to ascending ID so that Sort,
-    /// which is unstable, gives a repeatable order. Used returns -1 whenever rc1 is fighting, even
-    /// when both are, so it is not a consistent order.
+    /// which is unstable, gives a repeatable order. Used puts fighting cards first.
     /// </summary>
     static int SortCard(RoleCard rc1, RoleCard rc2)
     {
@@ -554,9 +558,13 @@ public class RoleCardHelper
                 }
             case CardSortType.Used:
                 {
-                    if (rc1.isfight)
+                    if (rc1.isfight && !rc2.isfight)
                     {
                         return -1;
+                    }
+                    if (!rc1.isfight && rc2.isfight)
+                    {
+                        return +1;
                     }
                     break;
                 }
@@ -1259,10 +1267,10 @@ public class RoleCardHelper
             NeedRefreshME = false;
         }
         // The exp-card flag is computed before needRefAllCard because HasNeedRefreshExpE removes
-        // the ExpQ entry from needRefreshE; with ExpQ as the only entry, needRefAllCard is then
-        // false.
+        // the ExpQ entry from needRefreshE; with ExpQ as the only entry and NeedRefreshAllE unset,
+        // needRefAllCard is then false.
         bool needRefAllExpcard = NeedRefreshAllE || HasNeedRefreshExpE();
-        bool needRefAllCard = (needRefreshE.Count > 0);
+        bool needRefAllCard = NeedRefreshAllE || (needRefreshE.Count > 0);
         // With nothing pending, the cached per-quality flags in hasRefreshE answer the query
         // without a pass over the cards.
         if (!needRefAllExpcard && !needRefAllCard && !NeedRefreshAllE)
