@@ -429,7 +429,9 @@ public class RoleCardList : JsonListBase<RoleCard>
         get
         {
             List<RoleCard> cards = new List<RoleCard>();
-            // Throws when dataList is null, which happens after deserializing an empty list.
+            // dataList is null after deserializing an empty list, which yields no cards.
+            if (this.dataList == null)
+                return cards;
             foreach (RoleCard card in this.dataList)
             {
                 if (card.isidle == true && card.isfight == false )
@@ -452,6 +454,8 @@ public class RoleCardList : JsonListBase<RoleCard>
             // Cards already in the fighting team, used to exclude cards whose group is already
             // present.
             List<RoleCard> tmpCards = Global.GetInstance().rolecards.GetFightCardList(false, 1);
+            if (this.dataList == null)
+                return cards;
             foreach (RoleCard card in this.dataList)
             {
                 // Experience and money cards are never offered for team replacement.
@@ -657,7 +661,7 @@ public class VersionUrl : IJsonSerialize
         IsNew = false;
         isBag = false;
         {
-            if (AssetVersionBig <= VersionBig && AssetVersionSmall < VersionSmall)  //版本号低 显示更新程序
+            if (AssetVersionBig < VersionBig || (AssetVersionBig == VersionBig && AssetVersionSmall < VersionSmall))  //版本号低 显示更新程序
             {
                 // Local saved preferences are wiped when a program update is needed.
                 PlayerPrefsHelper.ClearAll();
@@ -693,7 +697,7 @@ public class VersionUrl : IJsonSerialize
                 // The asset versions are compared in the same way. The difference in total size,
                 // divided by 1024, is shown with two decimals; for example, 3072 minus 1024 shows
                 // as "2.00".
-                if (AssetVersionBig <= VersionBig && AssetVersionSmall < VersionSmall) //手机版本低于服务器
+                if (AssetVersionBig < VersionBig || (AssetVersionBig == VersionBig && AssetVersionSmall < VersionSmall)) //手机版本低于服务器
                 {
                     IsUpdata = true;
                     float fSize = (TotleSize - curPref.TotleSize) / 1024f;
