@@ -27,7 +27,7 @@ public class ScenesAssetData : ScriptableObject
     {
         ScenesAssetItem item = null;
 
-        // Returns the first row for the scene. With an empty table it returns null.
+        // Returns the first row for the scene, or null when no row matches.
         for (int i = 0; i < data.Length; i++)
         {
             item = data[i];
@@ -36,7 +36,7 @@ public class ScenesAssetData : ScriptableObject
                 return item;
             }
         }
-        return item;
+        return null;
     }
 
     public static ScenesID DetermineScenes()

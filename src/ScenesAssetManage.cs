@@ -25,7 +25,7 @@ public class ScenesAssetManage
 
                 // Only the type of each list matters here. A scene with neither list gets
                 // onFinish(true) straight away at the end.
-                ScenesAssetItem item = assets.GetAssetItem(scene);
+                ScenesAssetItem item = assets.GetAssetItem(scene) ?? new ScenesAssetItem();
                 int loadCount = 0;
                 if (item.LoadAsset != null && item.LoadAsset.Count > 0)
                 {
@@ -131,7 +131,7 @@ public class ScenesAssetManage
         ScenesAssetData assets = Global.GetInstance().ScenesAssetData;
         if (assets != null)
         {
-            ScenesAssetItem item = assets.GetAssetItem(scene);
+            ScenesAssetItem item = assets.GetAssetItem(scene) ?? new ScenesAssetItem();
 
             //资源卸载
 
