@@ -123,6 +123,7 @@ public class ScenesAssetManage
             Trace.LogError(ex.Message + "; "+"Data:"+ex.Data+";"+ "Source: " + ex.Source +
                 ";Source:" + ex.StackTrace +
                 ";InnerException:" + ex.InnerException);
+            onFinish(false);
         }
     }
 
