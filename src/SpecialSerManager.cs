@@ -19,7 +19,7 @@ public class SpecialSerManager
 
     /// <summary>
     /// The service list is rebuilt only when the player's level differs from the level at the last
-    /// fetch. oldLV starts at 0, so the first call always fetches.
+    /// successful fetch. oldLV starts at 0 and is reset on a failed fetch, so such calls fetch.
     /// </summary>
     public void GetSServer(OnFinish onfinish)
     {
@@ -51,6 +51,10 @@ public class SpecialSerManager
                     itemJob.Type = SServerType.TransferJob;
                     SServerList.Add(item);
                     SServerList.Add(itemJob);
+                }
+                else
+                {
+                    oldLV = 0;
                 }
                 // Reports true whether or not the request completed; when it did not, SServerList
                 // stays empty.
