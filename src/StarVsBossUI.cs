@@ -91,7 +91,7 @@ public class StarVsBossUI : UITabControl
         };
         StarVsBossMgr.LoadVsInfo(isok =>
         {
-            if (!isok)
+            if (!isok || StarVsBossMgr.bossInfo == null)
                 return;
             _info = StarVsBossMgr.bossInfo;
             if (_info.IsMe)
