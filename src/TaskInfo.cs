@@ -80,7 +80,7 @@ public class TaskInfo : IDayActive, IJsonSerialize
         get
         {
             // Uses the table row's Type, not the Type field sent by the server.
-            return this.TaskData.IsMainTask;
+            return this.TaskData != null && this.TaskData.IsMainTask;
         }
     }
     /// <summary>
@@ -111,6 +111,11 @@ public class TaskInfo : IDayActive, IJsonSerialize
                 return "[00FF00]【可领取】[-]";
             case TaskState.Now:
                 {
+                    if (this.TaskData == null)
+                    {
+                        Trace.Log("任务不存在, ID为: " + TaskID);
+                        return "[00FFFF]【继续】[-]";
+                    }
                     // Content types 2 and 3 get the battle and gather labels; every other type
                     // shows continue.
                     switch (this.TaskData.ContentType)
@@ -137,6 +142,11 @@ public class TaskInfo : IDayActive, IJsonSerialize
     {
         // The accept NPC while the task can be taken, the target NPC while it runs, and the
         // hand-in NPC when it can be finished; other states have none.
+        if (this.TaskData == null)
+        {
+            Trace.Log("任务不存在, ID为: " + TaskID);
+            return null;
+        }
         switch (State)
         {
             case TaskState.CanGet:

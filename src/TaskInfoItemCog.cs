@@ -19,8 +19,8 @@ public class TaskInfoItemCog : MonoBehaviour
 
 	void Refresh()
 	{
-		taskName.text = _task.TaskData.Name;
+		taskName.text = _task.TaskData != null ? _task.TaskData.Name : string.Empty;
 		taskState.text = _task.ToStateString();
-		taskInfo.text = _task.TaskData.Intro;
+		taskInfo.text = _task.TaskData != null ? _task.TaskData.Intro : string.Empty;
 	}
 }
