@@ -80,6 +80,7 @@ public class TaskInfoUI : UIBase
 			return;
 		}
 		_moving = false;
+		Refresh ();
 		RefreshShowList ();
 		listScroll.ResetPosition ();
 		listScroll.transform.localPosition = Vector3.zero;
@@ -94,6 +95,9 @@ public class TaskInfoUI : UIBase
 		_maxPage = datalist.Count / Global.MAX_PAGE_SHOW;
 		if (_maxPage > 0 && datalist.Count % Global.MAX_PAGE_SHOW == 0) {
 			_maxPage --;
+		}
+		if (_curPage > _maxPage) {
+			_curPage = _maxPage;
 		}
 
 		if (_maxPage > 0)
@@ -117,17 +121,19 @@ public class TaskInfoUI : UIBase
             return;
         }
 
-        // Indexed by page number, so the avatar is taken from the quest whose index matches the
-        // page.
-        _selectTask = datalist[_curPage];
-        npcAvatar.Load(MonoMainScene.mono, _selectTask.TaskData.GetTaskNpcItem.AvatarID, CardSize.Middle2, delegate { }, true);
+        // The avatar is that of the first quest on the page.
+        _selectTask = datalist[_curPage * Global.MAX_PAGE_SHOW];
+        if (_selectTask.TaskData != null)
+            npcAvatar.Load(MonoMainScene.mono, _selectTask.TaskData.GetTaskNpcItem.AvatarID, CardSize.Middle2, delegate { }, true);
 
 		// The template is switched on only while copying, so the copies start active and the
 		// template stays hidden.
 		itemcog.gameObject.SetActive (true);
 
-        foreach (TaskInfo task in datalist)
+        int start = _curPage * Global.MAX_PAGE_SHOW;
+        for (int i = start; i < datalist.Count && i < start + Global.MAX_PAGE_SHOW; i++)
         {
+            TaskInfo task = datalist[i];
             GameObject item = PrefabHelper.InstantiatePrefab(itemcog.gameObject, listShowGrid.gameObject);
             TaskInfoItemCog taskitem = item.GetComponent<TaskInfoItemCog>();
 			taskitem.SetTask(task);
