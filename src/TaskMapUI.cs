@@ -208,6 +208,7 @@ public class TaskMapUI : UIBase
                      // The flag is set again so that Refresh, called after the new map loads,
                      // scrolls to the NPC on that map.
                      Global.GetInstance().autoMoveTask = true;
+                     isResetPos = false;
                      Refresh();
                  });
              });
