@@ -213,6 +213,7 @@ public class TaskTalkUI : UIBase
         if (_talk == null)
         {
             Trace.LogWarning("任务对话不存在,对话ID: " + talkid);
+            _locking = false;
             return false;
         }
         Refresh();
