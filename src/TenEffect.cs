@@ -9,7 +9,7 @@ public class TenEffect:MonoBehaviour
     private UIOneTween uiTween;
     public void Load(OnBack onFinish)
     {
-        MainEffect.Load(null);
+        MainEffect.Load(onFinish);
     }
     public void SetPlay(bool hasDlt, OnBack onFinish)
     {
@@ -32,6 +32,10 @@ public class TenEffect:MonoBehaviour
             if (MainEffect.spriteAnimation != null)
             {
                 MonoMainScene.mono.StartCoroutine(OnUpdateActiveList());
+            }
+            if (onFinish != null)
+            {
+                onFinish();
             }
         });
     }
