@@ -70,10 +70,7 @@ public class TipsTeamCardHeadCog : MonoBehaviour
                 // Bar width scales with the hit point rate. For example, width 100 at rate 0.35
                 // gives 35. A dead hero also has the bar itself hidden.
                 uiBlood.width = (int)(maxBloodWidth * _card.GetHpRate());
-                if (_card.GetHpRate() == 0)
-                {
-                    uiBlood.gameObject.SetActive(false);
-                }
+                uiBlood.gameObject.SetActive(_card.GetHpRate() != 0);
                 break;
             case HeadState.Null:
                 cardIcon.SetShow(false);
