@@ -129,7 +129,7 @@ public class TownMapUI : UIBase
         {
             return;
         }
-        town.LoadDynamicSprite("2001", MonoMainScene.mono, () => {
+        town.LoadDynamicSprite(towninfo.imgbg.ToString(), MonoMainScene.mono, () => {
             // The callback is cleared after running so later SetTown calls are accepted again.
             _onback();
             _onback = null;
