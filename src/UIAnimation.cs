@@ -67,11 +67,11 @@ public class UIAnimation : UIBase
 	{
 		if (isTop)
 		{
-			return card.transform.position + BeProtectMovePos;
+			return card.transform.localPosition + BeProtectMovePos;
 		}
 		else
 		{
-			return card.transform.position + BeProtectMovePosPlayer;
+			return card.transform.localPosition + BeProtectMovePosPlayer;
 		}
 	}
 
