@@ -81,6 +81,7 @@ public class UIBackground : UIAssetBase
         }
         else
         {
+            isLock = false;
             if (IsLoadShow)
             {
                 Init(true);
