@@ -137,9 +137,8 @@ public class UIEquipBreak : UIList
 			}
 			EquipCard card = _cardlist[i];
 			UIEquipBItem sc;
-			// Once a full page of rows exists, they are reused in order instead of cloning more;
-			// rows left over from a longer page stay hidden.
-			if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+			// Existing rows are reused in order; new rows are built only when more are needed.
+			if (j < _cardshowlist.Count)
 			{
 				sc = _cardshowlist[j];
 				j++;
@@ -150,6 +149,7 @@ public class UIEquipBreak : UIList
 				GameObject go = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
 				sc = go.GetComponent<UIEquipBItem>();
 				_cardshowlist.Add(sc);
+				j++;
 			}
 			sc.BeginMove(i);
             sc.SetInfo(card, delegate()

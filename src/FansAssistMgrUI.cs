@@ -77,9 +77,8 @@ public class FansAssistMgrUI : UIList
             }
             GuildMember card = this._cardData[i];
             FansAssistItemUI fansAssistItemUI;
-            // Once a full page of rows exists they are reused in order; before that, new rows are
-            // cloned.
-            if (this._cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            // Existing rows are reused in order; new rows are built only when more are needed.
+            if (num3 < this._cardshowlist.Count)
             {
                 fansAssistItemUI = this._cardshowlist[num3];
                 num3++;
@@ -90,6 +89,7 @@ public class FansAssistMgrUI : UIList
                 GameObject gameObject = PrefabHelper.InstantiatePrefab(this.showItem.gameObject, this.listShowGrid.gameObject);
                 fansAssistItemUI = gameObject.GetComponent<FansAssistItemUI>();
                 this._cardshowlist.Add(fansAssistItemUI);
+                num3++;
             }
             fansAssistItemUI.BeginMove(i);
             fansAssistItemUI.name = i.ToString();

@@ -86,8 +86,8 @@ public class GuildShopMainUI : UIList {
     public void Clear(){
     }
     /// <summary>
-    /// Row objects are pooled. Once a full page exists they are reused in order; before that new
-    /// clones are added. Example: with a page size of 6, page 1 shows items 6 to 11.
+    /// Row objects are pooled. Existing rows are reused in order; new clones are added only when
+    /// more are needed. Example: with a page size of 6, page 1 shows items 6 to 11.
     /// </summary>
     protected override void RefreshShowList() {
         int allCnt = goodsItems.Count;
@@ -105,7 +105,7 @@ public class GuildShopMainUI : UIList {
             }
             GGoodsItem it = goodsItems[i];
             GGoodsItemUI show;
-            if (_showList.Count >= Global.MAX_PAGE_SHOW) {
+            if (showIdx < _showList.Count) {
                 show = _showList[showIdx];
                 showIdx++;
                 show.gameObject.SetActive(true);
@@ -113,6 +113,7 @@ public class GuildShopMainUI : UIList {
                 GameObject obj = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 show = obj.GetComponent<GGoodsItemUI>();
                 _showList.Add(show);
+                showIdx++;
             }
             show.BeginMove(i);
             show.name = i.ToString();

@@ -87,9 +87,8 @@ public class MyselfAssistMgrUI : UIList
             }
             GuildMember card = _cardData[i];
             MyselfAssistItemUI mcui;
-            // Once a full page of rows exists they are reused in order, and no more are
-            // instantiated; before that each row is a new copy of the template.
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            // Existing rows are reused in order; new rows are built only when more are needed.
+            if (listNum < _cardshowlist.Count)
             {
                 mcui = _cardshowlist[listNum];
                 listNum++;
@@ -100,6 +99,7 @@ public class MyselfAssistMgrUI : UIList
                 GameObject go = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 mcui = go.GetComponent<MyselfAssistItemUI>();
                 _cardshowlist.Add(mcui);
+                listNum++;
             }
             mcui.BeginMove(i);
             mcui.gameObject.name = i.ToString();

@@ -168,9 +168,8 @@ public class SShopExchangeUI : UIList
 
             CardMaterial chipsItem = this._showChips[i];
             ChipsItemUI ccui;
-            // Once a full page of rows exists they are reused in order instead of creating more;
-            // until then each shown index clones the template.
-            if (_showList.Count >= Global.MAX_PAGE_SHOW)
+            // Existing rows are reused in order; new rows are built only when more are needed.
+            if (bagIndex < _showList.Count)
             {
                 ccui = _showList[bagIndex];
                 bagIndex++;
@@ -181,6 +180,7 @@ public class SShopExchangeUI : UIList
                 GameObject obj = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 ccui = obj.GetComponent<ChipsItemUI>();
                 _showList.Add(ccui);
+                bagIndex++;
             }
             ccui.BeginMove(i);
             ccui.gameObject.name = i.ToString();

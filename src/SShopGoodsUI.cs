@@ -149,7 +149,7 @@ public class SShopGoodsUI : UIList
 
             GoodsItem goodsItem = this.goodsItems[i];
             GoodsItemUI gui;
-            if (_showList.Count >= Global.MAX_PAGE_SHOW)
+            if (bagIndex < _showList.Count)
             {
                 gui = _showList[bagIndex];
                 bagIndex++;
@@ -160,6 +160,7 @@ public class SShopGoodsUI : UIList
                 GameObject obj = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 gui = obj.GetComponent<GoodsItemUI>();
                 _showList.Add(gui);
+                bagIndex++;
             }
             gui.BeginMove(i);
             gui.gameObject.name = i.ToString();

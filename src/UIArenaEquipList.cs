@@ -150,7 +150,7 @@ public class UIArenaEquipList : UIList
 
     protected override void RefreshShowList() {
         RefreshMaxPage(_cardlist.Count);
-        // Old rows are only hidden; rows are reused once a full page has been created.
+        // Old rows are only hidden, so they can be reused below.
         DestroyItem();
         showItem.gameObject.SetActive(true);
         // Page slice: page 2 with 8 per page covers indexes 16 to 23, cut off at the list's end.
@@ -165,8 +165,8 @@ public class UIArenaEquipList : UIList
             }
             ShopItem card = _cardlist[i];
             UIArenaEquipItem cardShow;
-            // Rows are only reused after a full page exists; until then each call makes new ones.
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            // Existing rows are reused in order; new rows are built only when more are needed.
+            if (num < _cardshowlist.Count)
             {
                 cardShow = _cardshowlist[num];
                 num++;
@@ -177,6 +177,7 @@ public class UIArenaEquipList : UIList
                 GameObject cardItem = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 cardShow = cardItem.GetComponent<UIArenaEquipItem>();
                 _cardshowlist.Add(cardShow);
+                num++;
             }
 
             cardShow.BeginMove(i);

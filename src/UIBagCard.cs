@@ -115,9 +115,8 @@ public class UIBagCard : UIList
             }
             RoleCardSelect card = _cardlist[i];
             UIBagCardItem item;
-            // Reuse starts only once the pool is full, so on the first pages new items are created
-            // instead.
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            // Existing rows are reused in order; new rows are built only when more are needed.
+            if (reuseIndex < _cardshowlist.Count)
             {
                 item = _cardshowlist[reuseIndex];
                 reuseIndex++;
@@ -128,6 +127,7 @@ public class UIBagCard : UIList
                 GameObject obj = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 item = obj.GetComponent<UIBagCardItem>();
                 _cardshowlist.Add(item);
+                reuseIndex++;
             }
             item.BeginMove(i);
             item.SetInfo(card);

@@ -77,8 +77,8 @@ public class UIBagEquip : UIList
     }
 
     /// <summary>
-    /// Pooled paging: rows are created until MAX_PAGE_SHOW exist, then reused in order; leftover
-    /// rows stay hidden by DestroyItem.
+    /// Pooled paging: existing rows are reused in order and new ones built only when more are
+    /// needed; leftover rows stay hidden by DestroyItem.
     /// </summary>
     protected override void RefreshShowList()
     {
@@ -96,7 +96,7 @@ public class UIBagEquip : UIList
             }
             EquipCardSelect card = _cardlist[i];
             UIBagEquipItem item;
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            if (reuseIndex < _cardshowlist.Count)
             {
                 item = _cardshowlist[reuseIndex];
                 reuseIndex++;
@@ -107,6 +107,7 @@ public class UIBagEquip : UIList
                 GameObject obj = PrefabHelper.InstantiatePrefab(showItem.gameObject, listShowGrid.gameObject);
                 item = obj.GetComponent<UIBagEquipItem>();
                 _cardshowlist.Add(item);
+                reuseIndex++;
             }
             item.BeginMove(i);
             item.SetInfo(card);

@@ -98,9 +98,8 @@ public class UIBagOther : UIList
             if (j >= _cardlist.Count) break;
             CardMaterial card = _cardlist[j];
             UIBagFragItem listItem;
-            // Once a full page of rows exists they are reused in order; only the first pages build
-            // new rows up to that count.
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            // Existing rows are reused in order; new rows are built only when more are needed.
+            if (i < _cardshowlist.Count)
             {
                 listItem = _cardshowlist[i];
                 ++i;
@@ -112,6 +111,7 @@ public class UIBagOther : UIList
                     showItem.gameObject, listShowGrid.gameObject);
                 listItem = goitem.GetComponent<UIBagFragItem>();
                 _cardshowlist.Add(listItem);
+                ++i;
             }
             listItem.BeginMove(j);
             listItem.SetInfo(card, () =>
@@ -184,7 +184,7 @@ public class UIBagOther : UIList
     {
         foreach (var item in _cardshowlist)
         {
-            if (item._card.Type == RewardType.Chest)
+            if (item.gameObject.activeSelf && item._card.Type == RewardType.Chest)
             {
                 return item;
             }

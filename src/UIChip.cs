@@ -113,7 +113,7 @@ public class UIChip : UIList
             if (j >= _cardlist.Count) break;
             CardMaterial card = _cardlist[j];
             UIChipItem listItem;
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            if (i < _cardshowlist.Count)
             {
                 listItem = _cardshowlist[i];
                 ++i;
@@ -125,6 +125,7 @@ public class UIChip : UIList
                     showItem.gameObject, listShowGrid.gameObject);
                 listItem = goitem.GetComponent<UIChipItem>();
                 _cardshowlist.Add(listItem);
+                ++i;
             }
             listItem.BeginMove(j);
             int countFrag = 0;

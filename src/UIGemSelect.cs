@@ -96,7 +96,7 @@ public class UIGemSelect : UIList
 
             UIGemItem showItem0;
             //当缓存列表中存在对象时直接取出使用  当不存在时重新创建
-            if (_cardshowlist.Count >= Global.MAX_PAGE_SHOW)
+            if (j < _cardshowlist.Count)
             {
                 showItem0 = _cardshowlist[j];
                 j++;
@@ -109,6 +109,7 @@ public class UIGemSelect : UIList
                 showItem0 = obj.GetComponent<UIGemItem>();
                 //放入格子列表
                 _cardshowlist.Add(showItem0);
+                j++;
             }
             showItem0.BeginMove(i);
             showItem0.SetInfo(iCard, delegate
