@@ -314,14 +314,14 @@ public class UIBattleCard : UICard
         }
         if (this.buffers == null)
             buffers = new System.Collections.Generic.List<BufferType>();
-        // A re-applied buff is moved to the end of the list. Its effect is closed here, and this
-        // can close the effect that was just assigned.
+        // A re-applied buff is moved to the end of the list. Its old effect is closed here unless
+        // it was just replaced by the new one.
         for (int i = 0; i < buffers.Count; i++)
         {
             if (buffers[i] == buffer)
             {
                 buffers.Remove(buffer);
-                if (bufferEff != null)
+                if (bufferEff != null && bufferEff != eff)
                 {
                     bufferEff.Close();
                     bufferEff = null;
@@ -443,8 +443,9 @@ public class UIBattleCard : UICard
         {
             uiBuffers[i].gameObject.SetActive(false);
         }
-        // Throws if no buff was ever added, because buffers is still null. Load calls this first.
-        buffers.Clear();
+        // buffers is still null if no buff was ever added. Load calls this first.
+        if (buffers != null)
+            buffers.Clear();
     }
     /// <summary>
     /// 清除BUFF的动画
