@@ -130,9 +130,10 @@ public class UIBattleTeam : UIBase {
 		else
 			uiCard.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-		// Appended without removing the card it replaces, so later team-wide calls also reach this
+		// Appended unless the slot is already listed, so later team-wide calls also reach this
 		// slot.
-		nowCards.Add(uiCard);
+		if (!nowCards.Contains(uiCard))
+			nowCards.Add(uiCard);
 
 		uiCard.Load(MonoMainScene.mono, nowCard, nowCard.Type == RoleCardType.Boss ? CardSize.Boss : CardSize.Item,(OnBack)(()=>{
 
