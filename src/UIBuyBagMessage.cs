@@ -40,6 +40,8 @@ public class UIBuyBagMessage : UIBuyMessage {
                             if (isfinish)
                             {
                                 Close();
+                                if (onBack != null)
+                                    onBack();
                             }
                             else
                             {
