@@ -67,15 +67,14 @@ public class UICard : UIAssetBase
         }
     }
 
-    private int Paneldepth;
+    private int Paneldepth = -1;
     /// <summary>
     /// 获取Panel默认层级
     /// </summary>
     private void SetDefaultLayer()
     {
         // Caches the panel's first depth only once. Paneldepth must be negative beforehand for the
-        // cache to fill, but the field starts at 0, so the early return stops it from ever
-        // filling.
+        // cache to fill, so the field starts at -1.
         if (Paneldepth > -1)
             return;
         if (Panel != null )
