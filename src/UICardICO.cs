@@ -28,6 +28,7 @@ public class UICardICO : UIBase
     //====== isAnimaShow 代表的是是否是渐变出现
     public bool isAnimaShow;
     private bool _isDynamicIcon;
+    private int _headerLoadId;
 
     public UISprite spEnchType;
     public UILabel labEnchLv;
@@ -181,6 +182,7 @@ public class UICardICO : UIBase
         }
 
         PlayerID = playerID;
+        int loadId = ++_headerLoadId;
         TweenBehavior = new UIOneTween(this);
         NowCard = card;
         mborderType = NowCard.GetBorderType();
@@ -191,12 +193,12 @@ public class UICardICO : UIBase
         iconMask.spriteName = NowCard.GetIconMask();
         if (IsCustomHeader)
         {
-            // The header atlas arrives through a callback. The icon may have been destroyed by
-            // then, so SpriteCard is checked first.
+            // The header atlas arrives through a callback. The icon may have been destroyed or
+            // reloaded by then, so SpriteCard and the load id are checked first.
             MonoMainScene.GetNowScene<MonoMainScene>().GetHeaderAtlas(PlayerID, ServerID,
                 delegate(UIAtlas atlas, string sprname)
                 {
-                    if (null != SpriteCard)
+                    if (null != SpriteCard && loadId == _headerLoadId)
                     {
                         _isDynamicIcon = true;
                         AddDynamicIcon(this);
@@ -206,6 +208,10 @@ public class UICardICO : UIBase
                         MonoMainScene.FrameUpdate(Global.GetInstance().gameConfigData.dynamicPhotoWaitFrame * dynamicIconList.Count,
                             () =>
                             {
+                                if (null == SpriteCard || loadId != _headerLoadId)
+                                {
+                                    return;
+                                }
                                 SpriteCard.atlas = atlas;
                                 SpriteCard.spriteName = sprname;
                                 // Header icons sit 10 depth steps above the default so the swapped
@@ -269,6 +275,7 @@ public class UICardICO : UIBase
 
             _isDynamicIcon = false;
         }
+        _headerLoadId++;
         mborderType = borderType;
         SpriteBGBorder.spriteName = CardStyle.GetICOColor(borderType);
         labNum.gameObject.SetActive(false);
