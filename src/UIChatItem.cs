@@ -97,6 +97,8 @@ public class UIChatItem : UIBase,IGridItem
         // The collider must be resized after the text changes, or taps would hit the old text
         // bounds.
         NGUITools.UpdateWidgetCollider(labMessage.gameObject);
+        UIEventListener.Get(uiPrivTitle).onClick = null;
+        UIEventListener.Get(labMessage.gameObject).onClick = null;
         // System messages get no tap handler, so they never open a player card.
         if (!chat.IsSys)
         {
