@@ -169,7 +169,7 @@ public class UIChatList : UIBase
                         // Stops when there is no pooled row for this index.
                         break;
                     }
-                    uiChatItem = showChatItem[i - 1];
+                    uiChatItem = isRefersh ? showChatItem[i - 1] : showChatItem[Math.Max(0, showChatItem.FindIndex(item => !item.gameObject.activeSelf))];
                     uiChatItem.gameObject.SetActive(true);
                     if (showChatItem.Count >= ChatDataMessage.MaxChatCount() && !isRefersh)
                     {
