@@ -25,6 +25,7 @@ public class UIChatTips : UIMessage
         // not; otherwise the button is faded.
         if (user.GuildID != 0 && Global.GetInstance().user.guildID == 0)
         {
+            InfoUIHelper.SetAlpha(btnAddGuild, true, null);
             UIEventListener.Get(btnAddGuild).onClick = delegate(GameObject go)
             {
                 NetManager.ApplyGuild(MonoMainScene.mono,user.GuildID, (receive) =>
