@@ -64,8 +64,8 @@ public class UIDargSlider : UIBase
         EventDelegate.Add(siderBtn.onChange, delegate
         {
             // Maps 0..1 onto the range with one extra bucket. For example, with Min 1 and Max 10 a
-            // value of 0.55 gives (int)(10*0.55)=5, and 1.0 gives 10.
-            this.DefValue = (int)((MaxValue - MinValue + 1) * siderBtn.value);
+            // value of 0.55 gives 1+(int)(10*0.55)=6, and 1.0 gives 11, clamped to 10.
+            this.DefValue = MinValue + (int)((MaxValue - MinValue + 1) * siderBtn.value);
             if (this.DefValue < MinValue)
             {
                 this.DefValue = MinValue;
