@@ -276,7 +276,7 @@ public class UIEffect : UIBase
     }
     /// <summary>
     /// The key mixes StaticID and Location and adds a side offset, so each side keeps its own
-    /// clones. Two different StaticID/Location pairs with the same sum map to the same key.
+    /// clones. Two different cards whose StaticID/Location sums match step on to the next free key.
     /// </summary>
     private List<UIBattleCard> GetFlyAttCard(UIBattleCard attcard)
     {
@@ -289,6 +289,10 @@ public class UIEffect : UIBase
         else
         {
             id = id + 20000000;
+        }
+        while (attCardDic.ContainsKey(id) && attCardDic[id][2] != attcard)
+        {
+            id++;
         }
         if (attCardDic.ContainsKey(id))
         {
@@ -636,8 +640,8 @@ public class UIEffect : UIBase
     /// </summary>
     public void BenchEffect(Vector3 target, OnBack onFinish)
     {
-        // Scaled by 1.2 each time. A reused cached copy of a sprite effect has its scale reset
-        // first, but a particle copy keeps its scaled size, so it grows by 1.2 on every reuse.
+        // Scaled by 1.2 each time. A reused cached copy has its scale reset first, so it does not
+        // grow across reuses.
         EffectControl effControl = GetEffect(benchEffect);
         effControl.transform.localScale = effControl.transform.localScale * BenchEffectSize;
         effControl.transform.position = target;
@@ -762,10 +766,9 @@ public class UIEffect : UIBase
             EffectControl effect = cacheEffectList[i];
             if (!effect.IsAlive)
             {
-                effect.IsAlive = true;
-
-                if (!particleItem.IsParticleSystem)
+                if (!particleItem.IsParticleSystem && !effect.IsParticleSystem)
                 {
+                    effect.IsAlive = true;
                     UISprite srcSprite = particleItem.spriteAnimation.Sprite;
                     UISprite desSprite = effect.spriteAnimation.Sprite;
                     effect.name = particleItem.name;
@@ -788,7 +791,11 @@ public class UIEffect : UIBase
                 else
                 {
                     if (effect.name == particleItem.name)//比较名称 控制IsAlive 和effect.name是否一致
+                    {
+                        effect.IsAlive = true;
+                        effect.transform.localScale = particleItem.transform.localScale;
                         return effect;
+                    }
                 }
             }
         }
