@@ -79,6 +79,7 @@ public class UIEmailItem : UIListItemMove
     public void SetInfo(ItemSelect<EmailData> card, OnBack onCheck, OnBack onClick)
     {
         this._card = card;
+        this._selected = card.selected;
         this.checkBox.SetSelected(card.selected);
         this.Refresh();
         this.onClick = onClick;
@@ -95,11 +96,10 @@ public class UIEmailItem : UIListItemMove
         {
             UIEventListener.Get(this.checkBox.gameObject).onClick = delegate(GameObject go)
             {
-                // A locked entry is set false and then toggled, so each tap selects it and never
-                // clears it.
+                // Locked entries ignore taps.
                 if (this._card.locked)
                 {
-                    this.selected = false;
+                    return;
                 }
                 this.selected = !this.selected;
                 this.checkBox.SetSelected(this.selected);
