@@ -27,9 +27,13 @@ public class UIFetterItem : UIBase
         // reads as "(n / 6)" with four icons shown.
         for (int i = 0; i < num; i++)
         {
-            if (i == 4)
+            if (i >= 4)
             {
-                break;
+                if (rolecards.FindGroupID(item.FettersID[i]))
+                {
+                    num2++;
+                }
+                continue;
             }
             UICardICO uICardICO = this.cardIcons[i];
             uICardICO.gameObject.SetActive(true);
