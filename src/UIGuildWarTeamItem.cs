@@ -76,11 +76,14 @@ public class UIGuildWarTeamItem : UIListItemMove {
     {
         // The index wraps into 0..MAX_PAGE_SHOW so each page staggers from the start again.
         idx %= Global.MAX_PAGE_SHOW + 1;
-        if(movingCount == 0)
+        if(!_moving2)
         {
-            scrollView.dragForceLock = true;
+            if(movingCount == 0)
+            {
+                scrollView.dragForceLock = true;
+            }
+            movingCount++;
         }
-        movingCount++;
         _moving2 = true;
         moveobj.SetActive(false);
         // The item is hidden, then after 5 frames it is placed at x=640 and tweened to zero. The
