@@ -215,6 +215,10 @@ public class UIInnColumns : UIBase
         {
             sltSuc = suc;
             isSltLoad = true;
+            if (isSltAni && suc)
+            {
+                UIAlter.Close();
+            }
             LoadSltRob();
         });
 
