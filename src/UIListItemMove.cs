@@ -55,7 +55,8 @@ public class UIListItemMove : MonoBehaviour
         {
             scrollView.dragForceLock = true;
         }
-        movingCount++;
+        if (!_moving)
+            movingCount++;
         _moving = true;
         moveobj.SetActive(false);
         // The item is hidden for 5 frames, then slides in from x=640 to 0.
