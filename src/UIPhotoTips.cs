@@ -32,6 +32,11 @@ public class UIPhotoTips : UIBase
     public UISprite photo;
 
     /// <summary>
+    /// 头像控件原本使用的图集
+    /// </summary>
+    UIAtlas defaultAtlas;
+
+    /// <summary>
     /// 动画
     /// </summary>
     public UITweener tweener;
@@ -44,6 +49,7 @@ public class UIPhotoTips : UIBase
     protected override void Awake()
     {
         base.Awake();
+        defaultAtlas = photo.atlas;
         UIEventListener.Get(photoBtn).onClick = OnPhoto;
         UIEventListener.Get(cameraBtn).onClick = OnCamera;
         UIEventListener.Get(upLoadBtn).onClick = OnUpLoad;
@@ -98,6 +104,7 @@ public class UIPhotoTips : UIBase
             }
             else
             {
+                photo.atlas = defaultAtlas;
                 photo.spriteName = Global.GetInstance().user.maincard.GetIcon();
             }
         }
