@@ -168,6 +168,8 @@ public class UIPlayoffsInfo : UIBase
 
     private void LoadRefresh()
     {
+        if (gTimer != null)
+            gTimer.Stop();
         gTimer = GTimer.AddTimer(MonoMainScene.mono, 20000, (obj) =>
         {
             NowLoadRefresh();
@@ -183,7 +185,7 @@ public class UIPlayoffsInfo : UIBase
             if (isfinish)
             {
                 // Redraws only when the round changed, or when the viewed round is current and the
-                // active group differs from the one being viewed.
+                // player's own group (isFightA) is the one being viewed.
                 if (info.TypeChange || (info.Type == _nowType && info.isFightA != ckB))
                 {
                     info.TypeChange = false;
