@@ -229,14 +229,14 @@ public class UIQualifierInfo : UIBase
         {
             labTime.text = "[00ff00]已经结束[-]";
             goResult.SetActive(true);
-            // Ranks below 65 advanced. Ranks 32 to 64 go to the honour bracket and ranks below 32
+            // Ranks below 65 advanced. Ranks 33 to 64 go to the honour bracket and ranks up to 32
             // to the grail bracket.
             if (info.QualifiersRank < 65)
             {
                 Debug.Log(string.Format(strResult, info.WinCount, info.QualifiersScore,
-                    info.QualifiersRank >= 32 ? "[2aff00]【荣誉组淘汰赛】[-]" : "[ffff00]【圣杯组淘汰赛】[-]", info.FQualifiersScore, GuildWarDataManager.PlayOffTime));
+                    info.QualifiersRank > 32 ? "[2aff00]【荣誉组淘汰赛】[-]" : "[ffff00]【圣杯组淘汰赛】[-]", info.FQualifiersScore, GuildWarDataManager.PlayOffTime));
                 labResult.text = string.Format(strResult, info.WinCount, info.QualifiersScore,
-                    info.QualifiersRank >= 32 ? "[2aff00]【荣誉组淘汰赛】[-]" : "[ffff00]【圣杯组淘汰赛】[-]", info.FQualifiersScore, GuildWarDataManager.PlayOffTime);
+                    info.QualifiersRank > 32 ? "[2aff00]【荣誉组淘汰赛】[-]" : "[ffff00]【圣杯组淘汰赛】[-]", info.FQualifiersScore, GuildWarDataManager.PlayOffTime);
             }
             else
             {
