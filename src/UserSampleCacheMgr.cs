@@ -74,7 +74,7 @@ public class UserSampleCacheMgr
                 UserSample newsample = new UserSample();
                 newsample.Deserialize(new MiniJsonData(receive.body["baseInfoDto"]));
                 // Cached under the player ID from the response, not the requested userid.
-                _userlist.Add(newsample.playerid, new UserSampleCache(newsample));
+                _userlist[newsample.playerid] = new UserSampleCache(newsample);
                 callback.Invoke(newsample);
             }
             else
