@@ -454,15 +454,14 @@ public class User : IPlayer
         {
             var addInt = (int)(intervalTime.TotalSeconds / stamRestoreTime.TotalSeconds);
             stamServerTime = stamServerTime.AddSeconds(stamRestoreTime.TotalSeconds * addInt);
-            // The full addInt is added whenever _sp is still below maxsp, so one catch-up after a
-            // long gap can push _sp above maxsp; the check only stops growth once the cap is
-            // reached.
+            // addInt is added only while _sp is still below maxsp, and the result is capped at
+            // maxsp.
             if (_sp < maxsp)
             {
                 // Going through the setter records the previous value in lastSp; the anchor was
                 // already moved, so the recursive DeterSP call from the getter sees less than one
                 // period and adds nothing.
-                sp += addInt;
+                sp = Math.Min(sp + addInt, maxsp);
             }
         }
 
@@ -1414,7 +1413,7 @@ public class UserFriend : JsonListBase<FriendSample>
         UIAlter.Open();
         NetManager.DelFriend(mono, friendid, delegate(NetReceive receive)
         {
-            // UIAlter.Close only runs on success; on failure it is left open.
+            // UIAlter.Close runs on both success and failure.
             if (receive.state == E_NetState.done)
             {
                 UIAlter.Close();
@@ -1425,6 +1424,7 @@ public class UserFriend : JsonListBase<FriendSample>
             }
             else
             {
+                UIAlter.Close();
                 callback(false);
             }
         });
