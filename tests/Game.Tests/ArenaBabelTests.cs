@@ -110,6 +110,9 @@ public class ArenaBabelTests
             Assert.Equal(101, BabelDataManager.fightInfo.HireItem.Card.ID);
             Assert.Equal(101, BabelDataManager.fightInfo.fightList[3].ID);
             Assert.Equal(19000, Global.GetInstance().user.money);
+
+            BabelDataManager.fightInfo.UpdateLocation(new RoleCard[6]);
+            Assert.All(BabelDataManager.fightInfo.fightList, Assert.Null);
         }
     }
 

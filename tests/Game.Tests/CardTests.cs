@@ -78,6 +78,7 @@ public class CardTests
             Assert.Equal("110/200", ui.cardAptitude.text);
             Assert.Equal("[00ff00]五虎上将（2 / 2）[-]", fetter.fetterName.text);
             Assert.Equal("[fff799]赵云[-]", fetter.cardIconsName[1].text);
+            Assert.Equal(4, Card(8).Quality);
         }
     }
 

@@ -194,7 +194,9 @@ public class GuildTests
     {
         using (InGame game = new InGame())
         {
+            Global.GetInstance().AttackGuildEnemy = new GuildBossItem { StaticID = 1 };
             InGuild(game);
+            Assert.Null(Global.GetInstance().AttackGuildEnemy);
             GuildBossInfoUI boss = game.Scene.bossInfoUI;
             game.Scene.SetGuildBossUIShow(true, Global.GetInstance().userGuild.BossInfo[0]);
             InGame.Until(() => boss.bossHp.text == "60000", "no boss info");

@@ -53,6 +53,10 @@ public class RulesTests
         Assert.Equal(now.AddMinutes(-2), user.stamServerTime);
         Assert.Equal(12, user.sp);
 
+        user.sp = 115;
+        user.stamServerTime = now.AddMinutes(-60);
+        Assert.Equal(120, user.sp);
+
         user.sp = 120;
         user.stamServerTime = now.AddMinutes(-60);
         Assert.Equal(120, user.sp);
