@@ -25,7 +25,7 @@ public class ScenesAssetManage
 
                 // Only the type of each list matters here. A scene with neither list gets
                 // onFinish(true) straight away at the end.
-                ScenesAssetItem item = assets.GetAssetItem(scene);
+                ScenesAssetItem item = assets.GetAssetItem(scene) ?? new ScenesAssetItem();
                 int loadCount = 0;
                 if (item.LoadAsset != null && item.LoadAsset.Count > 0)
                 {
@@ -123,6 +123,7 @@ public class ScenesAssetManage
             Trace.LogError(ex.Message + "; "+"Data:"+ex.Data+";"+ "Source: " + ex.Source +
                 ";Source:" + ex.StackTrace +
                 ";InnerException:" + ex.InnerException);
+            onFinish(false);
         }
     }
 
@@ -131,7 +132,7 @@ public class ScenesAssetManage
         ScenesAssetData assets = Global.GetInstance().ScenesAssetData;
         if (assets != null)
         {
-            ScenesAssetItem item = assets.GetAssetItem(scene);
+            ScenesAssetItem item = assets.GetAssetItem(scene) ?? new ScenesAssetItem();
 
             //资源卸载
 
