@@ -1,34 +1,44 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System;
 
-// 明星技能数据
-[Serializable]
-public class GuildSkillItem
+/// <summary>
+/// 公会技能表
+/// </summary>
+public class GuildSkillData : ScriptableObject
 {
-    /// <summary>
-    /// One row of the guild skill table; each id and level pair has its own row, linked to the next
-    /// level through NextID.
-    /// </summary>
-    public int ID;
-    public int Type;
-    public int SkillID;
-    public string Name;
-    public string Icon;
-    public int Level;
-    public int LevelUpExp;
-    public int NextID;
-    public string Effect;
-    public string LevelUpEffect;
-    public int NeedGuildLevel;
-    public string Intro;
-    public int MaxLevel;
-}
+    public GuildSkillItem[] data;
 
-public class GuildSkillList : JsonListBase<GuildSkill>
-{
-    public List<GuildSkill> skillList
+	Dictionary<int, Dictionary<int, GuildSkillItem>> skills;
+
+    public void Init()
     {
-        get { return dataList; }
+        // Rows are indexed by skill, then by level. A later row with the same pair replaces the
+        // earlier one.
+        skills = new Dictionary<int, Dictionary<int, GuildSkillItem>>();
+        for (int i = 0; i < data.Length; i++)
+        {
+            GuildSkillItem item = data[i];
+            if (!skills.ContainsKey(item.SkillID))
+            {
+                skills[item.SkillID] = new Dictionary<int, GuildSkillItem>();
+            }
+            skills[item.SkillID][item.Level] = item;
+        }
+    }
+
+	/// <summary>
+	/// GetSkillData reads skills without a null check, so callers check this first.
+	/// </summary>
+	public bool initok { get { return skills != null; } }
+
+    public GuildSkillItem GetSkillData(int skillid, int skilllevel)
+    {
+        // An unknown skill or level is logged and returns null rather than throwing.
+        if (!skills.ContainsKey(skillid) || !skills[skillid].ContainsKey(skilllevel))
+        {
+            Trace.Log("未知公会技能  技能ID:" + skillid + "  技能等级:" + skilllevel);
+            return null;
+        }
+        return skills[skillid][skilllevel];
     }
 }
