@@ -9,8 +9,8 @@ using Xunit;
 
 /// <summary>
 /// The game as a player has it after the start (LoadMain, the login, a click on EnterGame, GameMain), against the
-/// server stand-in answering from a copy of its shipped data; and the scene parts that the placeholder scenes lack
-/// (JOBS.md, "What the placeholder scenes lack"), nothing else. One per test: <c>using (InGame game = new InGame())</c>.
+/// server stand-in answering from a copy of its shipped data; and the scene parts that the placeholder scenes lack,
+/// nothing else. One per test: <c>using (InGame game = new InGame())</c>.
 /// </summary>
 public sealed class InGame : IDisposable
 {
