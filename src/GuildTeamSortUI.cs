@@ -112,9 +112,9 @@ public class GuildTeamSortUI :UITabControl
         // card here.
         if(waiting >= 0)
         {   
-            // Caps per kind: 8 player cards, 4 non-player cards; the 4 matches the "/4" in
-            // RefreshFightCount.
-            if((count < (card.IsPlayer?8:4)))
+            // Caps per kind: 8 player cards, 4 non-player cards; RefreshFightCount shows the
+            // non-player cap.
+            if((count < (card.IsPlayer?GuildBattleTeamMgr.MAX_MEMBER_COUNT:GuildBattleTeamMgr.MAX_CARD_COUNT)))
             {
                 cardShowList[waiting].SetInfo(card);
                 
@@ -219,7 +219,7 @@ public class GuildTeamSortUI :UITabControl
                 count++;
             }
         }
-        fightCountText.text = count +"/"+ 4;
+        fightCountText.text = count +"/"+ GuildBattleTeamMgr.MAX_CARD_COUNT;
     }
 
     GameObject _lastDragObj;
