@@ -220,7 +220,7 @@ public class BabelDataManager
     public static void UpdateBabelFormation(RoleCard[] fightlist, int matrixMethodId, OnFinish onBack)
     {
         string ids = string.Empty;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < RoleCardHelper.MAX_FIGHT_CARD; i++)
         {
             // fightlist must hold at least six entries or this throws.
             var card = fightlist[i];

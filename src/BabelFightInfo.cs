@@ -148,7 +148,7 @@ public class BabelFightInfo : IJsonSerialize
         {
             // Six slots, indexed by Location - 1, so a placed Location must be 1 to 6. If two
             // cards share a Location, the later one overwrites the earlier.
-            RoleCard[] cards = new RoleCard[6];
+            RoleCard[] cards = new RoleCard[RoleCardHelper.MAX_FIGHT_CARD];
             foreach (RoleCard roleCard in CardList.dataList)
             {
                 if (roleCard.Location > 0 && !roleCard.Renting && !roleCard.IsDead)

@@ -11,7 +11,7 @@ public class BabelTeamSortUI : TeamSortUI
         if(_doSortTeam || _doChgMatrix)
         {
             // Fixed six slots; more than six entries in cardShowList would overflow this array.
-            RoleCard[] arr = new RoleCard[6];
+            RoleCard[] arr = new RoleCard[RoleCardHelper.MAX_FIGHT_CARD];
             for (int i = 0, max = cardShowList.Count; i < max; i++)
             {
                 UICard card = cardShowList[i].card;

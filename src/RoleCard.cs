@@ -31,7 +31,7 @@ public class RoleCard : ICard, IJsonSerialize
     public int[] EquipEffects = new int[(int)CardEffectEnum.Max];//卡牌佩戴的装备属性
     public List<EffectProperty> Effects = new List<EffectProperty>();//属性集合
     public List<Skill> Skills = new List<Skill>();     //卡牌技能
-    public EquipCard[] Equips = new EquipCard[6];      //牌上所带的装备
+    public EquipCard[] Equips = new EquipCard[EquipCardHelper.MAX_EQUIP_POS];      //牌上所带的装备
 
     
     /// <summary>

@@ -65,7 +65,7 @@ public class TeamSortUI : UIBase {
 			int friendLocation = Global.GetInstance().user.friendLocation;
 			// Six entries are allocated. Only the first cardShowList.Count are filled, and the
 			// helper's slot is left null.
-			RoleCard[] cards = new RoleCard[6];
+			RoleCard[] cards = new RoleCard[RoleCardHelper.MAX_FIGHT_CARD];
 			for(int i=0; i<cardShowList.Count; i++) {
 				UICard card = cardShowList[i].card;
 				// friendLocation is 1-based. Without a helper, the last empty slot found becomes

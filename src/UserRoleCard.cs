@@ -198,7 +198,7 @@ public class UserRoleCard : RoleCardList
         {
             return null;
         }
-        RoleCard[] cards = new RoleCard[6];
+        RoleCard[] cards = new RoleCard[RoleCardHelper.MAX_FIGHT_CARD];
         List<RoleCard> list = new List<RoleCard>();
         bool hasMainCard = false;
         foreach (RoleCard card in newcards)
