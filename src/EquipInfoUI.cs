@@ -390,15 +390,15 @@ public class EquipInfoUI : UIBase
                 string properryListStr = string.Empty;
                 foreach (EffectProperty em in _equip.EnchGemEffectList)
                 {
-                    string str1 = em.ToValueString();
+                    string valueText = em.ToValueString();
                     // These effect types are percentages and get a % sign; all others are shown as
                     // flat values.
                     if (em.Type == CardEffectEnum.acdmg || em.Type == CardEffectEnum.ddmg || em.Type == CardEffectEnum.curea)
 
                     {
-                        str1 += "%";
+                        valueText += "%";
                     }
-                    properryListStr += em.ToTypeString() + "  + " + str1 + "\n";
+                    properryListStr += em.ToTypeString() + "  + " + valueText + "\n";
                 }
 
                 gemProperty.text = properryListStr;

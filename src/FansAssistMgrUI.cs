@@ -53,9 +53,9 @@ public class FansAssistMgrUI : UIList
         // the end.
         this.showItem.gameObject.SetActive(true);
         // Page window: with MAX_PAGE_SHOW 10, page 2 covers indices 20 to 29.
-        int num = this.curPage * Global.MAX_PAGE_SHOW;
-        int num2 = num + Global.MAX_PAGE_SHOW;
-        int num3 = 0;
+        int start = this.curPage * Global.MAX_PAGE_SHOW;
+        int end = start + Global.MAX_PAGE_SHOW;
+        int reuseIndex = 0;
         this.label_AssistCount.text = string.Concat(new object[]
         {
             this.assistCount,
@@ -69,7 +69,7 @@ public class FansAssistMgrUI : UIList
             return;
         }
         this.label_empty.gameObject.SetActive(false);
-        for (int i = num; i < num2; i++)
+        for (int i = start; i < end; i++)
         {
             if (i >= this._cardData.Count)
             {
@@ -78,10 +78,10 @@ public class FansAssistMgrUI : UIList
             GuildMember card = this._cardData[i];
             FansAssistItemUI fansAssistItemUI;
             // Existing rows are reused in order; new rows are built only when more are needed.
-            if (num3 < this._cardshowlist.Count)
+            if (reuseIndex < this._cardshowlist.Count)
             {
-                fansAssistItemUI = this._cardshowlist[num3];
-                num3++;
+                fansAssistItemUI = this._cardshowlist[reuseIndex];
+                reuseIndex++;
                 fansAssistItemUI.gameObject.SetActive(true);
             }
             else
@@ -89,7 +89,7 @@ public class FansAssistMgrUI : UIList
                 GameObject gameObject = PrefabHelper.InstantiatePrefab(this.showItem.gameObject, this.listShowGrid.gameObject);
                 fansAssistItemUI = gameObject.GetComponent<FansAssistItemUI>();
                 this._cardshowlist.Add(fansAssistItemUI);
-                num3++;
+                reuseIndex++;
             }
             fansAssistItemUI.BeginMove(i);
             fansAssistItemUI.name = i.ToString();

@@ -107,22 +107,22 @@ public class HUDSprite : MonoBehaviour
 		float time = keys[keys.Length - 1].time;
 		float time2 = keys2[keys2.Length - 1].time;
 		float time3 = keys3[keys3.Length - 1].time;
-		float num = Mathf.Max(time3, Mathf.Max(time, time2));
+		float totalEnd = Mathf.Max(time3, Mathf.Max(time, time2));
 		HUDSprite.Entry entry = this.myLab;
-		float num2 = realtimeSinceStartup - entry.movementStart;
-		entry.offset = this.offsetCurve.Evaluate(num2);
-		entry.label.uiWidget.alpha = this.alphaCurve.Evaluate(num2);
-		if (num2 > num)
+		float elapsed = realtimeSinceStartup - entry.movementStart;
+		entry.offset = this.offsetCurve.Evaluate(elapsed);
+		entry.label.uiWidget.alpha = this.alphaCurve.Evaluate(elapsed);
+		if (elapsed > totalEnd)
 		{
 			base.gameObject.SetActive(false);
 		}
 		// Scale runs from show time, not from movementStart, so the pop-in plays during the stay.
-		float num3 = this.scaleCurve.Evaluate(realtimeSinceStartup - entry.time);
+		float scale = this.scaleCurve.Evaluate(realtimeSinceStartup - entry.time);
 		// Clamped above zero so the transform never gets a zero scale.
-		if (num3 < 0.001f)
+		if (scale < 0.001f)
 		{
-			num3 = 0.001f;
+			scale = 0.001f;
 		}
-		entry.label.uiWidget.cachedTransform.localScale = new Vector3(num3, num3, num3);
+		entry.label.uiWidget.cachedTransform.localScale = new Vector3(scale, scale, scale);
 	}
 }

@@ -129,43 +129,43 @@ public class MovementHelper
 		}
 		// Splitting on commas means a field value can never contain a comma itself; it would shift
 		// every later slot.
-		string[] array = text.Split(new char[]
+		string[] fields = text.Split(new char[]
 		{
 			','
 		});
-		string text2 = MovementHelper.InfoList[id];
-		for (int i = 0; i < array.Length; i++)
+		string template = MovementHelper.InfoList[id];
+		for (int i = 0; i < fields.Length; i++)
 		{
 			// Only fields containing '$' are rewritten, and only the part after the first '$' is
 			// parsed, so "cor$3" reads 3; a non-number there makes int.Parse throw.
-			if (array[i].IndexOf('$') != -1)
+			if (fields[i].IndexOf('$') != -1)
 			{
-				string[] array2 = array[i].Split(new char[]
+				string[] parts = fields[i].Split(new char[]
 				{
 					'$'
 				});
-				string a;
-				if ((a = array2[0]) != null)
+				string prefix;
+				if ((prefix = parts[0]) != null)
 				{
-					if (!(a == "cor"))
+					if (!(prefix == "cor"))
 					{
-						if (!(a == "job"))
+						if (!(prefix == "job"))
 						{
 							// An unrecognised prefix leaves the field exactly as received, '$'
 							// included.
 							continue;
 						}
-						array[i] = GuildJobName.GetJobNameNoColor((GuildJobType)int.Parse(array2[1]));
+						fields[i] = GuildJobName.GetJobNameNoColor((GuildJobType)int.Parse(parts[1]));
 					}
 					else
 					{
-						array[i] = CardStyle.GetCardColorByQuality(int.Parse(array2[1]));
+						fields[i] = CardStyle.GetCardColorByQuality(int.Parse(parts[1]));
 					}
 				}
 			}
 		}
 		// Extra fields are ignored by Format, but fewer fields than the template's highest slot
 		// throws a FormatException; 20003 needs seven.
-		return string.Format(text2, array);
+		return string.Format(template, fields);
 	}
 }

@@ -46,19 +46,19 @@ public class SysNoteCog : MonoBehaviour
 
     private void ResetPos()
     {
-        Vector3 vector3 = label.transform.localPosition;
-        vector3.x = 320f;
-        label.transform.localPosition = vector3;
+        Vector3 pos = label.transform.localPosition;
+        pos.x = 320f;
+        label.transform.localPosition = pos;
     }
 
     private void MoveLabel()
     {
-        Vector3 vector3 = label.transform.localPosition;
-        vector3.x -= Spend;
-        if (vector3.x < -(label.drawingDimensions.z + 320.0))
+        Vector3 pos = label.transform.localPosition;
+        pos.x -= Spend;
+        if (pos.x < -(label.drawingDimensions.z + 320.0))
             PlayNextMessage();
         else
-            label.transform.localPosition = vector3;
+            label.transform.localPosition = pos;
     }
 
     private void PlayNextMessage()

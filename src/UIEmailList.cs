@@ -154,12 +154,12 @@ public class UIEmailList : UIList
             this.showItem.gameObject.SetActive(true);
             // Page window: page 2 with MAX_PAGE_SHOW 10 shows items 20 to 29, or fewer on the last
             // page.
-            int num = this.curPage * Global.MAX_PAGE_SHOW;
-            int num2 = num + Global.MAX_PAGE_SHOW;
+            int start = this.curPage * Global.MAX_PAGE_SHOW;
+            int end = start + Global.MAX_PAGE_SHOW;
             bool flag = false;
             try
             {
-                for (int i = num; i < num2; i++)
+                for (int i = start; i < end; i++)
                 {
                     if (i >= this._cardlist.Count)
                     {

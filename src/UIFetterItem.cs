@@ -19,19 +19,19 @@ public class UIFetterItem : UIBase
     public void FetterInfoItemShow(RoleCard card, FetterItem item, OnBackData onClick)
     {
         this.fetterItem = item;
-        int num = item.FettersID.Length;
+        int memberCount = item.FettersID.Length;
         this.CloseIcons();
         UserRoleCard rolecards = Global.GetInstance().rolecards;
-        int num2 = 0;
+        int ownedCount = 0;
         // The count uses all bond members, but only the first four get icons, so a bond of six
         // reads as "(n / 6)" with four icons shown.
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < memberCount; i++)
         {
             if (i >= 4)
             {
                 if (rolecards.FindGroupID(item.FettersID[i]))
                 {
-                    num2++;
+                    ownedCount++;
                 }
                 continue;
             }
@@ -47,7 +47,7 @@ public class UIFetterItem : UIBase
             uICardICO.Load(_card);
             if (rolecards.FindGroupID(item.FettersID[i]))
             {
-                num2++;
+                ownedCount++;
                 uICardICO.SetGray(false);
             }
             else
@@ -70,15 +70,15 @@ public class UIFetterItem : UIBase
         {
             "[00ff00]",
             this.fetterItem.FetterName,
-            (num2 == num) ? string.Empty : "[-][ff3600]",
+            (ownedCount == memberCount) ? string.Empty : "[-][ff3600]",
             "（",
-            num2,
+            ownedCount,
             " / ",
-            num,
+            memberCount,
             "）",
             "[-]"
         });
-        this.fetterInfo.text = ((num2 == num) ? string.Empty : "[a0a0a0]") + this.fetterItem.FetterInfo + "[-]";
+        this.fetterInfo.text = ((ownedCount == memberCount) ? string.Empty : "[a0a0a0]") + this.fetterItem.FetterInfo + "[-]";
     }
 
     /// <summary>

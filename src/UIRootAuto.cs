@@ -87,14 +87,14 @@ public class UIRootAuto : UIRoot
 		{
 			// Too tall: usable height is cut so the ratio equals Max, and the spare height is
 			// split as top and bottom bars.
-			float num = Screen.height / Config.NowHeightScale * Config.MaxHeightScale;
-			Config.ForceSetScale(Screen.width, num);
+			float usableHeight = Screen.height / Config.NowHeightScale * Config.MaxHeightScale;
+			Config.ForceSetScale(Screen.width, usableHeight);
 			this.manualHeight = 1136;
 			if (mainCamera != null)
 			{
-				float num2 = num / Screen.height;
-				// With num2 = 0.8 the view starts at y 0.1 and covers 80% of the height.
-				mainCamera.rect = new Rect(0f, (1f - num2) / 2f, 1f, num2);
+				float heightFraction = usableHeight / Screen.height;
+				// With heightFraction = 0.8 the view starts at y 0.1 and covers 80% of the height.
+				mainCamera.rect = new Rect(0f, (1f - heightFraction) / 2f, 1f, heightFraction);
 				Trace.Log("ShowScreen:" + mainCamera.rect);
 			}
 			Global.GetInstance().RootScale = new Vector2(Config.MaxHeightScale, Config.DefaultHeightScale);
@@ -106,7 +106,7 @@ public class UIRootAuto : UIRoot
 				" Scale:",
 				Config.DefaultHeightScale,
 				" | ",
-				MathHelper.ReservationFloat(num / (float)Screen.width, 2),
+				MathHelper.ReservationFloat(usableHeight / (float)Screen.width, 2),
 				" DH:",
 				this.manualHeight
 			}));
@@ -116,13 +116,13 @@ public class UIRootAuto : UIRoot
 		if (Config.NowHeightScale < Config.MinHeightScale)
 		{
 			// Too wide: width is cut so the ratio equals Min, leaving side bars instead.
-			float num3 = (float)Screen.width * Config.NowHeightScale / Config.MinHeightScale;
-			Config.ForceSetScale(num3, (float)Screen.height);
+			float usableWidth = (float)Screen.width * Config.NowHeightScale / Config.MinHeightScale;
+			Config.ForceSetScale(usableWidth, (float)Screen.height);
 			this.manualHeight = 960;
 			if (mainCamera != null)
 			{
-				float num4 = Config.NowHeightScale / Config.MinHeightScale;
-				mainCamera.rect = new Rect((1f - num4) / 2f, 0f, num4, 1f);
+				float widthFraction = Config.NowHeightScale / Config.MinHeightScale;
+				mainCamera.rect = new Rect((1f - widthFraction) / 2f, 0f, widthFraction, 1f);
 				Trace.Log("ShowScreen:" + mainCamera.rect);
 			}
 			Global.GetInstance().RootScale = new Vector2(Config.MinHeightScale, Config.DefaultHeightScale);
@@ -134,7 +134,7 @@ public class UIRootAuto : UIRoot
 				" Scale:",
 				Config.DefaultHeightScale,
 				" | ",
-				MathHelper.ReservationFloat((float)Screen.height / num3, 2),
+				MathHelper.ReservationFloat((float)Screen.height / usableWidth, 2),
 				" DH:",
 				this.manualHeight
 			}));
