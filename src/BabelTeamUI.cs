@@ -131,17 +131,6 @@ public class BabelTeamUI : TeamCardInfoUI
             ClearInfo();
             return;
         }
-        // Copies live stats from the player's own card onto the tower copy before display.
-        RoleCard card = Global.GetInstance().rolecards.FindCard(_card.ID);
-        if (card != null)
-        {
-            _card.DetailEffects = card.DetailEffects;
-            _card.EquipEffects = card.EquipEffects;
-            _card.Aptitude = card.Aptitude;
-            _card.Skills = card.Skills;
-            _card.Attack = card.Attack;
-            _card.Renting = card.Renting;
-        }
         List<RoleCard> teamlist = _FightInfo.fightsList;
         if (teamlist.Count == 0)
         {
@@ -153,16 +142,17 @@ public class BabelTeamUI : TeamCardInfoUI
         if (_isMeTeam && !_card.isfight)
         {
             _card = teamlist[0];
-            card = Global.GetInstance().rolecards.FindCard(_card.ID);
-            if (card != null)
-            {
-                _card.DetailEffects = card.DetailEffects;
-                _card.EquipEffects = card.EquipEffects;
-                _card.Aptitude = card.Aptitude;
-                _card.Skills = card.Skills;
-                _card.Attack = card.Attack;
-                _card.Renting = card.Renting;
-            }
+        }
+        // Copies live stats from the player's own card onto the tower copy before display.
+        RoleCard card = Global.GetInstance().rolecards.FindCard(_card.ID);
+        if (card != null)
+        {
+            _card.DetailEffects = card.DetailEffects;
+            _card.EquipEffects = card.EquipEffects;
+            _card.Aptitude = card.Aptitude;
+            _card.Skills = card.Skills;
+            _card.Attack = card.Attack;
+            _card.Renting = card.Renting;
         }
 
         aptitudeShow.SetActive(!_card.isMainCard);
