@@ -575,6 +575,10 @@ public class AddGoldUI : UIBase
                         chgVipLv = false;
                         UIAlter.Close();
                     }
+                    else
+                    {
+                        UIAlter.OpenFail();
+                    }
                 });
             }
             else

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -138,6 +139,16 @@ public class ShopTests
             InGame.Until(() => alert.LabMessage.text == "load failed", "no failure shown");
             Assert.Equal(150, Global.GetInstance().user.GetAllGold());
             Assert.Equal(0, Global.GetInstance().user.viplv);
+
+            // Closed after a VIP level-up in a copy, whose reload is refused.
+            pay.chgVipLv = true;
+            Global.GetInstance()._gamewindowstate = GameWindowState.Copy;
+            File.Delete(Path.Combine(game.data, "copy.getProcess.json"));
+            alert.LoadMessage = "loading";
+            pay.SetShow(false);
+            InGame.Until(() => !pay.activeSelf, "not closed");
+            Assert.Equal("loading", alert.LabMessage.text);
+            InGame.Until(() => alert.LabMessage.text == "load failed", "the wait never ends");
         }
     }
 
