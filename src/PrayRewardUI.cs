@@ -115,8 +115,8 @@ public class PrayRewardUI : UIBase
         ShowItemList(()=>
             {
                 OnShowFinish();
+                ShowCards();
             });
-        ShowCards();
     }
 
     /// <summary>

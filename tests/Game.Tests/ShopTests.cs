@@ -73,8 +73,14 @@ public class ShopTests
             Assert.Equal("130", ad.labGold.text);
             Assert.Equal(5, MaterialManager.GetCardChip(4001).Count);
 
+            pray.rewardUI.itemShowList.AddRange(InGame.Slots<UICardICO>(2));
+            InGame.Deeper(pray.rewardUI, 3);
             UIEventListener.Get(pray.BuyOnceCardBtn).OnClick();
             UIEventListener.Get(pray.buyMessage.btnEnter).OnClick();
+            InGame.Until(() => pray.rewardUI.gameObject.activeSelf, "no reward shown");
+            Assert.Empty(pray.rewardUI.cardName.text ?? "");
+            InGame.Until(() => pray.rewardUI.finishShow.activeSelf, "the items never finish");
+            Assert.NotEmpty(pray.rewardUI.cardName.text);
             InGame.Until(() => Global.GetInstance().rolecards.FindCard(9) != null, "no card drawn");
             Assert.Equal(2003, Global.GetInstance().rolecards.FindCard(9).StaticID);
             Assert.Equal("[FF00FF]进化丹[-][EEEEEE]x1[-]", pray.rewardUI.exItemText.text);
