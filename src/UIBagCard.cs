@@ -287,10 +287,11 @@ public class UIBagCard : UIList
             _cardlist.ForEach(cog =>
             {
                 // With blue on, every card up to FastSellQuality qualifies; otherwise only quality
-                // 0. Money cards always qualify. Rented or fielded cards are never included.
+                // 0. Money cards always qualify. Rented cards and cards fielded in any team,
+                // dungeons included, are never included.
                 if ((UIBagCardMessage.isBule ? cog.card.Quality <= qua : cog.card.Quality == 0) || cog.card.cardType == E_CardType.MoneyCard)
                 {
-                    if (!cog.card.Renting && !cog.card.isfight)
+                    if (!cog.card.Renting && !cog.card.isRealFight)
                     {
                         list.Add(cog.card);
                         sellID = sellID + cog.card.ID + ",";

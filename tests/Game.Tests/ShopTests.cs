@@ -169,6 +169,15 @@ public class ShopTests
             RewardItemCog slot = InGame.RewardSlot(game.Scene);
             game.Scene.SetBagUIShow(true);
             InGame.Until(() => bag.activeSelf && bag.uiBagCard.activeSelf, "no bag");
+            // Blue cards too; card 5 is fielded in a dungeon.
+            Global.GetInstance().rolecards.FindCard(5).Location2 = 1;
+            UIBagCardMessage sale = bag.uiBagCard.uiBCMessage;
+            UIEventListener.Get(bag.uiBagCard.btnFastSell).OnClick();
+            sale.btnBule.value = true;
+            UIEventListener.Get(sale.btnBule.gameObject).OnClick();
+            Assert.Contains("神将 [ff3600]2[-] 个", sale.labMessage.text);
+            sale.btnBule.value = false;
+            UIEventListener.Get(sale.btnBule.gameObject).OnClick();
 
             UIEventListener.Get(bag.TabList[1].DoActiveBtn).OnClick();
             InGame.Until(() => bag.uiBagEquip.activeSelf, "no equipment tab");
