@@ -18,9 +18,7 @@ public class MatrixSelectClick : MonoBehaviour {
 	}
 
 	public void CheckShow(int id) {
-		// The effect follows the toggle state from before this update, so it lags one refresh
-		// behind the new selection.
-		effect.SetActive(checkBox.value);
+		effect.SetActive((int)type == id);
 		checkBox.value = (int)type == id;
 	}
 }

@@ -43,12 +43,14 @@ public class TeamEquipTests
             InGame.Deeper(sort.selectHelperUI, 3);
             MatrixSelectClick wood = InGame.Build<MatrixSelectClick>(m => { m.type = MatrixType.Wood; m.mainui = team; });
             MatrixSelectClick fire = InGame.Build<MatrixSelectClick>(m => { m.type = MatrixType.Fire; m.mainui = team; });
+            team.matrixSelectList.AddRange(new[] { wood, fire });
             sort.TryOpen(true, ui => ui.SetShow(true));
 
             Click(Entry<TeamSortHelperItemCog>(sort.selectHelperUI.listShowGrid, c => c.helperUser.playerID == 3).gameObject);
             Click(wood.gameObject);
             Assert.Equal(new[] { "鹤翼阵", "后排防御提升10%", "被克制方防御降低10%", "长蛇阵" },
                 new[] { team.matrixName.text, team.addInfo.text, team.decInfo.text, team.restraintName.text });
+            Assert.Equal(new[] { true, false }, new[] { wood.effect.activeSelf, fire.effect.activeSelf });
             Click(team.clickFight);
             InGame.Until(() => Global.GetInstance().user.matrixMethodId == 2, "the matrix stays " + Global.GetInstance().user.matrixMethodId);
             Assert.Equal(4, Global.GetInstance().user.friendLocation);
