@@ -51,15 +51,14 @@ public class SelectRentUI : UIList
     }
 
     /// <summary>
-    /// Reads only the items built for the current page, so a hero picked on another page is not
-    /// counted once its page is destroyed.
+    /// Reads the full list, so a hero picked on another page is counted too.
     /// </summary>
     public List<RoleCard> selectList
     {
         get
         {
             List<RoleCard> list = new List<RoleCard>();
-            foreach (SelectRentItemCog item in _cardshowlist)
+            foreach (RoleCardSelect item in _cardlist)
             {
                 if (item.selected)
                 {

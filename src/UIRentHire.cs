@@ -177,8 +177,7 @@ public class UIRentHire : UIList
         get
         {
             List<RoleCard> list = new List<RoleCard>();
-            // Unlike SelectRentUI, this reads the full list, so picks on other pages are counted
-            // too.
+            // This reads the full list, so picks on other pages are counted too.
             foreach (RoleCardSelect item in _cardlist)
             {
                 if (item.selected)
