@@ -290,15 +290,15 @@ public class UICardICO : UIBase
                 SetPanelLayer(DefaultLayer);
                 break;
             case RewardType.Equip:
-                // NowCard has to be an EquipCard whenever type is Equip and ShowGem is on. The
-                // overload that takes only a sprite name leaves NowCard as it was.
+                // The overload that takes only a sprite name leaves NowCard as it was, so it may
+                // be null or not equipment; then no gem is shown.
                 EquipCard card = NowCard as EquipCard;
                 if (ShowGem)
                 {
                     // The gem badge is hidden first, so a reused icon never shows the previous
                     // item's gem. It is shown again only when the gem level is above 0.
                     goEnch.SetActive(false);
-                    if (card.GetGemLv() > 0)
+                    if (card != null && card.GetGemLv() > 0)
                     {
                         goEnch.SetActive(true);
                         labEnchLv.text = card.GetGemLv().ToString();
