@@ -370,14 +370,13 @@ public class UIBattleAccout : UIBase
 					}, true);
 			}
 		}
+		BGCKBind();
+		GTimer.AddTimer(MonoMainScene.mono, 400, (obj) => 
+		                {
+				CKBind();
+			});
 		if (onFinish != null)
 		{
-			BGCKBind();
-			GTimer.AddTimer(MonoMainScene.mono, 400, (obj) => 
-			                {
-					CKBind();
-				});
-
 			onFinish();
 		}
 	}
