@@ -127,8 +127,8 @@ public class NotificationMessageMgr
     {
         if (this.user.IsMaxSp()) return;
 
-        // The delay covers the whole limit whatever the current stamina is. For example, spLimit
-        // 100 at 5 minutes each gives 500 minutes from now.
+        // spLimit is the stamina still missing (maxsp - sp). For example, 100 missing at 5 minutes
+        // each gives 500 minutes from now.
         int padding = this.user.spLimit * Global.GetInstance().gameConfigData.RestoreSpTime;
         string msg = "体力值已经回满了，小伙伴们，再不上线就要浪费哦~~";
         if (issavefile)
