@@ -18,7 +18,7 @@ public class MatrixSelectClick : MonoBehaviour {
 	}
 
 	public void CheckShow(int id) {
-		effect.SetActive((int)type == id);
 		checkBox.value = (int)type == id;
+		effect.SetActive(checkBox.value);
 	}
 }
